@@ -1,0 +1,788 @@
+using System.Text;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.Events;
+using BraraRio;
+
+
+namespace LanleVik.Network
+{
+    public class HubUDPTCPSender : HubNetworkSender
+    {
+        private StringBuilder stringBuilder = new StringBuilder();
+
+        TCPSender tcpSender;
+
+        private LanleVikMessage DawTrackNameMessage = new LanleVikMessage(0, 1);
+        private LanleVikMessage DawSoloMessage = new LanleVikMessage(0, 2);
+        private LanleVikMessage DawMuteVolumeMessage = new LanleVikMessage(0, 3);
+        private LanleVikMessage DawRecordReadyMessage = new LanleVikMessage(0, 4);
+        private LanleVikMessage DawVuMeterMessage = new LanleVikMessage(0, 5);
+        private LanleVikMessage DawVPotLEDMessage = new LanleVikMessage(0, 6);
+        private LanleVikMessage DawVolMoveMessage = new LanleVikMessage(0, 7);
+        private LanleVikMessage DawCurrentModeUpdateMessage = new LanleVikMessage(0, 8);
+
+        private LanleVikMessage DawTransportMessage = new LanleVikMessage(0, 16);
+        private LanleVikMessage HubInteractableSpawnListMessage = new LanleVikMessage(1, 17);
+        private LanleVikMessage HubInteractablePositionMessage = new LanleVikMessage(1, 18);
+        private LanleVikMessage DawOnAutomationMessage = new LanleVikMessage(0, 20);
+
+        private LanleVikMessage DawProfileMessage = new LanleVikMessage(0, 28);
+        private LanleVikMessage DawMasterVolMoveMessage = new LanleVikMessage(0, 29);
+        private LanleVikMessage DawMasterPanMessage = new LanleVikMessage(0, 32);
+        private LanleVikMessage DawPanMessage = new LanleVikMessage(0, 33);
+        private LanleVikMessage DawTempoMessage = new LanleVikMessage(0, 34);
+        private LanleVikMessage DawTimeMessage = new LanleVikMessage(0, 35);
+        private LanleVikMessage DawStateMessage = new LanleVikMessage(0, 36);
+        private LanleVikMessage DawSendGetMessage = new LanleVikMessage(0, 37);
+        private LanleVikMessage DawUndoMessage = new LanleVikMessage(0, 39);
+        private LanleVikMessage DawRedoMessage = new LanleVikMessage(0, 40);
+        private LanleVikMessage DawMasterMeterMessage = new LanleVikMessage(0, 41);
+
+        private LanleVikMessage DawSendMidiMessage = new LanleVikMessage(0, 42); // Midi Control Controller on Interactables to Send
+        private LanleVikMessage DawOnAutoModeMessage = new LanleVikMessage(0, 43);
+        private LanleVikMessage DawOnFlipModeMessage = new LanleVikMessage(0, 44);
+        private LanleVikMessage DawHeadSetTypeRequestMessage = new LanleVikMessage(1, 45);
+
+        private LanleVikMessage DawDolbyMidiMessage = new LanleVikMessage(0, 46);
+        private LanleVikMessage DawDolbySphereListMessage = new LanleVikMessage(0, 47);
+        private LanleVikMessage DawDolbySphereDetailMessage = new LanleVikMessage(0, 48);
+
+        IntBoolPayLoad intBoolPayLoad = new IntBoolPayLoad();
+        TwoIntPayLoad twoIntPayLoad = new TwoIntPayLoad();
+        DawPeakLevelMessagePayLoad peakLevelPayLoad = new DawPeakLevelMessagePayLoad();
+        DawTrackNameMessagePayLoad trackNamePayLoad = new DawTrackNameMessagePayLoad();
+        DawVPotLEDMessagePayLoad VPotLEDPayLoad = new DawVPotLEDMessagePayLoad();
+        TrackValuePayLoad trackValuePayLoad = new TrackValuePayLoad();
+        ConsoleTrackValuePayLoad consoleTrackValuePayLoad = new ConsoleTrackValuePayLoad();
+        FloatPayLoad floatPayLoad = new FloatPayLoad();
+        StringPayLoad stringPayLoad = new StringPayLoad();
+        BoolPayLoad boolPayLoad = new BoolPayLoad();
+        ProtoBufMidiMessagePayLoad midiPayLoad = new ProtoBufMidiMessagePayLoad();
+        StringIntFloatPayLoad stringIntFloatPayLoad = new StringIntFloatPayLoad();
+        ProtoBufDolbySphereDetailMessagePayLoad dolbySphereDetailPayLoad = new ProtoBufDolbySphereDetailMessagePayLoad();
+
+        //<summary>PluginConfig>
+        private LanleVikMessage DawPluginFFTmagMessage = new LanleVikMessage(0, 74);
+        private LanleVikMessage DawPluginFFTphaseMessage = new LanleVikMessage(0, 75);
+
+        //<summary>PluginCompression>
+        private LanleVikMessage DawOnPluginCompressorOnMessage = new LanleVikMessage(2, 57);
+        private LanleVikMessage DawOnPluginCompressorThresholdMessage = new LanleVikMessage(2, 58);
+        private LanleVikMessage DawOnPluginCompressorRatioMessage = new LanleVikMessage(2, 59);
+        private LanleVikMessage DawOnPluginCompressorKneeMessage = new LanleVikMessage(2, 60);
+        private LanleVikMessage DawOnPluginCompressorAttackMessage = new LanleVikMessage(2, 61);
+        private LanleVikMessage DawOnPluginCompressorReleaseMessage = new LanleVikMessage(2, 62);
+        private LanleVikMessage DawOnPluginCompressorMixMessage = new LanleVikMessage(2, 63);
+        private LanleVikMessage DawOnPluginCompressorMakeUpMessage = new LanleVikMessage(2, 64);
+        private LanleVikMessage DawOnPluginCompressorMojoMessage = new LanleVikMessage(2, 65);
+        private LanleVikMessage DawOnPluginCompressorCrushMessage = new LanleVikMessage(2, 66);
+        private LanleVikMessage DawOnPluginCompressorTypeMessage = new LanleVikMessage(2, 67);
+        private LanleVikMessage DawOnPluginCompressorArchMessage = new LanleVikMessage(2, 68);
+        private LanleVikMessage DawOnPluginCompressorLinkMessage = new LanleVikMessage(2, 69);
+        private LanleVikMessage DawOnPluginCompressorGainRedMessage = new LanleVikMessage(2, 70);
+        private LanleVikMessage DawOnPluginCompressorStatusMessage = new LanleVikMessage(2, 71);
+        private LanleVikMessage DawOnPluginCompressorAutoMakeupMessage = new LanleVikMessage(2, 72);
+        private StringFloatPayLoad stringFloatPayLoad = new StringFloatPayLoad();
+        private StringIntPayLoad stringIntPayLoad = new StringIntPayLoad();
+        private StringStringPayLoad stringStringPayLoad = new StringStringPayLoad();
+
+        //<summary>PluginEQ>
+        private LanleVikMessage DawPluginEqOnMessage = new LanleVikMessage(2, 49);
+        private LanleVikMessage DawPluginEqBandOnMessage = new LanleVikMessage(2, 50);
+        private LanleVikMessage DawPluginEqFreqMessage = new LanleVikMessage(2, 51);
+        private LanleVikMessage DawPluginEqQMessage = new LanleVikMessage(2, 52);
+        private LanleVikMessage DawPluginEqGainMessage = new LanleVikMessage(2, 53);
+        private LanleVikMessage DawPluginEqSlopeMessage = new LanleVikMessage(2, 54);
+        private LanleVikMessage DawPluginEqShapeMessage = new LanleVikMessage(2, 55);
+        private LanleVikMessage DawPluginEqStatusMessage = new LanleVikMessage(2, 56);
+        private StringBooleanPayLoad stringBooleanPayLoad = new StringBooleanPayLoad();
+        private StringIntBooleanPayLoad stringIntBooleanPayLoad = new StringIntBooleanPayLoad();
+        private StringIntIntPayLoad stringIntIntPayLoad = new StringIntIntPayLoad();
+        private DawPluginEqStatusPayLoad pluginEqStatusPayLoad = new DawPluginEqStatusPayLoad();
+
+        //<summary>Plugin Info/Utility>
+        private LanleVikMessage DawPluginVolumeChangeMessage = new LanleVikMessage(0, 9);
+        private LanleVikMessage DawPluginMuteMessage = new LanleVikMessage(2, 10);
+        private LanleVikMessage DawPluginSoloMessage = new LanleVikMessage(2, 11);
+        private LanleVikMessage DawPluginPanMonoMessage = new LanleVikMessage(2, 12);
+        private LanleVikMessage DawPluginPanLeftMessage = new LanleVikMessage(2, 13);
+        private LanleVikMessage DawPluginListMessage = new LanleVikMessage(2, 14);
+        private LanleVikMessage DawSendPluginDetailMessage = new LanleVikMessage(2, 15);
+        private LanleVikMessage DawPluginMeterMessage = new LanleVikMessage(2, 22);
+        private LanleVikMessage DawPluginFFTMessage = new LanleVikMessage(2, 23);
+        private LanleVikMessage DawPluginTimeCodeMessage = new LanleVikMessage(2, 24);
+        private LanleVikMessage DawPluginBarsBeatsMessage = new LanleVikMessage(2, 25);
+        private LanleVikMessage DawPluginColorMessage = new LanleVikMessage(2, 26);
+        private LanleVikMessage DawPluginProximityMessage = new LanleVikMessage(2, 27);
+        private LanleVikMessage DawPluginPingMessage = new LanleVikMessage(2, 76);
+
+        private DawPluginListMessagePayLoad dawPluginListMessagePayLoad = new DawPluginListMessagePayLoad();
+        private DawPluginNormalizedValuePayLoad dawPluginVolumeChangeMessagePayLoad = new DawPluginNormalizedValuePayLoad();
+        private StringBooleanPayLoad dawPluginBooleanPayLoad = new StringBooleanPayLoad();
+        private DawSendPluginDetailMessagePayLoad dawSendPluginDetailMessagePayLoad = new DawSendPluginDetailMessagePayLoad();
+
+        private DawPluginBarsBeatsMessagePayLoad dawPluginBarsBeatsMessagePayLoad = new DawPluginBarsBeatsMessagePayLoad();
+        private DawPluginTimeCodeMessagePayLoad dawPluginTimeCodeMessagePayLoad = new DawPluginTimeCodeMessagePayLoad();
+        private DawPluginColorMessagePayLoad dawPluginColorMessagePayLoad = new DawPluginColorMessagePayLoad();
+        private DawPluginNormalizedValuePayLoad dawPluginNormalizedValuePayLoad = new DawPluginNormalizedValuePayLoad();
+        private DawPluginMeterMessagePayLoad dawPluginMeterMessagePayLoad = new DawPluginMeterMessagePayLoad();
+        private DawPluginFFTMessagePayLoad dawPluginFFTMessagePayLoad = new DawPluginFFTMessagePayLoad();
+
+        UDPSender udpSender;
+
+        public override void OpenPort(int port, string ip)
+        {
+            if (tcpSender == null)
+            {
+                tcpSender = new TCPSender();
+            }
+            tcpSender.name = "Hub";
+            tcpSender.networkConnectionUpdates.AddListener(NetworkConnectionUpdated);
+            tcpSender.OpenPort(port, ip);
+
+            udpSender = new UDPSender();
+            udpSender.name = "Hub";
+            udpSender.networkConnectionUpdates.AddListener(NetworkConnectionUpdated);
+            udpSender.OpenPort(port + 5, ip);
+        }
+
+        public override void ClosePort()
+        {
+            tcpSender.Close();
+            udpSender.Close();
+
+            tcpSender = null;
+            udpSender = null;
+        }
+
+        private void NetworkConnectionUpdated(string connectionName, string connectionType, NetworkNodeStatus status)
+        {
+            stringBuilder.Clear();
+            stringBuilder.Append(connectionName).Append(" ").Append(connectionType).Append(" NetworkNodeStatus to ").Append(status);
+            Debug.Log(stringBuilder);
+        }
+
+        private void SendTCPMessageToPlayers(LanleVikMessage message)
+        {
+            if (!tcpSender.SendLanleVikTCPMessage(message))
+            {
+                DisplayOutgoingMessagesForDebug("Hub Failed sending Message");
+                return;
+            }
+            DisplayOutgoingMessagesForDebug(message.ToString());
+        }
+
+        private void SendUDPMessageToPlayers(LanleVikMessage message)
+        {
+            if (!udpSender.SendLanleVikMessage(message))
+            {
+                DisplayOutgoingMessagesForDebug("Hub Failed sending Message");
+                return;
+            }
+            DisplayOutgoingMessagesForDebug(message.ToString());
+        }
+
+        protected override void OnPluginFFTmag(string uid, string fftmag)
+        {
+            DawPluginFFTmagMessage.Payload = stringStringPayLoad;
+
+            stringStringPayLoad.stringValue1 = uid;
+            stringStringPayLoad.stringValue2 = fftmag;
+
+            SendUDPMessageToPlayers(DawPluginFFTmagMessage);
+        }
+        protected override void OnPluginFFTphase(string uid, string fftphase)
+        {
+            DawPluginFFTphaseMessage.Payload = stringStringPayLoad;
+
+            stringStringPayLoad.stringValue1 = uid;
+            stringStringPayLoad.stringValue2 = fftphase;
+
+            SendUDPMessageToPlayers(DawPluginFFTphaseMessage);
+        }
+
+        protected override void OnPluginCompressorOn(string uid, bool onOff)
+        {
+            DawOnPluginCompressorOnMessage.Payload = stringBooleanPayLoad;
+
+            stringBooleanPayLoad.stringValue = uid;
+            stringBooleanPayLoad.boolValue = onOff;
+
+            SendTCPMessageToPlayers(DawOnPluginCompressorOnMessage);
+        }
+        protected override void OnPluginCompressorThreshold(string uid, float normalizedValue)
+        {
+            DawOnPluginCompressorThresholdMessage.Payload = stringFloatPayLoad;
+
+            stringFloatPayLoad.stringValue = uid;
+            stringFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawOnPluginCompressorThresholdMessage);
+        }
+        protected override void OnPluginCompressorRatio(string uid, float normalizedValue)
+        {
+            DawOnPluginCompressorRatioMessage.Payload = stringFloatPayLoad;
+
+            stringFloatPayLoad.stringValue = uid;
+            stringFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawOnPluginCompressorRatioMessage);
+        }
+        protected override void OnPluginCompressorKnee(string uid, float normalizedValue)
+        {
+            DawOnPluginCompressorKneeMessage.Payload = stringFloatPayLoad;
+
+            stringFloatPayLoad.stringValue = uid;
+            stringFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawOnPluginCompressorKneeMessage);
+        }
+        protected override void OnPluginCompressorAttack(string uid, float normalizedValue)
+        {
+            DawOnPluginCompressorAttackMessage.Payload = stringFloatPayLoad;
+
+            stringFloatPayLoad.stringValue = uid;
+            stringFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawOnPluginCompressorAttackMessage);
+        }
+        protected override void OnPluginCompressorRelease(string uid, float normalizedValue)
+        {
+            DawOnPluginCompressorReleaseMessage.Payload = stringFloatPayLoad;
+
+            stringFloatPayLoad.stringValue = uid;
+            stringFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawOnPluginCompressorReleaseMessage);
+        }
+        protected override void OnPluginCompressorMix(string uid, float normalizedValue)
+        {
+            DawOnPluginCompressorMixMessage.Payload = stringFloatPayLoad;
+
+            stringFloatPayLoad.stringValue = uid;
+            stringFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawOnPluginCompressorMixMessage);
+        }
+        protected override void OnPluginCompressorMakeUp(string uid, float normalizedValue)
+        {
+            DawOnPluginCompressorMakeUpMessage.Payload = stringFloatPayLoad;
+
+            stringFloatPayLoad.stringValue = uid;
+            stringFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawOnPluginCompressorMakeUpMessage);
+        }
+        protected override void OnPluginCompressorMojo(string uid, bool onOff)
+        {
+            DawOnPluginCompressorMojoMessage.Payload = stringBooleanPayLoad;
+
+            stringBooleanPayLoad.stringValue = uid;
+            stringBooleanPayLoad.boolValue = onOff;
+
+            SendTCPMessageToPlayers(DawOnPluginCompressorMojoMessage);
+        }
+        protected override void OnPluginCompressorCrush(string uid, bool onOff)
+        {
+            DawOnPluginCompressorCrushMessage.Payload = stringBooleanPayLoad;
+
+            stringBooleanPayLoad.stringValue = uid;
+            stringBooleanPayLoad.boolValue = onOff;
+
+            SendTCPMessageToPlayers(DawOnPluginCompressorCrushMessage);
+        }
+
+        protected override void OnPluginCompressorType(string uid, int typeEnum)
+        {
+            DawOnPluginCompressorTypeMessage.Payload = stringIntPayLoad;
+
+            stringIntPayLoad.stringValue = uid;
+            stringIntPayLoad.intValue = typeEnum;
+
+            SendTCPMessageToPlayers(DawOnPluginCompressorTypeMessage);
+        }
+        protected override void OnPluginCompressorArch(string uid, int archEnum)
+        {
+            DawOnPluginCompressorArchMessage.Payload = stringIntPayLoad;
+
+            stringIntPayLoad.stringValue = uid;
+            stringIntPayLoad.intValue = archEnum;
+
+            SendTCPMessageToPlayers(DawOnPluginCompressorArchMessage);
+        }
+        protected override void OnPluginCompressorLink(string uid, bool onOff)
+        {
+            DawOnPluginCompressorLinkMessage.Payload = stringBooleanPayLoad;
+
+            stringBooleanPayLoad.stringValue = uid;
+            stringBooleanPayLoad.boolValue = onOff;
+
+            SendTCPMessageToPlayers(DawOnPluginCompressorLinkMessage);
+        }
+
+        protected override void OnPluginCompressorGainRed(string uid, string leftRight)
+        {
+            DawOnPluginCompressorGainRedMessage.Payload = stringStringPayLoad;
+
+            stringStringPayLoad.stringValue1 = uid;
+            stringStringPayLoad.stringValue2 = leftRight;
+
+            SendUDPMessageToPlayers(DawOnPluginCompressorGainRedMessage);
+        }
+
+        protected override void OnPluginCompressorStatus(string uid, string seralizedStatus)
+        {
+            DawOnPluginCompressorStatusMessage.Payload = stringStringPayLoad;
+
+            stringStringPayLoad.stringValue1 = uid;
+            stringStringPayLoad.stringValue2 = seralizedStatus;
+
+            SendTCPMessageToPlayers(DawOnPluginCompressorStatusMessage);
+        }
+
+        protected override void OnPluginCompressorAutoMakeUp(string uid, bool onOff)
+        {
+            DawOnPluginCompressorAutoMakeupMessage.Payload = stringBooleanPayLoad;
+
+            stringBooleanPayLoad.stringValue = uid;
+            stringBooleanPayLoad.boolValue = onOff;
+
+            SendTCPMessageToPlayers(DawOnPluginCompressorAutoMakeupMessage);
+        }
+
+        protected override void OnPluginEqStatus(string uid, string jsonString)
+        {
+            DawPluginEqStatusMessage.Payload = pluginEqStatusPayLoad;
+
+            pluginEqStatusPayLoad.uid = uid;
+            pluginEqStatusPayLoad.EqStatusJson = jsonString;
+
+            SendTCPMessageToPlayers(DawPluginEqStatusMessage);
+        }
+        protected override void OnPluginEqOn(string uid, bool onOff)
+        {
+            DawPluginEqOnMessage.Payload = stringBooleanPayLoad;
+
+            stringBooleanPayLoad.stringValue = uid;
+            stringBooleanPayLoad.boolValue = onOff;
+
+            SendTCPMessageToPlayers(DawPluginEqOnMessage);
+        }
+        protected override void OnPluginEqBandOn(string uid, int eqIndex, bool onOff)
+        {
+            DawPluginEqBandOnMessage.Payload = stringIntBooleanPayLoad;
+
+            stringIntBooleanPayLoad.stringValue = uid;
+            stringIntBooleanPayLoad.intValue = eqIndex;
+            stringIntBooleanPayLoad.boolValue = onOff;
+
+            SendTCPMessageToPlayers(DawPluginEqBandOnMessage);
+        }
+        protected override void OnPluginEqFreq(string uid, int eqIndex, float normalizedValue)
+        {
+            DawPluginEqFreqMessage.Payload = stringIntFloatPayLoad;
+
+            stringIntFloatPayLoad.stringValue = uid;
+            stringIntFloatPayLoad.intValue = eqIndex;
+            stringIntFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawPluginEqFreqMessage);
+        }
+        protected override void OnPluginEqQ(string uid, int eqIndex, float normalizedValue)
+        {
+            DawPluginEqQMessage.Payload = stringIntFloatPayLoad;
+
+            stringIntFloatPayLoad.stringValue = uid;
+            stringIntFloatPayLoad.intValue = eqIndex;
+            stringIntFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawPluginEqQMessage);
+        }
+        protected override void OnPluginEqGain(string uid, int eqIndex, float normalizedValue)
+        {
+            DawPluginEqGainMessage.Payload = stringIntFloatPayLoad;
+
+            stringIntFloatPayLoad.stringValue = uid;
+            stringIntFloatPayLoad.intValue = eqIndex;
+            stringIntFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawPluginEqGainMessage);
+        }
+        protected override void OnPluginEqSlope(string uid, int eqIndex, float normalizedValue)
+        {
+            DawPluginEqSlopeMessage.Payload = stringIntFloatPayLoad;
+
+            stringIntFloatPayLoad.stringValue = uid;
+            stringIntFloatPayLoad.intValue = eqIndex;
+            stringIntFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawPluginEqSlopeMessage);
+        }
+        protected override void OnPluginEqShape(string uid, int eqIndex, int shapeEnum)
+        {
+            DawPluginEqShapeMessage.Payload = stringIntIntPayLoad;
+
+            stringIntIntPayLoad.stringValue = uid;
+            stringIntIntPayLoad.intValue1 = eqIndex;
+            stringIntIntPayLoad.intValue2 = shapeEnum;
+
+            SendTCPMessageToPlayers(DawPluginEqShapeMessage);
+        }
+
+        protected override void OnPluginPingEvt(string uid)
+        {
+            DawPluginPingMessage.Payload = stringIntPayLoad;
+
+            stringIntPayLoad.stringValue = uid;
+
+            SendUDPMessageToPlayers(DawPluginPingMessage);
+        }
+
+        //<summary>Plugin Utilities/Info>
+        protected override void OnPluginProximity(string uid, float normalizedValue)
+        {
+            DawPluginProximityMessage.Payload = dawPluginNormalizedValuePayLoad;
+
+            dawPluginNormalizedValuePayLoad.uid = uid;
+            dawPluginNormalizedValuePayLoad.value = normalizedValue;
+            SendUDPMessageToPlayers(DawPluginProximityMessage);
+        }
+        protected override void OnPluginColor(string uid, int ARGB)
+        {
+            DawPluginColorMessage.Payload = dawPluginColorMessagePayLoad;
+
+            dawPluginColorMessagePayLoad.uid = uid;
+            dawPluginColorMessagePayLoad.ARGB = ARGB;
+
+            SendTCPMessageToPlayers(DawPluginColorMessage);
+        }
+        protected override void OnPluginTimeCode(int hours, int minute, int second)
+        {
+            DawPluginTimeCodeMessage.Payload = dawPluginTimeCodeMessagePayLoad;
+
+            dawPluginTimeCodeMessagePayLoad.hours = hours;
+            dawPluginTimeCodeMessagePayLoad.minute = minute;
+            dawPluginTimeCodeMessagePayLoad.second = second;
+
+            SendUDPMessageToPlayers(DawPluginTimeCodeMessage);
+        }
+        protected override void OnPluginBarsBeats(int measure, int beat, int sixteenth)
+        {
+            DawPluginBarsBeatsMessage.Payload = dawPluginBarsBeatsMessagePayLoad;
+
+            dawPluginBarsBeatsMessagePayLoad.measure = measure;
+            dawPluginBarsBeatsMessagePayLoad.beat = beat;
+            dawPluginBarsBeatsMessagePayLoad.sixteenth = sixteenth;
+
+            SendUDPMessageToPlayers(DawPluginBarsBeatsMessage);
+        }
+        protected override void OnPluginDetail(string uid, string trackName, int channelCount)
+        {
+            DawSendPluginDetailMessage.Payload = dawSendPluginDetailMessagePayLoad;
+
+            dawSendPluginDetailMessagePayLoad.uid = uid;
+            dawSendPluginDetailMessagePayLoad.trackName = trackName;
+            dawSendPluginDetailMessagePayLoad.channelCount = channelCount;
+
+            SendTCPMessageToPlayers(DawSendPluginDetailMessage);
+        }
+        protected override void OnPluginList(string seralizedList)
+        {
+            DawPluginListMessage.Payload = dawPluginListMessagePayLoad;
+
+            dawPluginListMessagePayLoad.seralizedList = seralizedList;
+
+            SendTCPMessageToPlayers(DawPluginListMessage);
+        }
+        protected override void OnPluginVolumeChange(string uid, float normalizedValue)
+        {
+            DawPluginVolumeChangeMessage.Payload = dawPluginVolumeChangeMessagePayLoad;
+
+            dawPluginVolumeChangeMessagePayLoad.uid = uid;
+            dawPluginVolumeChangeMessagePayLoad.value = normalizedValue;
+
+            SendUDPMessageToPlayers(DawPluginVolumeChangeMessage);
+        }
+        protected override void OnPluginMute(string uid, bool onOff)
+        {
+            DawPluginMuteMessage.Payload = dawPluginBooleanPayLoad;
+            dawPluginBooleanPayLoad.stringValue = uid;
+            dawPluginBooleanPayLoad.boolValue = onOff;
+
+            SendTCPMessageToPlayers(DawPluginMuteMessage);
+        }
+        protected override void OnPluginSolo(string uid, bool onOff)
+        {
+            DawPluginSoloMessage.Payload = dawPluginBooleanPayLoad;
+            dawPluginBooleanPayLoad.stringValue = uid;
+            dawPluginBooleanPayLoad.boolValue = onOff;
+
+            SendTCPMessageToPlayers(DawPluginSoloMessage);
+        }
+        protected override void OnPluginPan(string uid, float normalizedValue)
+        {
+            DawPluginPanMonoMessage.Payload = dawPluginNormalizedValuePayLoad;
+
+            dawPluginNormalizedValuePayLoad.uid = uid;
+            dawPluginNormalizedValuePayLoad.value = normalizedValue;
+
+            SendUDPMessageToPlayers(DawPluginPanMonoMessage);
+        }
+        protected override void OnPluginPanWidth(string uid, float normalizedValue)
+        {
+            DawPluginPanLeftMessage.Payload = dawPluginNormalizedValuePayLoad;
+
+            dawPluginNormalizedValuePayLoad.uid = uid;
+            dawPluginNormalizedValuePayLoad.value = normalizedValue;
+
+            SendUDPMessageToPlayers(DawPluginPanLeftMessage);
+        }
+        protected override void OnPluginMetering(string uid, float leftValuePre, float rightValuePre, float leftValuePost, float rightValuePost)
+        {
+            DawPluginMeterMessage.Payload = dawPluginMeterMessagePayLoad;
+
+            dawPluginMeterMessagePayLoad.uid = uid;
+            dawPluginMeterMessagePayLoad.leftValuePre = leftValuePre;
+            dawPluginMeterMessagePayLoad.rightValuePre = rightValuePre;
+            dawPluginMeterMessagePayLoad.leftValuePost = leftValuePost;
+            dawPluginMeterMessagePayLoad.rightValuePost = rightValuePost;
+
+            SendUDPMessageToPlayers(DawPluginMeterMessage);
+        }
+        protected override void OnPluginFFT(string uid, string valueString)
+        {
+            DawPluginFFTMessage.Payload = dawPluginFFTMessagePayLoad;
+
+            dawPluginFFTMessagePayLoad.uid = uid;
+            dawPluginFFTMessagePayLoad.fftValueString = valueString;
+
+            SendUDPMessageToPlayers(DawPluginFFTMessage);
+        }
+        protected override void OnTransport(int transport, bool onOff)
+        {
+            DawTransportMessage.Payload = intBoolPayLoad;
+            intBoolPayLoad.intValue = transport;
+            intBoolPayLoad.boolValue = onOff;
+            SendTCPMessageToPlayers(DawTransportMessage);
+        }
+
+        protected override void OnAutoModeFlash(int trackIndex, int autoMode, bool onOff)
+        {
+        }
+        protected override void OnGetAutoStatus(int trackIndex, int autoMode)
+        {
+            DawOnAutomationMessage.Payload = twoIntPayLoad;
+            twoIntPayLoad.intValueOne = trackIndex;
+            twoIntPayLoad.intValueTwo = autoMode;
+            SendTCPMessageToPlayers(DawOnAutomationMessage);
+        }
+        protected override void OnTrackName(int trackIndex, string trackName, int displayPosition)
+        {
+            DawTrackNameMessage.Payload = trackNamePayLoad;
+            trackNamePayLoad.track_index = trackIndex;
+            trackNamePayLoad.track_name = trackName;
+            trackNamePayLoad.display_position = displayPosition;
+
+            SendTCPMessageToPlayers(DawTrackNameMessage);
+        }
+        protected override void OnSolo(int trackIndex, bool onOff)
+        {
+            DawSoloMessage.Payload = intBoolPayLoad;
+            intBoolPayLoad.intValue = trackIndex;
+            intBoolPayLoad.boolValue = onOff;
+            SendTCPMessageToPlayers(DawSoloMessage);
+
+        }
+        protected override void OnMuteVolume(int trackIndex, bool onOff)
+        {
+            DawMuteVolumeMessage.Payload = intBoolPayLoad;
+            intBoolPayLoad.intValue = trackIndex;
+            intBoolPayLoad.boolValue = onOff;
+            SendTCPMessageToPlayers(DawMuteVolumeMessage);
+        }
+        protected override void OnRecordReady(int trackIndex, bool onOff)
+        {
+            DawRecordReadyMessage.Payload = intBoolPayLoad;
+            intBoolPayLoad.intValue = trackIndex;
+            intBoolPayLoad.boolValue = onOff;
+            SendTCPMessageToPlayers(DawRecordReadyMessage);
+        }
+        protected override void OnPeakLevel(int trackIndex, int leftOrRight, int peakValue)
+        {
+            DawVuMeterMessage.Payload = peakLevelPayLoad;
+            peakLevelPayLoad.trackIndex = trackIndex;
+            peakLevelPayLoad.leftOrRight = leftOrRight;
+            peakLevelPayLoad.peakValue = peakValue;
+            SendUDPMessageToPlayers(DawVuMeterMessage);
+        }
+        protected override void OnVPotLEDRing(int trackIndex, bool vpot_center_led, int vPOTMode, int vpot_position)
+        {
+            DawVPotLEDMessage.Payload = VPotLEDPayLoad;
+            VPotLEDPayLoad.trackIndex = trackIndex;
+            VPotLEDPayLoad.vPotcenterled = vpot_center_led;
+            VPotLEDPayLoad.vPotMode = vPOTMode;
+            VPotLEDPayLoad.vpotPosition = vpot_position;
+            SendUDPMessageToPlayers(DawVPotLEDMessage);
+        }
+        protected override void OnFaderMoved(int trackIndex, float normalizedValue)
+        {
+            DawVolMoveMessage.Payload = trackValuePayLoad;
+            trackValuePayLoad.consoleNeutralTrackIndex = trackIndex;
+            trackValuePayLoad.normalizedValue = normalizedValue;
+            SendUDPMessageToPlayers(DawVolMoveMessage);
+        }
+        protected override void OnCurrentModeUpdate(int consoleIndex, int currentSendMode)
+        {
+            DawCurrentModeUpdateMessage.Payload = twoIntPayLoad;
+            twoIntPayLoad.intValueOne = consoleIndex;
+            twoIntPayLoad.intValueTwo = currentSendMode;
+            SendTCPMessageToPlayers(DawCurrentModeUpdateMessage);
+        }
+        protected override void OnMasterMeter(int audioChannel, int peakLevel, float normalizedValue)
+        {
+            DawMasterMeterMessage.Payload = consoleTrackValuePayLoad;
+            consoleTrackValuePayLoad.consoleIndex = audioChannel;
+            consoleTrackValuePayLoad.trackIndex = peakLevel;
+            consoleTrackValuePayLoad.normalizedValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawMasterMeterMessage);
+        }
+        protected override void OnUndo()
+        {
+            SendTCPMessageToPlayers(DawUndoMessage);
+        }
+        protected override void OnRedo()
+        {
+            SendTCPMessageToPlayers(DawRedoMessage);
+        }
+        protected override void OnMasterVolFaderMoved(float normalizedValue)
+        {
+            DawMasterVolMoveMessage.Payload = floatPayLoad;
+            floatPayLoad.floatValue = normalizedValue;
+            SendUDPMessageToPlayers(DawMasterVolMoveMessage);
+        }
+        protected override void OnMasterPan(float normalizedValue)
+        {
+            DawMasterPanMessage.Payload = floatPayLoad;
+            floatPayLoad.floatValue = normalizedValue;
+            SendUDPMessageToPlayers(DawMasterPanMessage);
+        }
+        protected override void OnPan(int trackIndex, float normalizedValue)
+        {
+            DawPanMessage.Payload = trackValuePayLoad;
+            trackValuePayLoad.consoleNeutralTrackIndex = trackIndex;
+            trackValuePayLoad.normalizedValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawPanMessage);
+        }
+
+        protected override void OnTempo(float normalizedValue)
+        {
+            DawTempoMessage.Payload = floatPayLoad;
+            floatPayLoad.floatValue = normalizedValue;
+            SendTCPMessageToPlayers(DawTempoMessage);
+        }
+
+        protected override void OnTime(float normalizedValue)
+        {
+            DawTimeMessage.Payload = floatPayLoad;
+            floatPayLoad.floatValue = normalizedValue;
+            SendTCPMessageToPlayers(DawTimeMessage);
+        }
+        protected override void OnState(float tempoVal, int overdubVal)
+        {
+            DawStateMessage.Payload = trackValuePayLoad;
+            trackValuePayLoad.normalizedValue = tempoVal;
+            trackValuePayLoad.consoleNeutralTrackIndex = overdubVal;
+
+            SendTCPMessageToPlayers(DawStateMessage);
+        }
+        protected override void OnSendGet(string allsendStatus)
+        {
+            DawSendGetMessage.Payload = stringPayLoad;
+            stringPayLoad.stringValue = allsendStatus;
+            SendTCPMessageToPlayers(DawSendGetMessage);
+        }
+        protected override void OnFlipMode(bool isFliped)
+        {
+            DawOnFlipModeMessage.Payload = boolPayLoad;
+            boolPayLoad.boolValue = isFliped;
+
+            SendTCPMessageToPlayers(DawOnFlipModeMessage);
+        }
+        protected override void RequestHeadsetType()
+        {
+            SendTCPMessageToPlayers(DawHeadSetTypeRequestMessage);
+        }
+        protected override void OnDawType(int dAWProfile, int consoleCount)
+        {
+            DawProfileMessage.Payload = twoIntPayLoad;
+            twoIntPayLoad.intValueOne = dAWProfile;
+            twoIntPayLoad.intValueTwo = consoleCount;
+            SendTCPMessageToPlayers(DawProfileMessage);
+        }
+
+        protected override void SendInteractableSpawnList(string seralizedKeys)
+        {
+            HubInteractableSpawnListMessage.Payload = stringPayLoad;
+
+            stringPayLoad.stringValue = seralizedKeys;
+
+            SendTCPMessageToPlayers(HubInteractableSpawnListMessage);
+        }
+
+        protected override void SendInteractablePositionAndRotation(string seralizedData)
+        {
+            HubInteractablePositionMessage.Payload = stringPayLoad;
+            stringPayLoad.stringValue = seralizedData;
+
+            SendTCPMessageToPlayers(HubInteractablePositionMessage);
+        }
+
+        protected override void DoAPing(string version, string localIp, int localPort, string targetIp, int targetPort, bool forceConnect, int deviceType, string deviceName)
+        {
+        }
+
+        protected override void SendMidiMessage(int type, int toolIndex, int noteIndex, float normalizedValue)
+        {
+            DawSendMidiMessage.Payload = midiPayLoad;
+
+            midiPayLoad.type = type;
+            midiPayLoad.toolIndex = toolIndex;
+            midiPayLoad.noteIndex = noteIndex;
+            midiPayLoad.normalizedValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawSendMidiMessage);
+        }
+
+        protected override void OnDolbyMidiMessage(string uid, int index, float normalizedValue)
+        {
+            DawDolbyMidiMessage.Payload = stringIntFloatPayLoad;
+
+            stringIntFloatPayLoad.stringValue = uid;
+            stringIntFloatPayLoad.intValue = index;
+            stringIntFloatPayLoad.floatValue = normalizedValue;
+
+            SendUDPMessageToPlayers(DawDolbyMidiMessage);
+        }
+
+        protected override void DolbySendSphereList(string uid)
+        {
+            DawDolbySphereListMessage.Payload = stringPayLoad;
+
+            stringPayLoad.stringValue = uid;
+
+            SendTCPMessageToPlayers(DawDolbySphereListMessage);
+        }
+        protected override void DolbySendSphereDetail(string uid, string trackName)
+        {
+            DawDolbySphereDetailMessage.Payload = dolbySphereDetailPayLoad;
+
+            dolbySphereDetailPayLoad.uid = uid;
+            dolbySphereDetailPayLoad.trackName = trackName;
+
+            SendTCPMessageToPlayers(DawDolbySphereDetailMessage);
+        }
+    }
+}

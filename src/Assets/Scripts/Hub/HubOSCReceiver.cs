@@ -1,0 +1,66 @@
+using System;
+using OscJack;
+using UnityEngine;
+
+namespace LanleVik.Network
+{
+    public class HubOSCReceiver : HubNetworkReceiver
+    {
+        public OscIn oscIn;
+
+        protected override void Awake()
+        {
+            base.Awake();
+
+            MapOSCin();
+        }
+
+        public override void OpenPort(int port, string localIp)
+        {
+            oscIn.Open(port, "");
+        }
+
+        public override void ClosePort()
+        {
+            oscIn.Close();
+        }
+
+        protected override string GetLocalIP()
+        {
+            return OscIn.localIpAddress;
+        }
+
+        private void MapOSCin()
+        {
+            oscIn.MapAnyMessage(ParseOSCIn);
+        }
+
+        private void ParseOSCIn(OscMessage incomingMessage)
+        {
+            string[] command = incomingMessage.address.Split('/');
+
+            if (command[1] != companyPrefix)
+                return;
+
+            if (int.Parse(command[2]) == 0 && IsDawReadyToReceiveCommand() == false)
+            {
+                if (Debug.isDebugBuild)
+                    Debug.LogError("DawController not ready to process command yet");
+
+                return;
+            }
+
+
+            string name = null;
+            if (command.Length >= 5)
+                name = command[4];
+
+            PlayerCommands playerCommands = (PlayerCommands) int.Parse(command[3]);
+            
+            RouteActions(name, playerCommands, incomingMessage, NetworkProtocol.OSC);
+
+        }
+
+
+    }
+}

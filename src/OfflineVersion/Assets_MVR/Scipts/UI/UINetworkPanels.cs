@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+namespace LanleVik.UI
+{
+	public class UINetworkPanels : UIPanel
+	{}
+}

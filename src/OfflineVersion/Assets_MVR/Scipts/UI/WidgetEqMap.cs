@@ -1,0 +1,8 @@
+using UnityEngine;
+using LanleVik.Profiles;
+
+namespace LanleVik.UI
+{
+    public class WidgetEqMap : WidgetMapArea
+    {}
+}

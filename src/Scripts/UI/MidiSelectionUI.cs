@@ -1,0 +1,200 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+using ForieroEngine.MIDIUnified;
+using ForieroEngine.MIDIUnified.Plugins;
+using ForieroEngine.Extensions;
+using System.Collections.Generic;
+using LanleVik;
+
+public class MidiSelectionUI_LandaRa : MonoBehaviour
+{
+    [SerializeField] private HubDawProfileManager hubDawProfileManager;
+    public RectTransform midiPanel;
+    public RectTransform inPanel, outPanel;
+    [SerializeField] private GameObject loadingScreen;
+    public Color connectedColor, disconnectedColor;
+    public GameObject PREFAB_MidiDeviceButton;
+
+    int _minWidth = 600;
+    int _minHeight = 100;
+    public int minWidth = 600;
+    public int widthMargin = 10;
+    public int minHeight = 100;
+    public List<MidiSelectionUIDeviceButton_LandaRa> INs = new List<MidiSelectionUIDeviceButton_LandaRa>();
+    public List<MidiSelectionUIDeviceButton_LandaRa> OUTs = new List<MidiSelectionUIDeviceButton_LandaRa>();
+
+    IEnumerator Start()
+    {
+        yield return new WaitWhile(IsStillInitializing);
+        yield return null;
+        Init();
+    }
+
+    bool IsStillInitializing()
+    {
+        if (!MIDI.initialized || !LanleVik.Utilities.MidiVirtualPortCreator.Instance.isVirtualPortCreated)
+        {
+            loadingScreen.SetActive(true);
+            return true;
+        }
+        return false;
+    }
+
+    private void OnApplicationQuit()
+    {
+        CloseVirtualPorts();
+    }
+
+    private void CloseVirtualPorts()
+    {
+        MidiINPlugin.CloseVirtualPorts(false);
+        MidiOUTPlugin.CloseVirtualPorts(false);
+    }
+
+    void Init()
+    {
+        foreach (MidiSelectionUIDeviceButton_LandaRa go in INs)
+        {
+            Destroy(go.gameObject);
+        }
+        foreach (MidiSelectionUIDeviceButton_LandaRa go in OUTs)
+        {
+            Destroy(go.gameObject);
+        }
+        INs = new List<MidiSelectionUIDeviceButton_LandaRa>();
+        OUTs = new List<MidiSelectionUIDeviceButton_LandaRa>();
+
+        _minHeight = minHeight;
+        _minWidth = minWidth;
+        for (int i = 0; i < MidiINPlugin.GetDeviceCount(); i++)
+        {
+            if (!DefaultVirtualPorts.IsPortVirtualOutPort(MidiINPlugin.GetDeviceName(i)))
+            {
+                GameObject go_button = Instantiate(PREFAB_MidiDeviceButton);
+                go_button.transform.SetParent(inPanel, false);
+                MidiSelectionUIDeviceButton_LandaRa button = go_button.GetComponent<MidiSelectionUIDeviceButton_LandaRa>();
+                button.device = MidiSelectionUIDeviceButton_LandaRa.Device.IN;
+                button.midiSelectionUI = this;
+                button.text.text = MidiINPlugin.GetDeviceName(i);
+                bool connected = false;
+                foreach (MidiDevice md in MidiINPlugin.connectedDevices)
+                {
+                    if (md.name == button.text.text)
+                    {
+                        connected = true;
+                    }
+                }
+                button.connected = connected;
+                if (connected) button.image.color = connectedColor;
+                else button.image.color = disconnectedColor;
+                INs.Add(button);
+            }
+        }
+
+        for (int i = 0; i < MidiOUTPlugin.GetDeviceCount(); i++)
+        {
+            if (!DefaultVirtualPorts.IsPortVirtualInPort(MidiOUTPlugin.GetDeviceName(i)))
+            {
+                GameObject go_button = Instantiate(PREFAB_MidiDeviceButton);
+                go_button.transform.SetParent(outPanel, false);
+                MidiSelectionUIDeviceButton_LandaRa button = go_button.GetComponent<MidiSelectionUIDeviceButton_LandaRa>();
+                button.device = MidiSelectionUIDeviceButton_LandaRa.Device.OUT;
+                button.midiSelectionUI = this;
+                button.text.text = MidiOUTPlugin.GetDeviceName(i);
+                bool connected = false;
+                foreach (MidiDevice md in MidiOUTPlugin.connectedDevices)
+                {
+                    if (md.name == button.text.text)
+                    {
+                        connected = true;
+                    }
+                }
+                button.connected = connected;
+                if (connected) button.image.color = connectedColor;
+                else button.image.color = disconnectedColor;
+                OUTs.Add(button);
+            }
+        }
+
+        //GRAPHIC
+        midiPanel.SetSize(new Vector2(_minWidth, _minHeight));
+
+        //CHECK Duplicate:
+        hubDawProfileManager.CheckPortDuplicate();
+
+        loadingScreen.SetActive(false);
+    }
+
+    public void OnDeviceClick(MidiSelectionUIDeviceButton_LandaRa button)
+    {
+        if (button.connected)
+        {
+            switch (button.device)
+            {
+                case MidiSelectionUIDeviceButton_LandaRa.Device.IN:
+
+                    MidiINPlugin.DisconnectDeviceByName(button.text.text, false);
+                    button.image.color = disconnectedColor;
+                    button.connected = false;
+
+                    MidiINPlugin.StoreConnections();
+
+                    break;
+                case MidiSelectionUIDeviceButton_LandaRa.Device.OUT:
+
+                    MidiOUTPlugin.DisconnectDeviceByName(button.text.text, false);
+                    button.image.color = disconnectedColor;
+                    button.connected = false;
+
+                    MidiOUTPlugin.StoreConnections();
+
+                    break;
+            }
+
+        }
+        else
+        {
+
+            switch (button.device)
+            {
+                case MidiSelectionUIDeviceButton_LandaRa.Device.IN:
+
+                    if (MidiINPlugin.ConnectDeviceByName(button.text.text, false) != null)
+                    {
+                        button.image.color = connectedColor;
+                        button.connected = true;
+
+                        MidiINPlugin.StoreConnections();
+
+                    }
+
+                    break;
+                case MidiSelectionUIDeviceButton_LandaRa.Device.OUT:
+
+                    if (MidiOUTPlugin.ConnectDeviceByName(button.text.text, false) != null)
+                    {
+                        button.image.color = connectedColor;
+                        button.connected = true;
+
+                        MidiOUTPlugin.StoreConnections();
+
+                    }
+
+                    break;
+            }
+        }
+    }
+
+    public void Reset()
+    {
+        MidiOut.AllSoundOff(-1);
+        MidiOut.ResetAllControllers(-1);
+    }
+
+    public void Refresh()
+    {
+        MIDI.RefreshMidiIO();
+        Init();
+    }
+}

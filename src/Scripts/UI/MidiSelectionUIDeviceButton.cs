@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ForieroEngine.MIDIUnified.Plugins;
+
+public class MidiSelectionUIDeviceButton_LandaRa : MonoBehaviour
+{
+    public enum Device { IN, OUT }
+    public MidiSelectionUI_LandaRa midiSelectionUI;
+    public Device device;
+    public Text text;
+    public Image image;
+    public bool connected;
+
+    public void OnClick()
+    {
+        midiSelectionUI.OnDeviceClick(this);
+    }
+}

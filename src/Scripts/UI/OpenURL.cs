@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace LanleVik.UI
+{
+    public class OpenURL : MonoBehaviour
+    {
+        [SerializeField]
+        string url;
+
+
+        public void GoToURL()
+        {
+            Application.OpenURL(url);
+        }
+    }
+}

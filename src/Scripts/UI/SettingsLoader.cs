@@ -1,0 +1,12 @@
+using LanleVik;
+using UnityEngine;
+
+public class SettingsLoader : MonoBehaviour
+{
+    public Transform detailsParent;
+
+    public void LoadSettings()
+    {
+        GameFileManager.Load();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ShowPersistentDataPath : MonoBehaviour
+{
+    void Start()
+    {
+        Debug.Log("App DataPath: " + Application.persistentDataPath);
+    }
+}

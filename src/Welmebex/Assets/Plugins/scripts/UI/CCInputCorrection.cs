@@ -1,0 +1,11 @@
+using LanleVik;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace LanleVik.UI
+{
+    public class CCInputCorrection:MonoBehaviour
+    {
+    }
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace LanleVik.UI
+{
+    public class HUBMidiPanel : UIPanel
+    {
+    }
+}
