@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Events;
 
-using LanleVik.Configuration;
 using LanleVik.Utilities;
 using LanleVik.Profiles;
 using BraraRio;
@@ -154,7 +153,7 @@ namespace LanleVik.Network
 
             if (MethodDictionary[command].sharedMethod != null)//! commands don't have a message parameters
                 MethodDictionary[command].sharedMethod.Invoke();
-            else if (networkProtocol == NetworkProtocol.Osc)
+            else if (networkProtocol == NetworkProtocol.OSC)
                 MethodDictionary[command].oscMethod.Invoke((OscMessage)incomingMessage);
             else
                 MethodDictionary[command].protobufMethod.Invoke((LanleVikMessage)incomingMessage);
@@ -791,7 +790,7 @@ namespace LanleVik.Network
             int SendMode = GetIntValue(2, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
 
-            HubInbound_S.Instance.InvokeGetAllSendsEvt(consoleIndex, SendMode, trackIndex);
+            HubInbound_S.Instance.InvokeGetAllSendsEvt(trackIndex, SendMode, consoleIndex);
         }
 
         void GetSends(LanleVikMessage incomingMessage)
@@ -801,7 +800,7 @@ namespace LanleVik.Network
             int trackIndex = payload.trackIndex;
             int sendModeIndex = payload.enumValue;
 
-            HubInbound_S.Instance.InvokeGetAllSendsEvt(consoleIndex, trackIndex, sendModeIndex);
+            HubInbound_S.Instance.InvokeGetAllSendsEvt(trackIndex, sendModeIndex, consoleIndex);
         }
 
         void PlayerCmdTrackNames()

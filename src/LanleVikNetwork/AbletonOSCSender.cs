@@ -1,5 +1,4 @@
 using UnityEngine;
-using enTilde;
 
 namespace LanleVik.Network
 {

@@ -1,4 +1,3 @@
-using enTilde;
 using LanleVik.Utilities;
 using System.Collections.Generic;
 using LanleVik.UI;

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 using LanleVik.Profiles;
-using LanleVik.Managers;
 using LanleVik.Utilities;
 
 
@@ -703,6 +702,16 @@ namespace LanleVik.Profiles
 		}
 
 
+
+		public override void GetSetTempo(float normalizedValue)
+		{
+			if (normalizedValue < 0) abletonManager.abletonOSCSender.GetTempo(); else abletonManager.abletonOSCSender.Tempo(normalizedValue);
+		}
+
+		public override void GetSetTime(float normalizedValue)
+		{
+			if (normalizedValue < 0) abletonManager.abletonOSCSender.GetTime(); else abletonManager.abletonOSCSender.Time(normalizedValue);
+		}
 
 		protected override void GetSends(int trackIndex, int sendId, int consoleIndex = -1)
 		{

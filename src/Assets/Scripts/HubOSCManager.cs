@@ -1,5 +1,4 @@
 using UnityEngine;
-using OscJack;
 using LanleVik.ScriptableObjects;
 using UnityEngine.Events;
 

@@ -574,7 +574,7 @@ namespace LanleVik.Utilities
         public event MasterPanMovedEvent MasterPanMovedEvt;
 
 
-        public delegate void GetAllSendsEvent(int trackId, int consoleIndex, int sendIndex);
+        public delegate void GetAllSendsEvent(int trackId, int sendIndex, int consoleIndex);
         public event GetAllSendsEvent GetAllSendsEvt;
 
         public delegate void GetTrackVolEvent(int trackId, int consoleIndex);
@@ -583,9 +583,9 @@ namespace LanleVik.Utilities
         public delegate void GetPanValueEvent(int trackId, int consoleIndex);
         public event GetPanValueEvent GetPanValueEvt;
 
-        public void InvokeGetAllSendsEvt(int trackId, int consoleIndex, int sendIndex)
+        public void InvokeGetAllSendsEvt(int trackId, int sendIndex, int consoleIndex)
         {
-            GetAllSendsEvt?.Invoke(trackId, consoleIndex, sendIndex);
+            GetAllSendsEvt?.Invoke(trackId, sendIndex, consoleIndex);
         }
 
         public void InvokeGetTrackVolEvt(int trackId, int consoleIndex)

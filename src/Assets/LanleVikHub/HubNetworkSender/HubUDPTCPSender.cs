@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text;
 using System.Net.Sockets;
 using UnityEngine;
@@ -131,6 +132,39 @@ namespace LanleVik.Network
 
         UDPSender udpSender;
 
+        Dictionary<string, TCPSender> deviceTcpSenders = new Dictionary<string, TCPSender>();
+        Dictionary<string, UDPSender> deviceUdpSenders = new Dictionary<string, UDPSender>();
+
+        public override void CreateNewDevice(int port, string ip)
+        {
+            if (deviceTcpSenders.ContainsKey(ip))
+            {
+                return;
+            }
+            TCPSender deviceTcpSender = new TCPSender();
+            deviceTcpSender.name = ip;
+            deviceTcpSender.networkConnectionUpdates.AddListener(NetworkConnectionUpdated);
+            deviceTcpSender.OpenPort(port, ip);
+            deviceTcpSenders.Add(ip, deviceTcpSender);
+
+            UDPSender deviceUdpSender = new UDPSender();
+            deviceUdpSender.name = ip;
+            deviceUdpSender.OpenPort(port + 5, ip);
+            deviceUdpSenders.Add(ip, deviceUdpSender);
+        }
+
+        public override void DestroyClientDeviceSocket(string ip)
+        {
+            if (!deviceTcpSenders.ContainsKey(ip))
+            {
+                return;
+            }
+            deviceTcpSenders[ip].Close();
+            deviceUdpSenders[ip].Close();
+            deviceTcpSenders.Remove(ip);
+            deviceUdpSenders.Remove(ip);
+        }
+
         public override void OpenPort(int port, string ip)
         {
             if (tcpSender == null)
@@ -151,6 +185,10 @@ namespace LanleVik.Network
         {
             tcpSender.Close();
             udpSender.Close();
+            foreach (string ip in new List<string>(deviceTcpSenders.Keys))
+            {
+                DestroyClientDeviceSocket(ip);
+            }
 
             tcpSender = null;
             udpSender = null;
@@ -165,6 +203,10 @@ namespace LanleVik.Network
 
         private void SendTCPMessageToPlayers(LanleVikMessage message)
         {
+            foreach (TCPSender deviceTcpSender in deviceTcpSenders.Values)
+            {
+                deviceTcpSender.SendLanleVikTCPMessage(message);
+            }
             if (!tcpSender.SendLanleVikTCPMessage(message))
             {
                 DisplayOutgoingMessagesForDebug("Hub Failed sending Message");
@@ -175,6 +217,10 @@ namespace LanleVik.Network
 
         private void SendUDPMessageToPlayers(LanleVikMessage message)
         {
+            foreach (UDPSender deviceUdpSender in deviceUdpSenders.Values)
+            {
+                deviceUdpSender.SendLanleVikMessage(message);
+            }
             if (!udpSender.SendLanleVikMessage(message))
             {
                 DisplayOutgoingMessagesForDebug("Hub Failed sending Message");

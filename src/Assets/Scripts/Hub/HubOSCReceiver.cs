@@ -1,5 +1,4 @@
 using System;
-using OscJack;
 using UnityEngine;
 
 namespace LanleVik.Network

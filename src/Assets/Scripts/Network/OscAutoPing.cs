@@ -12,7 +12,7 @@ namespace LanleVik.Utilities
         [SerializeField] protected NetworkSwitcher networkSwitcher;
         [SerializeField] float sendRate = 1; /// ping once for very 1 second
         [SerializeField] LanleVikDeviceType MyDeviceType;
-        const string broadCastIP = "255.255.255.255";
+        [SerializeField] string broadCastIP = "255.255.255.255";
         [SerializeField] protected OscOut oscOut;
         [SerializeField] float elapsedTime;
         [SerializeField] float timeThreshold;

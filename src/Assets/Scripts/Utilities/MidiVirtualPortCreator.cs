@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using ForieroEngine.MIDIUnified;
+using Plugins = ForieroEngine.MIDIUnified.Plugins;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
@@ -49,7 +50,7 @@ namespace LanleVik.Utilities
         {
 
             yield return new WaitWhile(()=>!MIDI.initialized);
-            if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
+            if (Application.platform != RuntimePlatform.WindowsPlayer && Application.platform != RuntimePlatform.WindowsEditor)
             {
                 CreateVirtualPortAsync();
                 recreatVirtualPortButton.gameObject.SetActive(false);

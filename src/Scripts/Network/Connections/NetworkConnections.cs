@@ -1,6 +1,9 @@
+using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using ProtoBuf;
+using ProtoBuf.Meta;
 using UnityEngine;
 
 namespace BraraRio
@@ -51,6 +54,81 @@ namespace BraraRio
         public int Command { get; set; }
         [ProtoMember(3)]
         public LanleVikMessagePayload Payload { get; set; }
+
+        /// <summary>
+        /// The payload types, each sent as the protobuf subtype numbered by its place here (from 1): append only.
+        /// </summary>
+        static readonly Type[] payloadTypes =
+        {
+            typeof(StringIntFloatPayLoad),
+            typeof(PluginSuperMessagePayLoad),
+            typeof(DawPluginColorMessagePayLoad),
+            typeof(DawPluginTimeCodeMessagePayLoad),
+            typeof(DawPluginBarsBeatsMessagePayLoad),
+            typeof(DawSendPluginDetailMessagePayLoad),
+            typeof(DawPluginListMessagePayLoad),
+            typeof(DawPluginNormalizedValuePayLoad),
+            typeof(StringBooleanPayLoad),
+            typeof(StringIntPayLoad),
+            typeof(StringFloatPayLoad),
+            typeof(StringStringPayLoad),
+            typeof(StringIntBooleanPayLoad),
+            typeof(StringIntIntPayLoad),
+            typeof(PluginEQMessagePayLoad),
+            typeof(PluginEQSuperMessagePayLoad),
+            typeof(DawPluginMeterMessagePayLoad),
+            typeof(DawPluginFFTMessagePayLoad),
+            typeof(DawPluginEqStatusPayLoad),
+            typeof(IntPayLoad),
+            typeof(StringPayLoad),
+            typeof(FloatPayLoad),
+            typeof(BoolPayLoad),
+            typeof(IntBoolPayLoad),
+            typeof(TwoIntPayLoad),
+            typeof(TrackValuePayLoad),
+            typeof(ConsoleTrackValuePayLoad),
+            typeof(ConsoleTrackBoolPayLoad),
+            typeof(ConsoleTrackEnumPayLoad),
+            typeof(IncrementalPanPayLoad),
+            typeof(DawTrackNameMessagePayLoad),
+            typeof(DawPeakLevelMessagePayLoad),
+            typeof(DawVPotLEDMessagePayLoad),
+            typeof(InteractablePositionRotationPayLoad),
+            typeof(ProtoBufMidiMessagePayLoad),
+            typeof(ProtoBufDolbyMovementMessagePayLoad),
+            typeof(ProtoBufDolbySphereDetailMessagePayLoad)
+        };
+
+        /// <summary>
+        /// Tells protobuf-net the message and its payloads: each [ProtoMember] travels in the member's backing field,
+        /// as payloads expose only a getter (received) or only a setter (sent).
+        /// </summary>
+        static LanleVikMessage()
+        {
+            MetaType payload = RuntimeTypeModel.Default.Add(typeof(LanleVikMessagePayload), false);
+            for (int i = 0; i < payloadTypes.Length; i++)
+            {
+                payload.AddSubType(i + 1, payloadTypes[i]);
+                AddMembers(payloadTypes[i]);
+            }
+            AddMembers(typeof(LanleVikMessage));
+        }
+
+        static void AddMembers(Type type)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            MetaType meta = RuntimeTypeModel.Default.Add(type, false);
+            foreach (PropertyInfo property in type.GetProperties(flags))
+            {
+                ProtoMemberAttribute member = property.GetCustomAttribute<ProtoMemberAttribute>();
+                if (member == null)
+                    continue;
+                FieldInfo field = type.GetField("<" + property.Name + ">k__BackingField", flags) ?? type.GetField("_" + property.Name, flags | BindingFlags.IgnoreCase);
+                meta.Add(member.Tag, field != null ? field.Name : property.Name);
+            }
+        }
+
+        LanleVikMessage() { }
 
         public LanleVikMessage(int CommandType, int Command)
         {

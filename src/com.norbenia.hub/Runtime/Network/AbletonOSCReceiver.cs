@@ -1,6 +1,7 @@
 using LanleVik.Profiles;
 using LanleVik.Utilities;
 using ForieroEngine.MIDIUnified.SysEx;
+using HostControl = ForieroEngine.MIDIUnified.SysEx.HostControl;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

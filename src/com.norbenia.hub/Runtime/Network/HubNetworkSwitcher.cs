@@ -29,6 +29,7 @@ namespace LanleVik.Network
         [SerializeField] HubNetworkReceiver currentHubNetworkReceiver=null;
         [SerializeField] HubNetworkSender currentHubNetworkSender=null;        
         [SerializeField] NetworkProtocol currentNetworkProtocol;
+        [SerializeField] string localIpProbeAddress = "8.8.8.8";
 
         void Awake()
         {
@@ -139,7 +140,7 @@ namespace LanleVik.Network
                 // connect to a known IP so that local endpoint of the socket is bound
                 // this IP can be anything external, but probably something close to what your device connects to
                 // if using public IP or connecting to a 3rd party host IP, you may want to consider security implications
-                socket.Connect("8.8.8.8", 65530);
+                socket.Connect(localIpProbeAddress, 65530);
                 IPEndPoint endPoint = socket.LocalEndPoint as IPEndPoint;
                 localIP = endPoint.Address.ToString();
                 }

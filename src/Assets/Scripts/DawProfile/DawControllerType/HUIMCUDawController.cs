@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ForieroEngine.MIDIUnified;
-using ForieroEngine.MIDIUnified.DataV2;
 using ForieroEngine.MIDIUnified.SysEx.HostControl;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using ForieroEngine.MIDIUnified;
-using ForieroEngine.MIDIUnified.DataV2;
 using ForieroEngine.MIDIUnified.SysEx.HostControl;
 using UnityEngine;
 

@@ -59,9 +59,6 @@ public abstract class DawControllerBase{
         HubInbound_S.Instance.GetAllSendsEvt += GetSends;
         HubInbound_S.Instance.GetTrackVolEvt += GetVolValue;
         HubInbound_S.Instance.GetPanValueEvt += GetPanValue;
-        HubInbound_S.Instance.CueNextEvt += CueNext;
-        HubInbound_S.Instance.CuePrevEvt += CuePrev;
-        HubInbound_S.Instance.MasterVolFaderMoveEvt += MasterVolFaderMove;
     }
     #endregion
     #region UnSubscribeEvent
@@ -368,10 +365,10 @@ public abstract class DawControllerBase{
 
     }
 
-    public void GetSetTempo(float normalizedValue){
+    public virtual void GetSetTempo(float normalizedValue){
 
     }
-    public void GetSetTime(float normalizedValue){
+    public virtual void GetSetTime(float normalizedValue){
 
     }
 

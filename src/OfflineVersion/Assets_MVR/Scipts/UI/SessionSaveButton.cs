@@ -1,5 +1,4 @@
 using UnityEngine;
-using ForieroEngine.MIDI.Unified;
 namespace LanleVik.UI
 {
     public class SessionSaveButton : MonoBehaviour

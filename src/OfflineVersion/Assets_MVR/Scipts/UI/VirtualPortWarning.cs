@@ -1,5 +1,4 @@
 using UnityEngine;
-using LanleVik.Control;
 
 namespace LanleVik.UI
 {

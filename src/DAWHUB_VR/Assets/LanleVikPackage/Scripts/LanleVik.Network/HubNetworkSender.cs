@@ -1,4 +1,3 @@
-using LanleVik.IO;
 using LanleVik.Utilities;
 using UnityEngine;
 

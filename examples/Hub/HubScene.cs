@@ -1,0 +1,77 @@
+// The hub's scene, built in code: what the Unity editor's scene holds, with the serialized references between
+// its objects and the prefabs that Resources.Load asks for. Each area of the window is built in its own file.
+using System.IO;
+using LanleVik;
+using LanleVik.UI;
+using UnityEngine;
+
+namespace Hub
+{
+    public class HubSettings
+    {
+        /// <summary>Application.persistentDataPath: ControlRoom-data.gd, the sessions and PlayerPrefs.</summary>
+        public string DataPath = Path.Combine(Directory.GetCurrentDirectory(), "hub-data");
+
+        /// <summary>The vendor's site (WpApi.siteUrl); its REST API is under wp-json/.</summary>
+        public string WordPressUrl = "http://127.0.0.1:8088/";
+
+        /// <summary>Where the Protobuf sender aims (HubNetworkSwitcher's target): TCP on this port, UDP on port + 5.</summary>
+        public int TargetPort = 8600;
+    }
+
+    public partial class HubScene
+    {
+        public HubSettings Settings;
+        public GameObject Managers, Window, Prefabs;
+        public HUBMain Main;
+
+        /// <summary>Starts the player on a fresh world and loads the hub's scene into it, as the Unity player does.</summary>
+        public static HubScene Start(HubSettings settings)
+        {
+            Directory.CreateDirectory(settings.DataPath);
+            Player.Reset(settings.DataPath);
+            Player.RunInitializeOnLoadMethods(typeof(HUBMain).Assembly);
+            WpApi.siteUrl = settings.WordPressUrl;
+            WpApi.hostUrl = settings.WordPressUrl + "wp-json/";
+            var scene = new HubScene { Settings = settings };
+            scene.Build();
+            return scene;
+        }
+
+        void Build()
+        {
+            Prefabs = Kit.Node("Prefabs", null, false);
+            Managers = Kit.Node("Managers", null, false);
+            Window = Kit.Node("Window", null, false);
+            Main = Kit.Add<HUBMain>("HUB Main", Window.transform);
+            Main.detailsParent = Kit.Node("Details", Main.transform, false).transform;
+
+            BuildManagers();
+            BuildNetwork();
+            BuildDaw();
+            BuildSettings();
+            BuildTools();
+            BuildDolby();
+            BuildPlugin();
+            BuildAccount();
+            BuildNews();
+            BuildHelp();
+            BuildDebug();
+
+            Managers.SetActive(true);
+            Window.SetActive(true);
+        }
+
+        partial void BuildManagers();
+        partial void BuildNetwork();
+        partial void BuildDaw();
+        partial void BuildSettings();
+        partial void BuildTools();
+        partial void BuildDolby();
+        partial void BuildPlugin();
+        partial void BuildAccount();
+        partial void BuildNews();
+        partial void BuildHelp();
+        partial void BuildDebug();
+    }
+}

@@ -1,0 +1,173 @@
+namespace LanleVik.Profiles
+{
+    public enum InteractableType
+    {
+        bff,
+        spatialMixer,
+        drum,
+        eq,
+        fxCube,
+        console,
+        dolbyBox,
+        pluginTablet,
+        spectralizer
+    }
+
+    /// <summary>
+    /// MIDI notes (and CC numbers), each member's value its MIDI number: C1 is 36.
+    /// </summary>
+    public enum NoteOctavesEnum
+    {
+        Cm2 = 0,
+        Csm2 = 1,
+        Dm2 = 2,
+        Ebm2 = 3,
+        Em2 = 4,
+        Fm2 = 5,
+        Fsm2 = 6,
+        Gm2 = 7,
+        Abm2 = 8,
+        Am2 = 9,
+        Bbm2 = 10,
+        Bm2 = 11,
+        Cm1 = 12,
+        Csm1 = 13,
+        Dm1 = 14,
+        Ebm1 = 15,
+        Em1 = 16,
+        Fm1 = 17,
+        Fsm1 = 18,
+        Gm1 = 19,
+        Abm1 = 20,
+        Am1 = 21,
+        Bbm1 = 22,
+        Bm1 = 23,
+        C0 = 24,
+        Cs0 = 25,
+        D0 = 26,
+        Eb0 = 27,
+        E0 = 28,
+        F0 = 29,
+        Fs0 = 30,
+        G0 = 31,
+        Ab0 = 32,
+        A0 = 33,
+        Bb0 = 34,
+        B0 = 35,
+        C1 = 36,
+        Cs1 = 37,
+        D1 = 38,
+        Eb1 = 39,
+        E1 = 40,
+        F1 = 41,
+        Fs1 = 42,
+        G1 = 43,
+        Ab1 = 44,
+        A1 = 45,
+        Bb1 = 46,
+        B1 = 47,
+        C2 = 48,
+        Cs2 = 49,
+        D2 = 50,
+        Eb2 = 51,
+        E2 = 52,
+        F2 = 53,
+        Fs2 = 54,
+        G2 = 55,
+        Ab2 = 56,
+        A2 = 57,
+        Bb2 = 58,
+        B2 = 59,
+        C3 = 60,
+        Cs3 = 61,
+        D3 = 62,
+        Eb3 = 63,
+        E3 = 64,
+        F3 = 65,
+        Fs3 = 66,
+        G3 = 67,
+        Ab3 = 68,
+        A3 = 69,
+        Bb3 = 70,
+        B3 = 71,
+        C4 = 72,
+        Cs4 = 73,
+        D4 = 74,
+        Eb4 = 75,
+        E4 = 76,
+        F4 = 77,
+        Fs4 = 78,
+        G4 = 79,
+        Ab4 = 80,
+        A4 = 81,
+        Bb4 = 82,
+        B4 = 83,
+        C5 = 84,
+        Cs5 = 85,
+        D5 = 86,
+        Eb5 = 87,
+        E5 = 88,
+        F5 = 89,
+        Fs5 = 90,
+        G5 = 91,
+        Ab5 = 92,
+        A5 = 93,
+        Bb5 = 94,
+        B5 = 95,
+        C6 = 96,
+        Cs6 = 97,
+        D6 = 98,
+        Eb6 = 99,
+        E6 = 100,
+        F6 = 101,
+        Fs6 = 102,
+        G6 = 103,
+        Ab6 = 104,
+        A6 = 105,
+        Bb6 = 106,
+        B6 = 107,
+        C7 = 108,
+        Cs7 = 109,
+        D7 = 110,
+        Eb7 = 111,
+        E7 = 112,
+        F7 = 113,
+        Fs7 = 114,
+        G7 = 115,
+        Ab7 = 116,
+        A7 = 117,
+        Bb7 = 118,
+        B7 = 119,
+        C8 = 120,
+        Cs8 = 121,
+        D8 = 122,
+        Eb8 = 123,
+        E8 = 124,
+        F8 = 125,
+        Fs8 = 126,
+        G8 = 127,
+        undefined = -1
+    }
+
+    /// <summary>
+    /// The DAW profile, as indexed by the DAW dropdown.
+    /// </summary>
+    public enum DAWProfile
+    {
+        PROTOOLS_HUI,
+        Ableton_OSC,
+        MidiOnly,
+        Demo
+    }
+
+    public enum ConsoleCount
+    {
+        OneConsole,
+        TwoConsole
+    }
+
+    public enum numOfTracks
+    {
+        none
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace LanleVik.ScriptableObjects
+{
+    public class OscAddressAndPort : ScriptableObject
+    {
+        public string address = "";
+        public int port;
+    }
+}

@@ -1,0 +1,7 @@
+public enum ControllerToggleMode
+{
+    Idle,
+    Highlighted,
+    Selected,
+    Disabled
+}

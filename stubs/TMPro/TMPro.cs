@@ -1,0 +1,102 @@
+// Stand-in for TextMeshPro (TMPro): TMP_Text, TextMeshProUGUI, TMP_Dropdown, TMP_InputField.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
+        public void SetText(string sourceText) => text = sourceText;
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TMP_Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            [SerializeField] string m_Text;
+            [SerializeField] Sprite m_Image;
+            public OptionData() { }
+            public OptionData(string text) { m_Text = text; }
+            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
+            public string text { get => m_Text; set => m_Text = value; }
+            public Sprite image { get => m_Image; set => m_Image = value; }
+        }
+        [Serializable] public class OptionDataList { [SerializeField] List<OptionData> m_Options = new List<OptionData>(); public List<OptionData> options { get => m_Options; set => m_Options = value; } }
+        [Serializable] public class DropdownEvent : UnityEvent<int> { }
+
+        [SerializeField] TMP_Text m_CaptionText;
+        [SerializeField] int m_Value;
+        [SerializeField] OptionDataList m_Options = new OptionDataList();
+        [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
+
+        public TMP_Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
+        public List<OptionData> options { get => m_Options.options; set { m_Options.options = value; RefreshShownValue(); } }
+        public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public int value { get => m_Value; set => SetValue(value, true); }
+        public void SetValueWithoutNotify(int input) => SetValue(input, false);
+
+        void SetValue(int v, bool sendCallback)
+        {
+            if (v == m_Value || options.Count == 0) return;
+            m_Value = Mathf.Clamp(v, 0, options.Count - 1);
+            RefreshShownValue();
+            if (sendCallback) m_OnValueChanged.Invoke(m_Value);
+        }
+
+        public void RefreshShownValue()
+        {
+            if (m_CaptionText != null) m_CaptionText.text = m_Value >= 0 && m_Value < options.Count ? options[m_Value].text ?? "" : "";
+        }
+        public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
+        public void AddOptions(List<string> options) { this.options.AddRange(options.Select(s => new OptionData(s))); RefreshShownValue(); }
+        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
+    }
+
+    public class TMP_InputField : Selectable
+    {
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [Serializable] public class SelectionEvent : UnityEvent<string> { }
+
+        [SerializeField] TMP_Text m_TextComponent;
+        [SerializeField] Graphic m_Placeholder;
+        [SerializeField] int m_CharacterLimit;
+        [SerializeField] string m_Text = "";
+        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
+        [SerializeField] SubmitEvent m_OnSubmit = new SubmitEvent();
+        [SerializeField] SelectionEvent m_OnSelect = new SelectionEvent();
+        [SerializeField] SelectionEvent m_OnDeselect = new SelectionEvent();
+        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+
+        public TMP_Text textComponent { get => m_TextComponent; set => m_TextComponent = value; }
+        public Graphic placeholder { get => m_Placeholder; set => m_Placeholder = value; }
+        public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = value; }
+        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
+        public SubmitEvent onSubmit { get => m_OnSubmit; set => m_OnSubmit = value; }
+        public SelectionEvent onSelect { get => m_OnSelect; set => m_OnSelect = value; }
+        public SelectionEvent onDeselect { get => m_OnDeselect; set => m_OnDeselect = value; }
+        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public string text { get => m_Text; set => SetText(value, true); }
+        public void SetTextWithoutNotify(string input) => SetText(input, false);
+
+        void SetText(string value, bool sendCallback)
+        {
+            value ??= "";
+            if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
+            if (m_Text == value) return;
+            m_Text = value;
+            if (m_TextComponent != null) m_TextComponent.text = value;
+            if (m_Placeholder != null) m_Placeholder.enabled = value.Length == 0;
+            if (sendCallback) m_OnValueChanged.Invoke(value);
+        }
+    }
+}

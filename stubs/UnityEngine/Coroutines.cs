@@ -1,0 +1,155 @@
+// Stand-in for Unity coroutines (Unity engine): Coroutine, yield instructions, AsyncOperation, the coroutine scheduler.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+    public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
+        public virtual void Reset() { }
+    }
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => !predicate();
+    }
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => predicate();
+    }
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        float until = -1;
+        public float waitTime { get; set; }
+        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (until < 0) until = Time.realtimeSinceStartup + waitTime;
+                if (Time.realtimeSinceStartup < until) return true;
+                until = -1; return false;
+            }
+        }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal volatile bool done;
+        public bool isDone => done;
+        public float progress => done ? 1f : 0f;
+        public bool allowSceneActivation { get; set; } = true;
+        public event Action<AsyncOperation> completed;
+        internal void Complete() { done = true; World.Post(() => completed?.Invoke(this)); }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator root;
+        internal string methodName, invokeName;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal object waitOn;
+        internal float resumeAt;
+        internal int lastFrame;
+        internal bool finished;
+    }
+
+    internal static class Coroutines
+    {
+        internal enum Phase { Fixed, Normal, EndOfFrame }
+        internal static List<Coroutine> running = new List<Coroutine>();
+
+        internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine, string methodName, string invokeName = null)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (mb.destroyed || mb.gameObject == null || !mb.gameObject.activeInHierarchy)
+            {
+                Debug.LogError($"Coroutine couldn't be started because the the game object '{mb.name}' is inactive!", mb);
+                return null;
+            }
+            var c = new Coroutine { owner = mb, root = routine, methodName = methodName, invokeName = invokeName };
+            c.stack.Push(routine);
+            running.Add(c);
+            Step(c);
+            return c;
+        }
+
+        internal static void Stop(MonoBehaviour mb, Func<Coroutine, bool> match)
+        {
+            foreach (var c in running.ToArray()) if (c.owner == (object)mb && !c.finished && match(c)) Finish(c);
+        }
+        internal static bool Any(MonoBehaviour mb, Func<Coroutine, bool> match) => running.Any(c => c.owner == (object)mb && !c.finished && match(c));
+
+        static void Finish(Coroutine c) { c.finished = true; running.Remove(c); }
+
+        static void Step(Coroutine c)
+        {
+            while (!c.finished)
+            {
+                var top = c.stack.Peek();
+                bool moved;
+                try { moved = top.MoveNext(); }
+                catch (Exception e) { Finish(c); Debug.LogException(e, c.owner); return; }
+                if (c.finished) return;
+                if (!moved)
+                {
+                    c.stack.Pop();
+                    if (c.stack.Count == 0) { Finish(c); return; }
+                    continue;
+                }
+                var cur = top.Current;
+                if (cur is IEnumerator nested && !(cur is CustomYieldInstruction)) { c.stack.Push(nested); continue; }
+                c.waitOn = cur;
+                c.lastFrame = Time.frameCount;
+                if (cur is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
+                return;
+            }
+        }
+
+        static bool Ready(Coroutine c, Phase phase)
+        {
+            switch (c.waitOn)
+            {
+                case WaitForFixedUpdate _: return phase == Phase.Fixed && Time.frameCount > c.lastFrame;
+                case WaitForEndOfFrame _: return phase == Phase.EndOfFrame;
+                case object _ when phase != Phase.Normal: return false;
+                case WaitForSeconds _: return Time.time >= c.resumeAt && Time.frameCount > c.lastFrame;
+                case Coroutine other: return other.finished;
+                case AsyncOperation op: return op.isDone;
+                case CustomYieldInstruction y: return Time.frameCount > c.lastFrame && !y.keepWaiting;
+                default: return phase == Phase.Normal && Time.frameCount > c.lastFrame;
+            }
+        }
+
+        internal static void Resume(Phase phase)
+        {
+            foreach (var c in running.ToArray())
+                if (!c.finished && Ready(c, phase)) Step(c);
+        }
+
+        internal static IEnumerator Invoker(MonoBehaviour mb, string method, float delay, float repeat)
+        {
+            if (delay > 0) yield return new WaitForSeconds(delay); else yield return null;
+            while (true)
+            {
+                if (mb.enabled) Lifecycle.Call(mb, method, null, true);
+                if (repeat <= 0) yield break;
+                yield return new WaitForSeconds(repeat);
+            }
+        }
+    }
+}

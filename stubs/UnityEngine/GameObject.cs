@@ -1,0 +1,146 @@
+// Stand-in for UnityEngine.GameObject (Unity engine): components, activation, tags, Find.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfState = true;
+        string tagValue = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            World.Register(this);
+            AddInternal(new Transform(), false);
+            foreach (var t in components) AddComponent(t);
+        }
+
+        public Transform transform => (Transform)components[0];
+        public GameObject gameObject => this;
+        public int layer { get; set; }
+        public string tag { get => tagValue; set => tagValue = value; }
+        public bool CompareTag(string tag) => tagValue == tag;
+        public bool activeSelf => activeSelfState;
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (var t = transform; t != null; t = t.parentTransform) if (!t.gameObject.activeSelfState) return false;
+                return !destroyed;
+            }
+        }
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfState == value || destroyed) return;
+            bool was = activeInHierarchy;
+            activeSelfState = value;
+            bool now = activeInHierarchy;
+            if (was != now) Lifecycle.Propagate(this, now);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            if (type == typeof(Transform)) return transform;
+            if (type == typeof(RectTransform)) return transform as RectTransform ?? ReplaceTransform();
+            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                    if (r != null && GetComponent(r) == null) AddComponent(r);
+            World.constructingOwner = this;
+            Component c;
+            try { c = (Component)Activator.CreateInstance(type, true); }
+            catch (TargetInvocationException e) { World.constructingOwner = null; throw e.InnerException; }
+            World.constructingOwner = null;
+            Serialization.FillNullFields(c);
+            return AddInternal(c, true);
+        }
+
+        internal Component AddInternal(Component c, bool activate)
+        {
+            c.owner = this;
+            components.Add(c);
+            if (activate && c is Behaviour b && activeInHierarchy) Lifecycle.Activate(b);
+            return c;
+        }
+
+        RectTransform ReplaceTransform()
+        {
+            var old = transform;
+            var rt = new RectTransform { owner = this };
+            rt.CopyFrom(old);
+            components[0] = rt;
+            old.destroyed = true;
+            return rt;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
+        public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+        public Component GetComponentInChildren(Type type, bool includeInactive) => Descendants(includeInactive).SelectMany(g => g.GetComponents(type)).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => Descendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
+        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            for (var t = transform; t != null; t = t.parentTransform)
+                if (includeInactive || t.gameObject.activeInHierarchy)
+                {
+                    var c = t.gameObject.GetComponent<T>();
+                    if (c != null) return c;
+                }
+            return default;
+        }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (var t = transform; t != null; t = t.parentTransform)
+                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        internal IEnumerable<GameObject> Descendants(bool includeInactive)
+        {
+            if (destroyed || (!includeInactive && !activeInHierarchy)) yield break;
+            yield return this;
+            foreach (var child in transform.children.ToArray())
+                foreach (var g in child.gameObject.Descendants(includeInactive)) yield return g;
+        }
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (var c in components.ToArray()) if (c is MonoBehaviour mb) Lifecycle.Call(mb, methodName, value, true);
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains('/'))
+            {
+                var parts = name.TrimStart('/').Split('/', 2);
+                foreach (var root in World.gameObjects.Where(g => g.transform.parentTransform == null && g.name == parts[0] && g.activeInHierarchy))
+                {
+                    var t = root.transform.Find(parts[1]);
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+                return null;
+            }
+            return World.gameObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+        public static GameObject FindWithTag(string tag) => World.gameObjects.FirstOrDefault(g => g.tagValue == tag && g.activeInHierarchy);
+        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => World.gameObjects.Where(g => g.tagValue == tag && g.activeInHierarchy).ToArray();
+    }
+}
