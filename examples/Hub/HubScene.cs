@@ -45,6 +45,7 @@ namespace Hub
             Window = Kit.Node("Window", null, false);
             Main = Kit.Add<HUBMain>("HUB Main", Window.transform);
             Main.detailsParent = Kit.Node("Details", Main.transform, false).transform;
+            Main.startedHub.AddListener(() => Debug.Log("ControlRoom hub started, data in " + Application.persistentDataPath));
 
             BuildManagers();
             BuildNetwork();

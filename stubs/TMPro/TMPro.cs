@@ -17,7 +17,7 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TMP_Dropdown : Selectable
+    public class TMP_Dropdown : Selectable, UnityEngine.EventSystems.IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -34,11 +34,16 @@ namespace TMPro
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] TMP_Text m_CaptionText;
+        [SerializeField] RectTransform m_Template;
+        [SerializeField] TMP_Text m_ItemText;
         [SerializeField] int m_Value;
+        GameObject shown;
         [SerializeField] OptionDataList m_Options = new OptionDataList();
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         public TMP_Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
+        public RectTransform template { get => m_Template; set => m_Template = value; }
+        public TMP_Text itemText { get => m_ItemText; set => m_ItemText = value; }
         public List<OptionData> options { get => m_Options.options; set { m_Options.options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public int value { get => m_Value; set => SetValue(value, true); }
@@ -59,6 +64,15 @@ namespace TMPro
         public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<string> options) { this.options.AddRange(options.Select(s => new OptionData(s))); RefreshShownValue(); }
         public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
+
+        public void Show()
+        {
+            if (!IsActive() || !IsInteractable() || shown != null) return;
+            shown = DropdownList.Show(this, m_Template, m_ItemText, options.Count, m_Value, (c, i) => ((TMP_Text)c).text = options[i].text, i => { value = i; Hide(); });
+        }
+        public void Hide() { if (shown != null) Destroy(shown); shown = null; }
+        // Stand-in hook: Unity's pointer-click handler; a test clicks the dropdown and its list of item toggles appears.
+        public virtual void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData) => Show();
     }
 
     public class TMP_InputField : Selectable

@@ -17,17 +17,12 @@ namespace UnityEngine
         public static bool isDebugBuild { get; set; }
 
         public static void Log(object message) => Write(LogType.Log, message, null);
-        public static void Log(object message, Object context) => Write(LogType.Log, message, null);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, null);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
         public static void LogError(object message) => Write(LogType.Error, message, null);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message, null);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
         public static void LogException(Exception exception) => LogException(exception, null);
         public static void LogException(Exception exception, Object context) =>
-            Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace ?? "");
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
 
         static void Write(LogType type, object message, string stack)
         {
@@ -48,14 +43,10 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
-        internal static bool quitRequested;
         static string dataPath;
         static string versionValue;
 
-        internal static void RaiseLog(string c, string s, LogType t) { logMessageReceived?.Invoke(c, s, t); logMessageReceivedThreaded?.Invoke(c, s, t); }
-        internal static void RaiseQuitting() => quitting?.Invoke();
+        internal static void RaiseLog(string c, string s, LogType t) => logMessageReceived?.Invoke(c, s, t);
 
         internal static void SetDataPath(string path)
         {
@@ -64,7 +55,6 @@ namespace UnityEngine
         }
         public static string persistentDataPath { get { if (dataPath == null) SetDataPath(null); return dataPath; } }
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static RuntimePlatform platform =>
             OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
         public static bool runInBackground { get; set; }
@@ -75,7 +65,6 @@ namespace UnityEngine
             set => versionValue = value;
         }
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-        public static void Quit() => quitRequested = true;
     }
 
     public static class Time
@@ -84,25 +73,21 @@ namespace UnityEngine
         static double lastReal;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 
         internal static void Reset()
         {
             clock = Stopwatch.StartNew();
-            lastReal = 0; time = deltaTime = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; timeScale = 1f;
+            lastReal = 0; time = deltaTime = 0; frameCount = 0;
+            Input.Reset();
         }
         internal static void BeginFrame()
         {
             double now = clock.Elapsed.TotalSeconds;
-            unscaledDeltaTime = (float)(now - lastReal);
+            deltaTime = (float)(now - lastReal);
             lastReal = now;
-            unscaledTime = (float)now;
-            deltaTime = unscaledDeltaTime * timeScale;
-            time += deltaTime;
+            time = (float)now;
             frameCount++;
             Input.BeginFrame();
         }
@@ -123,6 +108,7 @@ namespace UnityEngine
         {
             lock (held) { if (down) { if (held.Add(key)) pending.Add(key); } else held.Remove(key); }
         }
+        internal static void Reset() { lock (held) { held.Clear(); pressed.Clear(); pending.Clear(); } }
         internal static void BeginFrame()
         {
             lock (held) { pressed.Clear(); pressed.UnionWith(pending); pending.Clear(); }

@@ -51,16 +51,14 @@ namespace UnityEngine
         internal volatile bool done;
         public bool isDone => done;
         public float progress => done ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { done = true; World.Post(() => completed?.Invoke(this)); }
+
     }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal string methodName, invokeName;
+        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitOn;
         internal float resumeAt;
@@ -73,15 +71,15 @@ namespace UnityEngine
         internal enum Phase { Fixed, Normal, EndOfFrame }
         internal static List<Coroutine> running = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine, string methodName, string invokeName = null)
+        internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine, string methodName)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (mb.destroyed || mb.gameObject == null || !mb.gameObject.activeInHierarchy)
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{mb.name}' is inactive!", mb);
+                Debug.LogError($"Coroutine couldn't be started because the the game object '{mb.name}' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = mb, root = routine, methodName = methodName, invokeName = invokeName };
+            var c = new Coroutine { owner = mb, root = routine, methodName = methodName };
             c.stack.Push(routine);
             running.Add(c);
             Step(c);
@@ -92,9 +90,13 @@ namespace UnityEngine
         {
             foreach (var c in running.ToArray()) if (c.owner == (object)mb && !c.finished && match(c)) Finish(c);
         }
-        internal static bool Any(MonoBehaviour mb, Func<Coroutine, bool> match) => running.Any(c => c.owner == (object)mb && !c.finished && match(c));
 
-        static void Finish(Coroutine c) { c.finished = true; running.Remove(c); }
+        static void Finish(Coroutine c)
+        {
+            c.finished = true;
+            running.Remove(c);
+            foreach (var w in running.ToArray()) if (w.waitOn == c && !w.finished) Step(w);
+        }
 
         static void Step(Coroutine c)
         {
@@ -139,17 +141,6 @@ namespace UnityEngine
         {
             foreach (var c in running.ToArray())
                 if (!c.finished && Ready(c, phase)) Step(c);
-        }
-
-        internal static IEnumerator Invoker(MonoBehaviour mb, string method, float delay, float repeat)
-        {
-            if (delay > 0) yield return new WaitForSeconds(delay); else yield return null;
-            while (true)
-            {
-                if (mb.enabled) Lifecycle.Call(mb, method, null, true);
-                if (repeat <= 0) yield break;
-                yield return new WaitForSeconds(repeat);
-            }
         }
     }
 }

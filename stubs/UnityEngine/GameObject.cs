@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfState = true;
-        string tagValue = "Untagged";
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
@@ -23,9 +22,6 @@ namespace UnityEngine
 
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
-        public int layer { get; set; }
-        public string tag { get => tagValue; set => tagValue = value; }
-        public bool CompareTag(string tag) => tagValue == tag;
         public bool activeSelf => activeSelfState;
         public bool activeInHierarchy
         {
@@ -35,7 +31,6 @@ namespace UnityEngine
                 return !destroyed;
             }
         }
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
 
         public void SetActive(bool value)
         {
@@ -52,8 +47,7 @@ namespace UnityEngine
             if (type == typeof(Transform)) return transform;
             if (type == typeof(RectTransform)) return transform as RectTransform ?? ReplaceTransform();
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (r != null && GetComponent(r) == null) AddComponent(r);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             World.constructingOwner = this;
             Component c;
             try { c = (Component)Activator.CreateInstance(type, true); }
@@ -83,7 +77,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
@@ -103,13 +96,6 @@ namespace UnityEngine
                 }
             return default;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = transform; t != null; t = t.parentTransform)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
 
         internal IEnumerable<GameObject> Descendants(bool includeInactive)
         {
@@ -117,12 +103,6 @@ namespace UnityEngine
             yield return this;
             foreach (var child in transform.children.ToArray())
                 foreach (var g in child.gameObject.Descendants(includeInactive)) yield return g;
-        }
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (var c in components.ToArray()) if (c is MonoBehaviour mb) Lifecycle.Call(mb, methodName, value, true);
         }
 
         public static GameObject Find(string name)
@@ -139,8 +119,5 @@ namespace UnityEngine
             }
             return World.gameObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => World.gameObjects.FirstOrDefault(g => g.tagValue == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => World.gameObjects.Where(g => g.tagValue == tag && g.activeInHierarchy).ToArray();
     }
 }

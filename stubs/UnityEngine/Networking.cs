@@ -112,7 +112,7 @@ namespace UnityEngine.Networking
             catch (OperationCanceledException) { result = Result.ConnectionError; error = "Request timeout"; }
             catch (HttpRequestException e) { result = Result.ConnectionError; error = e.InnerException is System.Net.Sockets.SocketException ? "Cannot connect to destination host" : e.Message; }
             catch (Exception e) { result = Result.ConnectionError; error = e.Message; }
-            operation.Complete();
+            operation.done = true;
         }
 
         public void Abort() { }

@@ -59,7 +59,6 @@ namespace UnityEngine
             World.Send("LateUpdate");
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             World.ProcessDestroyQueue();
-            if (Application.quitRequested) { Application.quitRequested = false; Quit(); }
         }
 
         public static bool RunUntil(Func<bool> done, double timeoutSeconds)
@@ -79,8 +78,7 @@ namespace UnityEngine
 
         public static void Run(CancellationToken stop)
         {
-            World.quitHappened = false;
-            while (!stop.IsCancellationRequested && !World.quitHappened)
+            while (!stop.IsCancellationRequested)
             {
                 var t0 = Environment.TickCount64;
                 Frame();
@@ -95,12 +93,10 @@ namespace UnityEngine
             foreach (var go in World.gameObjects.ToArray())
                 if (go.activeInHierarchy)
                     foreach (var c in go.components.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed) Lifecycle.Call(mb, "OnApplicationQuit", null, true);
-            Application.RaiseQuitting();
             foreach (var go in World.gameObjects.Where(g => g.transform.parentTransform == null).ToArray()) World.DestroyNow(go);
             PlayerPrefs.Save();
             World.Clear();
             World.running = false;
-            World.quitHappened = true;
         }
     }
 
@@ -111,7 +107,7 @@ namespace UnityEngine
         internal static List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         internal static ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         [ThreadStatic] internal static GameObject constructingOwner;
-        internal static bool running = true, quitHappened;
+        internal static bool running = true;
 
         internal static void Clear()
         {
@@ -119,11 +115,12 @@ namespace UnityEngine
             gameObjects = new List<GameObject>();
             behaviours = new List<Behaviour>();
             destroyQueue = new List<(Object, float)>();
-            posted = new ConcurrentQueue<Action>();
             Coroutines.running = new List<Coroutine>();
+            posted = new ConcurrentQueue<Action>();
         }
 
         internal static void Register(GameObject go) => gameObjects.Add(go);
+        // Work handed from any thread to the frame thread; it runs at the start of the next Frame().
         internal static void Post(Action a) => posted.Enqueue(a);
         internal static void RunPosted()
         {
@@ -138,15 +135,11 @@ namespace UnityEngine
                 if (b.enabledState && b.started && !b.destroyed) Lifecycle.Call(b, message, null, false);
         }
 
-        internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive) =>
-            gameObjects.ToArray().Where(g => !g.destroyed && (includeInactive || g.activeInHierarchy))
-                .SelectMany(g => g.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>()
-                    .Concat(type.IsInstanceOfType(g) ? new Object[] { g } : Array.Empty<Object>()));
+        internal static IEnumerable<Object> FindObjects(Type type) =>
+            gameObjects.ToArray().Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
 
         internal static void QueueDestroy(Object obj, float delay)
         {
-            if (obj.destroyQueued && delay <= 0 && destroyQueue.Any(d => d.obj == (object)obj && d.at <= Time.time)) return;
-            obj.destroyQueued = true;
             destroyQueue.Add((obj, Time.time + delay));
         }
 

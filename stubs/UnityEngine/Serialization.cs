@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
+#pragma warning disable SYSLIB0050
 namespace UnityEngine
 {
     internal static class Serialization
@@ -20,14 +21,14 @@ namespace UnityEngine
                 var list = new List<FieldInfo>();
                 for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                     foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if ((fi.IsPublic || fi.IsDefined(typeof(SerializeField), false)) && !fi.IsInitOnly && !fi.IsNotSerialized && IsSerializable(fi.FieldType))
+                        if ((fi.IsPublic || fi.IsDefined(typeof(SerializeField), false)) && !fi.IsInitOnly && (fi.Attributes & FieldAttributes.NotSerialized) == 0 && IsSerializable(fi.FieldType))
                             list.Add(fi);
                 return fieldCache[type] = list.ToArray();
             }
         }
 
         static bool IsUserSerializable(Type t) =>
-            (t.IsSerializable || t.IsDefined(typeof(SerializableAttribute), false)) && !t.IsAbstract && !t.IsInterface && !typeof(Delegate).IsAssignableFrom(t)
+            (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsAbstract && !t.IsInterface && !typeof(Delegate).IsAssignableFrom(t)
             && !typeof(Object).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System") && !t.IsPrimitive && !t.IsEnum;
 
         internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
@@ -95,6 +96,7 @@ namespace UnityEngine
                     if (c.destroyed) continue;
                     var cc = (Component)map[c];
                     foreach (var f in Serialization.Fields(c.GetType())) f.SetValue(cc, CloneValue(f.GetValue(c), map));
+                    Serialization.FillNullFields(cc);
                     cg.AddInternal(cc, false);
                 }
             }
@@ -114,12 +116,12 @@ namespace UnityEngine
 
         static void CreateShell(GameObject g, Dictionary<object, object> map)
         {
-            var cg = new GameObject(g.name) { tag = g.tag, layer = g.layer };
+            var cg = new GameObject(g.name);
             cg.activeSelfState = g.activeSelfState;
             if (g.transform is RectTransform srt)
             {
                 var crt = (RectTransform)cg.AddComponent(typeof(RectTransform));
-                crt.anchorMin = srt.anchorMin; crt.anchorMax = srt.anchorMax; crt.pivot = srt.pivot; crt.sizeDelta = srt.sizeDelta;
+                crt.sizeDelta = srt.sizeDelta;
             }
             var t = cg.transform;
             t.localPosition = g.transform.localPosition; t.localRotation = g.transform.localRotation; t.localScale = g.transform.localScale;

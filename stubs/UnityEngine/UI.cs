@@ -75,7 +75,7 @@ namespace UnityEngine.UI
         public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
         public virtual bool IsInteractable() => m_Interactable;
 
-        protected override void OnEnable() { selectables.Add(this); }
+        protected override void OnEnable() { selectables.RemoveAll(s => s == null); selectables.Add(this); }
         protected override void OnDisable() { selectables.Remove(this); }
 
         public virtual void Select()
@@ -86,8 +86,6 @@ namespace UnityEngine.UI
 
         public Selectable FindSelectableOnUp() => FindSelectable(new Vector3(0, 1, 0));
         public Selectable FindSelectableOnDown() => FindSelectable(new Vector3(0, -1, 0));
-        public Selectable FindSelectableOnLeft() => FindSelectable(new Vector3(-1, 0, 0));
-        public Selectable FindSelectableOnRight() => FindSelectable(new Vector3(1, 0, 0));
 
         public Selectable FindSelectable(Vector3 dir)
         {
@@ -211,7 +209,7 @@ namespace UnityEngine.UI
         public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
         public float normalizedValue
         {
-            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0 : Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
+            get => Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
             set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
         }
         public virtual void SetValueWithoutNotify(float input) => Set(input, false);
@@ -226,7 +224,35 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Dropdown : Selectable
+    // The list a dropdown shows when clicked: a copy of its template beside it, one copy of the template's item Toggle per option.
+    internal static class DropdownList
+    {
+        internal static GameObject Show(Selectable owner, RectTransform template, Component itemText, int count, int value, Action<Component, int> setLabel, Action<int> select)
+        {
+            var protoSrc = template == null ? null : template.GetComponentInChildren<Toggle>(true);
+            if (protoSrc == null) { Debug.LogError("The dropdown template is not valid. The template must have a child GameObject with a Toggle component serving as the item."); return null; }
+            int labelIndex = itemText == null ? -1 : Array.IndexOf(protoSrc.GetComponentsInChildren<Component>(true), itemText);
+            var list = Object.Instantiate(template.gameObject, template.parent, false);
+            list.name = "Dropdown List";
+            list.SetActive(true);
+            var proto = list.GetComponentInChildren<Toggle>(true);
+            proto.gameObject.SetActive(true);
+            var items = new List<Toggle>();
+            for (int i = 0; i < count; i++)
+            {
+                var item = Object.Instantiate(proto.gameObject, proto.transform.parent, false).GetComponent<Toggle>();
+                item.name = "Item " + i;
+                if (labelIndex >= 0) setLabel(item.GetComponentsInChildren<Component>(true)[labelIndex], i);
+                item.isOn = i == value;
+                item.onValueChanged.AddListener(on => { if (!item.isOn) item.isOn = true; select(items.IndexOf(item)); });
+                items.Add(item);
+            }
+            proto.gameObject.SetActive(false);
+            return list;
+        }
+    }
+
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -243,11 +269,16 @@ namespace UnityEngine.UI
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] Text m_CaptionText;
+        [SerializeField] RectTransform m_Template;
+        [SerializeField] Text m_ItemText;
         [SerializeField] int m_Value;
+        GameObject shown;
         [SerializeField] OptionDataList m_Options = new OptionDataList();
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
+        public RectTransform template { get => m_Template; set => m_Template = value; }
+        public Text itemText { get => m_ItemText; set => m_ItemText = value; }
         public List<OptionData> options { get => m_Options.options; set { m_Options.options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public int value { get => m_Value; set => Set(value, true); }
@@ -268,6 +299,15 @@ namespace UnityEngine.UI
         public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<string> options) { this.options.AddRange(options.Select(s => new OptionData(s))); RefreshShownValue(); }
         public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
+
+        public void Show()
+        {
+            if (!IsActive() || !IsInteractable() || shown != null) return;
+            shown = DropdownList.Show(this, m_Template, m_ItemText, options.Count, m_Value, (c, i) => ((Text)c).text = options[i].text, i => { value = i; Hide(); });
+        }
+        public void Hide() { if (shown != null) Destroy(shown); shown = null; }
+        // Stand-in hook: Unity's pointer-click handler; a test clicks the dropdown and its list of item toggles appears.
+        public virtual void OnPointerClick(PointerEventData eventData) => Show();
     }
 
     public class InputField : Selectable

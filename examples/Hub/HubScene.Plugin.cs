@@ -1,0 +1,41 @@
+// The hub's scene, the DAW audio plug-in bridge and its page.
+using System.Collections.Generic;
+using LanleVik;
+using LanleVik.Network;
+using LanleVik.UI;
+using LanleVik.Utilities;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Hub
+{
+    public partial class HubScene
+    {
+        void WirePluginManager(Transform panel)
+        {
+            Transform ports = Kit.Node("Plugin Ports", PluginManager.transform).transform;
+            Kit.Set(PluginManager,
+                ("pluginIndicator", Kit.Add<Image>("Plugin Indicator", panel)),
+                ("pluginOutIP", Kit.Input("Plugin Out IP", panel)),
+                ("pluginOutPort", Kit.Input("Plugin Out Port", panel)),
+                ("pluginInPort", Kit.Input("Plugin In Port", panel)),
+                ("waveformInPort", Kit.Input("Waveform In Port", panel)),
+                ("fftInPort", Kit.Input("FFT In Port", panel)),
+                ("pluginChannelOSCOut", Kit.Add<OscOut>("Plugin Channel Out", ports)),
+                ("pluginMasterOSCOut", Kit.Add<OscOut>("Plugin Master Out", ports)),
+                ("pluginOSCIn", Kit.Add<OscIn>("Plugin In", ports)),
+                ("waveformOSCIN", Kit.Add<OscIn>("Waveform In", ports)),
+                ("fftOscIn", Kit.Add<OscIn>("FFT In", ports)),
+                ("outConsole", Kit.Label("Plugin Out Console", panel)),
+                ("outIndicator", Kit.Add<Image>("Plugin Out Indicator", panel)),
+                ("inConsole", Kit.Label("Plugin In Console", panel)),
+                ("inIndicator", Kit.Add<Image>("Plugin In Indicator", panel)),
+                ("waveFormConsole", Kit.Label("Waveform Console", panel)),
+                ("waveFormIndicator", Kit.Add<Image>("Waveform Indicator", panel)),
+                ("fftConsole", Kit.Label("FFT Console", panel)),
+                ("fftIndicator", Kit.Add<Image>("FFT Indicator", panel)));
+        }
+    
+    }
+}
