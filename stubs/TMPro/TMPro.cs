@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro (TMPro): TMP_Text, TextMeshProUGUI, TMP_Dropdown, TMP_InputField.
+// Stand-in for TMPro (Unity engine package TextMeshPro): TMP_Text, TextMeshProUGUI, TMP_Dropdown, TMP_InputField.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +12,6 @@ namespace TMPro
     {
         [SerializeField] protected string m_text = "";
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
-        public void SetText(string sourceText) => text = sourceText;
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -79,25 +78,16 @@ namespace TMPro
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SelectionEvent : UnityEvent<string> { }
 
         [SerializeField] TMP_Text m_TextComponent;
         [SerializeField] Graphic m_Placeholder;
-        [SerializeField] int m_CharacterLimit;
         [SerializeField] string m_Text = "";
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] SubmitEvent m_OnSubmit = new SubmitEvent();
-        [SerializeField] SelectionEvent m_OnSelect = new SelectionEvent();
-        [SerializeField] SelectionEvent m_OnDeselect = new SelectionEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
         public TMP_Text textComponent { get => m_TextComponent; set => m_TextComponent = value; }
         public Graphic placeholder { get => m_Placeholder; set => m_Placeholder = value; }
-        public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = value; }
         public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
-        public SubmitEvent onSubmit { get => m_OnSubmit; set => m_OnSubmit = value; }
-        public SelectionEvent onSelect { get => m_OnSelect; set => m_OnSelect = value; }
-        public SelectionEvent onDeselect { get => m_OnDeselect; set => m_OnDeselect = value; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public string text { get => m_Text; set => SetText(value, true); }
         public void SetTextWithoutNotify(string input) => SetText(input, false);
@@ -105,7 +95,6 @@ namespace TMPro
         void SetText(string value, bool sendCallback)
         {
             value ??= "";
-            if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
             if (m_Text == value) return;
             m_Text = value;
             if (m_TextComponent != null) m_TextComponent.text = value;

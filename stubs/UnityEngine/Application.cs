@@ -55,7 +55,8 @@ namespace UnityEngine
         }
         public static string persistentDataPath { get { if (dataPath == null) SetDataPath(null); return dataPath; } }
         public static bool isEditor => false;
-        public static RuntimePlatform platform =>
+        // Stand-in hook: the platform the player reports; by default the one this program runs on.
+        public static RuntimePlatform platform { get; set; } =
             OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
         public static bool runInBackground { get; set; }
         // Stand-in hook: the start may set the version; otherwise the entry assembly's.

@@ -49,8 +49,9 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            var routine = Lifecycle.Call(this, methodName, value, false) as IEnumerator;
-            return routine == null ? null : Coroutines.Start(this, routine, methodName);
+            var routine = Lifecycle.Call(this, methodName, value, true) as IEnumerator;
+            if (routine == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
+            return Coroutines.Start(this, routine, methodName);
         }
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.root == routine);

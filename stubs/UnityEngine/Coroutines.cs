@@ -9,7 +9,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -30,28 +29,10 @@ namespace UnityEngine
         public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => predicate();
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float until = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0) until = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < until) return true;
-                until = -1; return false;
-            }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal volatile bool done;
         public bool isDone => done;
-        public float progress => done ? 1f : 0f;
-
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -68,7 +49,7 @@ namespace UnityEngine
 
     internal static class Coroutines
     {
-        internal enum Phase { Fixed, Normal, EndOfFrame }
+        internal enum Phase { Fixed, Normal }
         internal static List<Coroutine> running = new List<Coroutine>();
 
         internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine, string methodName)
@@ -127,11 +108,10 @@ namespace UnityEngine
             switch (c.waitOn)
             {
                 case WaitForFixedUpdate _: return phase == Phase.Fixed && Time.frameCount > c.lastFrame;
-                case WaitForEndOfFrame _: return phase == Phase.EndOfFrame;
                 case object _ when phase != Phase.Normal: return false;
                 case WaitForSeconds _: return Time.time >= c.resumeAt && Time.frameCount > c.lastFrame;
                 case Coroutine other: return other.finished;
-                case AsyncOperation op: return op.isDone;
+                case AsyncOperation op: return op.isDone && Time.frameCount > c.lastFrame;
                 case CustomYieldInstruction y: return Time.frameCount > c.lastFrame && !y.keepWaiting;
                 default: return phase == Phase.Normal && Time.frameCount > c.lastFrame;
             }

@@ -112,12 +112,12 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            try { return JsonConvert.DeserializeObject(json, type, settings); }
+            try { var o = JsonConvert.DeserializeObject(json, type, settings); Serialization.FillNullFields(o); return o; }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
         }
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
-            try { JsonConvert.PopulateObject(json, objectToOverwrite, settings); }
+            try { JsonConvert.PopulateObject(json, objectToOverwrite, settings); Serialization.FillNullFields(objectToOverwrite); }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
         }
     }

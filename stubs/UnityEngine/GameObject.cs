@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject (Unity engine): components, activation, tags, Find.
+// Stand-in for UnityEngine.GameObject (Unity engine): components, activation, Find.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,11 +48,7 @@ namespace UnityEngine
             if (type == typeof(RectTransform)) return transform as RectTransform ?? ReplaceTransform();
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
-            World.constructingOwner = this;
-            Component c;
-            try { c = (Component)Activator.CreateInstance(type, true); }
-            catch (TargetInvocationException e) { World.constructingOwner = null; throw e.InnerException; }
-            World.constructingOwner = null;
+            var c = (Component)World.Construct(type, this);
             Serialization.FillNullFields(c);
             return AddInternal(c, true);
         }

@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         internal byte[] data;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public bool LoadImage(byte[] bytes)
+        internal bool LoadImage(byte[] bytes)
         {
             data = bytes;
             if (bytes != null && bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G')
@@ -21,7 +21,6 @@ namespace UnityEngine
             }
             return bytes != null && bytes.Length > 0;
         }
-        public byte[] EncodeToPNG() => data;
     }
 
     public sealed class Sprite : Object { }

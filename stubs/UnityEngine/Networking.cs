@@ -11,7 +11,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler : IDisposable
     {
         internal byte[] bytes = Array.Empty<byte>();
-        public byte[] data => bytes;
         public string text => Encoding.UTF8.GetString(bytes);
         internal virtual void Received(byte[] body) => bytes = body;
         public virtual void Dispose() { }
@@ -34,8 +33,7 @@ namespace UnityEngine.Networking
     public class UploadHandler : IDisposable
     {
         internal byte[] payload;
-        public byte[] data => payload;
-        public string contentType { get; set; } = "application/octet-stream";
+        internal string contentType = "application/octet-stream";
         public void Dispose() { }
     }
     public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { payload = data; } }
@@ -48,7 +46,6 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT";
         static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -63,7 +60,6 @@ namespace UnityEngine.Networking
         public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public int timeout { get; set; }
         public Result result { get; private set; } = Result.InProgress;
         public long responseCode { get; private set; }
         public string error { get; private set; }
@@ -71,12 +67,11 @@ namespace UnityEngine.Networking
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
 
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null);
+        public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, "PUT", new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
         public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData));
 
         public void SetRequestHeader(string name, string value) => headers[name] = value;
-        public string GetRequestHeader(string name) => headers.TryGetValue(name, out var v) ? v : null;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -88,7 +83,6 @@ namespace UnityEngine.Networking
 
         async Task Send()
         {
-            using var cts = timeout > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(timeout)) : new CancellationTokenSource();
             try
             {
                 using var req = new HttpRequestMessage(new HttpMethod(method), url);
@@ -101,26 +95,24 @@ namespace UnityEngine.Networking
                     req.Content = new ByteArrayContent(uploadHandler.payload);
                     req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
                 }
-                using var resp = await client.SendAsync(req, cts.Token).ConfigureAwait(false);
-                var body = await resp.Content.ReadAsByteArrayAsync(cts.Token).ConfigureAwait(false);
+                using var resp = await client.SendAsync(req).ConfigureAwait(false);
+                var body = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                 responseCode = (long)resp.StatusCode;
                 downloadHandler?.Received(body);
                 if (responseCode >= 400) { result = Result.ProtocolError; error = $"HTTP/1.1 {responseCode} {resp.ReasonPhrase}"; }
                 else if (downloadHandler is DownloadHandlerTexture t && t.texture == null) { result = Result.DataProcessingError; error = "Failed to decode texture"; }
                 else result = Result.Success;
             }
-            catch (OperationCanceledException) { result = Result.ConnectionError; error = "Request timeout"; }
             catch (HttpRequestException e) { result = Result.ConnectionError; error = e.InnerException is System.Net.Sockets.SocketException ? "Cannot connect to destination host" : e.Message; }
             catch (Exception e) { result = Result.ConnectionError; error = e.Message; }
             operation.done = true;
         }
 
-        public void Abort() { }
         public void Dispose() { downloadHandler?.Dispose(); uploadHandler?.Dispose(); }
     }
 
     public static class UnityWebRequestTexture
     {
-        public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null);
+        public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerTexture(), null);
     }
 }

@@ -23,14 +23,17 @@ namespace UnityEngine
     {
         public static void Reset(string persistentDataPath)
         {
-            if (World.running) Quit();
+            Quit();
             World.Clear();
             Resources.registry.Clear();
             Time.Reset();
             Application.SetDataPath(persistentDataPath);
             PlayerPrefs.Load();
-            World.running = true;
         }
+
+        static readonly RuntimeInitializeLoadType[] order = {
+            RuntimeInitializeLoadType.SubsystemRegistration, RuntimeInitializeLoadType.AfterAssembliesLoaded,
+            RuntimeInitializeLoadType.BeforeSplashScreen, RuntimeInitializeLoadType.BeforeSceneLoad, RuntimeInitializeLoadType.AfterSceneLoad };
 
         public static void RunInitializeOnLoadMethods(params Assembly[] assemblies)
         {
@@ -38,7 +41,7 @@ namespace UnityEngine
                 .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 .Select(m => (m, a: m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()))
                 .Where(x => x.a != null && x.m.GetParameters().Length == 0)
-                .OrderByDescending(x => x.a.loadType == RuntimeInitializeLoadType.AfterSceneLoad ? -1 : (int)x.a.loadType);
+                .OrderBy(x => Array.IndexOf(order, x.a.loadType));
             foreach (var (m, _) in methods)
             {
                 try { m.Invoke(null, null); }
@@ -48,7 +51,6 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            World.running = true;
             Time.BeginFrame();
             World.RunPosted();
             foreach (var b in World.behaviours.ToArray())
@@ -57,7 +59,6 @@ namespace UnityEngine
             World.Send("Update");
             Coroutines.Resume(Coroutines.Phase.Normal);
             World.Send("LateUpdate");
-            Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             World.ProcessDestroyQueue();
         }
 
@@ -89,14 +90,11 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            if (!World.running) return;
             foreach (var go in World.gameObjects.ToArray())
                 if (go.activeInHierarchy)
-                    foreach (var c in go.components.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed) Lifecycle.Call(mb, "OnApplicationQuit", null, true);
+                    foreach (var c in go.components.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed) Lifecycle.Call(mb, "OnApplicationQuit");
             foreach (var go in World.gameObjects.Where(g => g.transform.parentTransform == null).ToArray()) World.DestroyNow(go);
-            PlayerPrefs.Save();
             World.Clear();
-            World.running = false;
         }
     }
 
@@ -107,7 +105,6 @@ namespace UnityEngine
         internal static List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         internal static ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         [ThreadStatic] internal static GameObject constructingOwner;
-        internal static bool running = true;
 
         internal static void Clear()
         {
@@ -120,6 +117,14 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) => gameObjects.Add(go);
+        internal static object Construct(Type type, GameObject owner)
+        {
+            var prev = constructingOwner;
+            constructingOwner = owner;
+            try { return Activator.CreateInstance(type, true); }
+            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            finally { constructingOwner = prev; }
+        }
         // Work handed from any thread to the frame thread; it runs at the start of the next Frame().
         internal static void Post(Action a) => posted.Enqueue(a);
         internal static void RunPosted()

@@ -56,17 +56,17 @@ namespace UnityEngine
                     else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
                     else if (IsList(t)) v = Activator.CreateInstance(t);
                     else if (IsUserSerializable(t) && !t.IsValueType && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-                    {
                         v = Activator.CreateInstance(t, true);
-                        Fill(v, depth + 1);
-                    }
                     else continue;
                     f.SetValue(obj, v);
                 }
-                else if (t.IsValueType && IsUserSerializable(t))
+                var et = ElementType(t);
+                if (et != null && v is IList items && IsUserSerializable(et) && !et.IsValueType)
+                    foreach (var item in items) { if (item != null) Fill(item, depth + 1); }
+                else if (IsUserSerializable(t) && !(v is Events.UnityEventBase))
                 {
                     Fill(v, depth + 1);
-                    f.SetValue(obj, v);
+                    if (t.IsValueType) f.SetValue(obj, v);
                 }
             }
         }
@@ -131,9 +131,7 @@ namespace UnityEngine
             for (int i = 1; i < g.components.Count; i++)
             {
                 var c = g.components[i];
-                World.constructingOwner = cg;
-                try { map[c] = Activator.CreateInstance(c.GetType(), true); }
-                finally { World.constructingOwner = null; }
+                map[c] = World.Construct(c.GetType(), cg);
                 var b = c as Behaviour;
                 if (b != null) ((Behaviour)map[c]).enabledFlag = b.enabledFlag;
             }

@@ -11,10 +11,7 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] bool m_RaycastTarget = true;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -27,13 +24,8 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         [SerializeField] Sprite m_Sprite;
-        [SerializeField] float m_FillAmount = 1f;
-        [SerializeField] Type m_Type;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public Type type { get => m_Type; set => m_Type = value; }
     }
 
     public class RawImage : MaskableGraphic
@@ -46,19 +38,16 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         [SerializeField] Color m_NormalColor, m_HighlightedColor, m_PressedColor, m_SelectedColor, m_DisabledColor;
-        [SerializeField] float m_ColorMultiplier, m_FadeDuration;
         public Color normalColor { get => m_NormalColor; set => m_NormalColor = value; }
         public Color highlightedColor { get => m_HighlightedColor; set => m_HighlightedColor = value; }
         public Color pressedColor { get => m_PressedColor; set => m_PressedColor = value; }
         public Color selectedColor { get => m_SelectedColor; set => m_SelectedColor = value; }
         public Color disabledColor { get => m_DisabledColor; set => m_DisabledColor = value; }
-        public float colorMultiplier { get => m_ColorMultiplier; set => m_ColorMultiplier = value; }
-        public float fadeDuration { get => m_FadeDuration; set => m_FadeDuration = value; }
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
             m_NormalColor = new Color32(255, 255, 255, 255), m_HighlightedColor = new Color32(245, 245, 245, 255),
             m_PressedColor = new Color32(200, 200, 200, 255), m_SelectedColor = new Color32(245, 245, 245, 255),
-            m_DisabledColor = new Color32(200, 200, 200, 128), m_ColorMultiplier = 1f, m_FadeDuration = 0.1f,
+            m_DisabledColor = new Color32(200, 200, 200, 128),
         };
     }
 
@@ -71,7 +60,6 @@ namespace UnityEngine.UI
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public ColorBlock colors { get => m_Colors; set => m_Colors = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
         public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
         public virtual bool IsInteractable() => m_Interactable;
 
@@ -125,10 +113,8 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleGroup m_Group;
-        [SerializeField] Graphic m_Graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        public Graphic graphic { get => m_Graphic; set => m_Graphic = value; }
         public ToggleGroup group { get => m_Group; set => SetToggleGroup(value, true); }
         public bool isOn { get => m_IsOn; set => Set(value, true); }
         public void SetIsOnWithoutNotify(bool value) => Set(value, false);
@@ -156,7 +142,6 @@ namespace UnityEngine.UI
                     m_Group.NotifyToggleOn(this, sendCallback);
                 }
             }
-            if (m_Graphic != null) m_Graphic.enabled = m_IsOn;
             if (sendCallback) onValueChanged.Invoke(m_IsOn);
         }
 
@@ -186,13 +171,6 @@ namespace UnityEngine.UI
             }
         }
         public bool AnyTogglesOn() => m_Toggles.Any(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => m_Toggles.Where(t => t.isOn);
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = m_AllowSwitchOff; m_AllowSwitchOff = true;
-            foreach (var t in m_Toggles.ToArray()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-            m_AllowSwitchOff = old;
-        }
     }
 
     public class Slider : Selectable
@@ -314,20 +292,14 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-
         [SerializeField] Text m_TextComponent;
         [SerializeField] Graphic m_Placeholder;
-        [SerializeField] ContentType m_ContentType;
-        [SerializeField] int m_CharacterLimit;
         [SerializeField] string m_Text = "";
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
         public Text textComponent { get => m_TextComponent; set => m_TextComponent = value; }
         public Graphic placeholder { get => m_Placeholder; set => m_Placeholder = value; }
-        public ContentType contentType { get => m_ContentType; set => m_ContentType = value; }
-        public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = value; }
         public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public string text { get => m_Text; set => SetText(value, true); }
@@ -336,7 +308,6 @@ namespace UnityEngine.UI
         void SetText(string value, bool sendCallback)
         {
             value ??= "";
-            if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
             if (m_Text == value) return;
             m_Text = value;
             if (m_TextComponent != null) m_TextComponent.text = value;
