@@ -4,6 +4,8 @@ using System.IO;
 using LanleVik;
 using LanleVik.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Hub
 {
@@ -43,6 +45,7 @@ namespace Hub
             Prefabs = Kit.Node("Prefabs", null, false);
             Managers = Kit.Node("Managers", null, false);
             Window = Kit.Node("Window", null, false);
+            Kit.Add<EventSystem>("EventSystem", Managers.transform);
             Main = Kit.Add<HUBMain>("HUB Main", Window.transform);
             Main.detailsParent = Kit.Node("Details", Main.transform, false).transform;
             Main.startedHub.AddListener(() => Debug.Log("ControlRoom hub started, data in " + Application.persistentDataPath));
@@ -58,9 +61,30 @@ namespace Hub
             BuildNews();
             BuildHelp();
             BuildDebug();
+            BuildTabs();
 
             Managers.SetActive(true);
             Window.SetActive(true);
+        }
+
+        /// <summary>
+        /// The window's tab bar: a tab for each page that is a UIPanel; a click hides the other pages and shows its own.
+        /// </summary>
+        void BuildTabs()
+        {
+            Transform bar = Kit.Node("Tabs", Main.transform).transform;
+            foreach (Transform page in Main.detailsParent)
+            {
+                UIPanel panel = page.GetComponent<UIPanel>();
+                if (panel == null || panel.panelTabButton != null)
+                    continue;
+                Button button = Kit.Button(page.name + " Tab", bar, Main.HideAllPanels);
+                button.onClick.AddListener(() => page.gameObject.SetActive(true));
+                button.transform.position = new Vector3(0, -bar.childCount, 0);
+                UITab tab = button.gameObject.AddComponent<UITab>();
+                Kit.Set(tab, ("thisButton", button), ("buttonText", Kit.Label("Text", button.transform, page.name)), ("myPanel", panel));
+                panel.panelTabButton = tab;
+            }
         }
 
         partial void BuildManagers();

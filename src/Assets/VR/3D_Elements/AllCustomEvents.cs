@@ -61,9 +61,9 @@ public class AllCustomEvents : MonoBehaviour
     public void Start()
     {
         //Day 1
-        timesPlayingTutorialFromMainBoard = PlayerPrefs.GetInt("hasPlayedTutorialFromMainBoard");
-        timesPlayingStandaloneModeFromMainBoard = PlayerPrefs.GetInt("hasPlayedStandaloneModeFromMainBoard");
-        timesPlayingDAWControlFromMainBoard = PlayerPrefs.GetInt("hasPlayedDAWControlFromMainBoard");
+        timesPlayingTutorialFromMainBoard = PlayerPrefs.GetInt("timesPlayingTutorialFromMainBoard");
+        timesPlayingStandaloneModeFromMainBoard = PlayerPrefs.GetInt("timesPlayingStandaloneModeFromMainBoard");
+        timesPlayingDAWControlFromMainBoard = PlayerPrefs.GetInt("timesPlayingDAWControlFromMainBoard");
 
         //Day 2
 
@@ -112,6 +112,7 @@ public class AllCustomEvents : MonoBehaviour
         timespressedMainMenuHelpButton = PlayerPrefs.GetInt("timespressedMainMenuHelpButton");
 
         timesStartedVRComponent = PlayerPrefs.GetInt("timesStartedVRComponent");
+        timesStartedHub = PlayerPrefs.GetInt("timesStartedHub");
     }
     Dictionary<string, object> timesStartedVRComponentDict = new Dictionary<string, object>();
     public void startedVRComponentMethod()
