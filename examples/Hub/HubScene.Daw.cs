@@ -24,13 +24,17 @@ namespace Hub
                     ("InPortWarningText", Kit.Label("In Port Warning", group.transform)),
                     ("OutPortWarningText", Kit.Label("Out Port Warning", group.transform)));
                 portGroups.Add(group);
+                group.transform.Find("In Port").GetComponent<Dropdown>().onValueChanged.AddListener(_ => DawProfiles.CheckPortDuplicate());
+                group.transform.Find("Out Port").GetComponent<Dropdown>().onValueChanged.AddListener(_ => DawProfiles.CheckPortDuplicate());
             }
+            Dropdown daw = Kit.Add<Dropdown>("DAW", panel);
+            daw.onValueChanged.AddListener(_ => DawProfiles.DawTypeSwapped());
             Kit.Set(DawProfiles,
-                ("DAWDropDown", Kit.Add<Dropdown>("DAW", panel)),
+                ("DAWDropDown", daw),
                 ("MasterConnectionIndicator", Kit.Add<Image>("Master Connection", panel)),
                 ("portGroups", portGroups),
                 ("virtualPortToggle", Kit.Add<Toggle>("Virtual Ports", panel)),
-                ("NumberOfTrackDropDown", Kit.Add<Dropdown>("Number Of Consoles", panel)),
+                ("NumberOfTrackDropDown", Kit.Add<Dropdown>("Number Of Consoles", Kit.Node("Number Of Consoles Options", panel).transform)),
                 ("mcuModeDropDown", Kit.Add<Dropdown>("MCU Mode", panel)),
                 ("mcuOptions", Kit.Node("MCU Options", panel)),
                 ("mcuConnectionModeDropDown", Kit.Add<Dropdown>("MCU Connection", panel)),
@@ -45,6 +49,8 @@ namespace Hub
                 ("HuiMCUOptions", Kit.Node("HUI MCU Options", panel)),
                 ("AbletonOSCOptions", Kit.Node("Ableton OSC Options", panel)),
                 ("MidiOnlyOptions", Kit.Node("Midi Only Options", panel)));
+            panel.Find("Midi Out Port").GetComponent<Dropdown>().onValueChanged.AddListener(_ => DawProfiles.CheckPortDuplicate());
+            panel.Find("Midi In Port").GetComponent<Dropdown>().onValueChanged.AddListener(_ => DawProfiles.CheckPortDuplicate());
             DawProfiles.abletonManager = Ableton;
             DawProfiles.hubMain = Main;
             Main.hubDawProfileMananger = DawProfiles;

@@ -53,18 +53,20 @@ namespace Hub
             foreach (Component node in new Component[] { oscReceiver, oscSender, protobufReceiver, protobufSender })
                 Kit.Set(node, ("networkSwitcher", NetworkSwitcher));
 
+            InputField localPort = Kit.Input("Local Port", panel);
             NetworkSwitcher.targetIp = "127.0.0.1";
             NetworkSwitcher.targetPort = Settings.TargetPort;
             Kit.Set(NetworkSwitcher,
                 ("hubOSCNetworkObject", osc), ("hubUDPTCPNetworkObject", protobuf),
                 ("hubOSCReceiver", oscReceiver), ("hubOSCSender", oscSender),
                 ("hubUDPTCPReceiver", protobufReceiver), ("hubUDPTCPSender", protobufSender),
-                ("localPortInputField", Kit.Input("Local Port", panel)),
+                ("localPortInputField", localPort),
                 ("LocalIPaddressInputField", Kit.Input("Local IP", panel)),
                 ("networkProtocolPicker", Kit.Add<TMP_Dropdown>("Protocol", panel)),
                 ("devicePingListener", DevicePings),
                 ("localIpProbeAddress", "127.0.0.1"));
             NetworkSwitcher.hubDawProfileMananger = DawProfiles;
+            localPort.onEndEdit.AddListener(_ => NetworkSwitcher.ChangeListeningPort());
 
             Kit.Set(AutoPing, ("networkSwitcher", NetworkSwitcher), ("oscOut", Kit.Add<OscOut>("Ping Out", AutoPing.transform)),
                 ("broadCastIP", "127.0.0.1"));

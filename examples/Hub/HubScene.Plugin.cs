@@ -12,6 +12,8 @@ namespace Hub
 {
     public partial class HubScene
     {
+        public Toggle ClosePluginPorts, IgnorePluginMetering, IgnorePluginFFT;
+
         void WirePluginManager(Transform panel)
         {
             Transform ports = Kit.Node("Plugin Ports", PluginManager.transform).transform;
@@ -35,7 +37,15 @@ namespace Hub
                 ("waveFormIndicator", Kit.Add<Image>("Waveform Indicator", panel)),
                 ("fftConsole", Kit.Label("FFT Console", panel)),
                 ("fftIndicator", Kit.Add<Image>("FFT Indicator", panel)));
+
+            // The page's toggles, each handing itself to the manager as the editor's event arguments do.
+            ClosePluginPorts = Kit.Add<Toggle>("Close Plugin Ports", panel);
+            IgnorePluginMetering = Kit.Add<Toggle>("Ignore Plugin Metering", panel);
+            IgnorePluginFFT = Kit.Add<Toggle>("Ignore Plugin FFT", panel);
+            IgnorePluginFFT.SetIsOnWithoutNotify(true);
+            ClosePluginPorts.onValueChanged.AddListener(_ => PluginManager.TogglePort(ClosePluginPorts));
+            IgnorePluginMetering.onValueChanged.AddListener(_ => PluginManager.ToggleIgnoreMetering(IgnorePluginMetering));
+            IgnorePluginFFT.onValueChanged.AddListener(_ => PluginManager.ToggleIgnoreFFT(IgnorePluginFFT));
         }
-    
     }
 }

@@ -37,6 +37,7 @@ namespace ControlRoom.Tests
             Assert.True(hub.Scene.Panel("Debug").gameObject.activeSelf);
             Assert.All(hub.Scene.Main.detailsParent.Cast<Transform>().Where(page => page.name != "Debug"), page => Assert.False(page.gameObject.activeSelf));
             Assert.True(hub.Scene.Panel("Debug").GetComponent<UIPanel>().panelTabButton.isSelected);
+            Assert.False(hub.Scene.Panel("Debug").Find("Debug Only").gameObject.activeSelf);
         }
 
         [Fact]

@@ -41,7 +41,7 @@ namespace ControlRoom.Tests
                 Received.Enqueue(Decode(data));
                 socket.BeginReceive(OnReceive, null);
             }
-            catch (ObjectDisposedException) { }
+            catch (Exception e) when (e is ObjectDisposedException || e is SocketException) { } // closed
         }
 
         public void Send(int port, string address, params object[] args)

@@ -942,11 +942,11 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
                                 break;
                             case >= 8 and < 16:
                                 LogReceived("OnSolo Track : " + switchId);
-                                OnSolo?.Invoke((TrackID) switchId, (SwitchState) switchState);
+                                OnSolo?.Invoke((TrackID) (switchId - 8), (SwitchState) switchState);
                                 break;
                             case >= 16 and < 24:
                                 LogReceived("OnMute Track : " + switchId);
-                                OnMute?.Invoke((TrackID) switchId, (SwitchState) switchState);
+                                OnMute?.Invoke((TrackID) (switchId - 16), (SwitchState) switchState);
                                 break;
                             case >= 24 and < 32:
                                 LogReceived("OnSelect Track : " + switchId);
