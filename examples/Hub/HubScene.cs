@@ -1,6 +1,7 @@
 // The hub's scene, built in code: what the Unity editor's scene holds, with the serialized references between
 // its objects and the prefabs that Resources.Load asks for. Each area of the window is built in its own file.
 using System.IO;
+using System.Linq;
 using LanleVik;
 using LanleVik.UI;
 using UnityEngine;
@@ -68,23 +69,25 @@ namespace Hub
         }
 
         /// <summary>
-        /// The window's tab bar: a tab for each page that is a UIPanel; a click hides the other pages and shows its own.
+        /// The window's tab bar: a tab for each page; a click hides the other pages and shows its own. The tabs of the
+        /// VR tools' pages are HUBMain's locked objects, shown only when ControlRoom is purchased.
         /// </summary>
         void BuildTabs()
         {
             Transform bar = Kit.Node("Tabs", Main.transform).transform;
+            string[] locked = { Panel("Tools").name, Panel("Dolby").name, Panel("Plugin").name };
             foreach (Transform page in Main.detailsParent)
             {
                 UIPanel panel = page.GetComponent<UIPanel>();
-                if (panel == null || panel.panelTabButton != null)
-                    continue;
                 Button button = Kit.Button(page.name + " Tab", bar, Main.HideAllPanels);
                 button.onClick.AddListener(() => page.gameObject.SetActive(true));
                 button.transform.position = new Vector3(0, -bar.childCount, 0);
                 UITab tab = button.gameObject.AddComponent<UITab>();
                 Kit.Set(tab, ("thisButton", button), ("buttonText", Kit.Label("Text", button.transform, page.name)), ("myPanel", panel));
-                panel.panelTabButton = tab;
+                if (panel != null && panel.panelTabButton == null)
+                    panel.panelTabButton = tab;
             }
+            Kit.Set(Main, ("lockedObjects", locked.Select(page => bar.Find(page + " Tab").gameObject).ToArray()));
         }
 
         partial void BuildManagers();

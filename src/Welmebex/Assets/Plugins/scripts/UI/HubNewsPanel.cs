@@ -17,7 +17,7 @@ namespace LanleVik.UI
 
         private string ScrubHtml(string value)
         {
-            var step1 = Regex.Replace(value, @"<[^>]+>|&nbsp;", "").Trim();
+            var step1 = Regex.Replace(Regex.Replace(value, @"<[^>]+>", ""), "&nbsp;", " ").Trim();
             var step2 = Regex.Replace(step1, @"\s{2,}", " ");
             return step2;
         }
