@@ -82,7 +82,7 @@ public class HubDolbyManager : MonoBehaviour
         {
             if (SpheresActiveStatus.ContainsKey(item.uid) == false)
             {
-                return;
+                continue;
             }
 
             if (SpheresActiveStatus[item.uid])

@@ -78,7 +78,9 @@ namespace LanleVik.Profiles
 
         public int GetNextAvaliableIndex(InteractableType type)
         {
-            return interactablesInfos[type].Count;
+            int index = 0;
+            while (interactablesInfos[type].ContainsKey(index)) index++;
+            return index;
         }
 
         public void AddNewTool(SettingsInfo newSettingsInfo)
@@ -250,6 +252,7 @@ namespace LanleVik.Profiles
             var dolbyInfo = GetDolbySettingInfo();
             DolbyATMOSphereInfo newSphere = new DolbyATMOSphereInfo();
             dolbyInfo.AddASphere(newSphere);
+            GameFileManager.SaveSessionData("CRTS");
             return newSphere;
         }
 
