@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (Unity engine): UIBehaviour, EventSystem selection, event data and handler interfaces.
+// Stand-in for UnityEngine.EventSystems (Unity engine): UIBehaviour, EventSystem selection, event data, handler interfaces and EventTrigger.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,6 +29,26 @@ namespace UnityEngine.EventSystems
         protected virtual void OnEnable() { }
         protected virtual void OnDisable() { }
         public virtual bool IsActive() => isActiveAndEnabled;
+    }
+
+    // Stand-in hook: Unity's EventTrigger, with which the scene wires pointer events on a widget to methods.
+    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerClick = 4 }
+
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler
+    {
+        [Serializable] public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+        [Serializable] public class Entry { public EventTriggerType eventID = EventTriggerType.PointerClick; public TriggerEvent callback = new TriggerEvent(); }
+        [SerializeField] List<Entry> m_Delegates = new List<Entry>();
+        public List<Entry> triggers { get => m_Delegates; set => m_Delegates = value; }
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (var entry in m_Delegates.ToArray())
+                if (entry.eventID == id) entry.callback.Invoke(eventData);
+        }
+        public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
+        public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
+        public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
     }
 
     public class EventSystem : UIBehaviour
