@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
 using LanleVik.Network;
 using LanleVik.Profiles;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -143,6 +145,19 @@ namespace ControlRoom.Tests
             rig.Command(PlayerCommands.faderMoved, 1, 2, 0.25f);
             rig.Command(PlayerCommands.getSends, 1, 2, 2);
             Assert.True(rig.AbletonGot("/live/volume", 10, 0.25f));
+            Assert.True(rig.AbletonGot("/live/send", 10, 2));
+        }
+
+        [Fact]
+        public void ProtobufSendRequestsReachLiveWithTheTrackAndSendAsTheOscOnesDo()
+        {
+            using var rig = new Rig();
+            GameObject.Find("Protocol").GetComponent<TMP_Dropdown>().value = (int)NetworkProtocol.Protobuf;
+            // LanleVikMessage { Command getSends, Payload: ConsoleTrackEnumPayLoad (subtype 29) { console 1, track 2, send 2 } }
+            byte[] payload = { 0xEA, 0x01, 6, 0x08, 1, 0x10, 2, 0x18, 2 };
+            byte[] message = new byte[] { 0x10, (byte)PlayerCommands.getSends, 0x1A, (byte)payload.Length }.Concat(payload).ToArray();
+            using var udp = new UdpClient();
+            udp.Send(message, message.Length, "127.0.0.1", 8505);
             Assert.True(rig.AbletonGot("/live/send", 10, 2));
         }
 
