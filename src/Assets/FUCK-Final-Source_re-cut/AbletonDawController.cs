@@ -705,12 +705,18 @@ namespace LanleVik.Profiles
 
 		public override void GetSetTempo(float normalizedValue)
 		{
-			if (normalizedValue < 0) abletonManager.abletonOSCSender.GetTempo(); else abletonManager.abletonOSCSender.Tempo(normalizedValue);
+			if (normalizedValue < 0)
+				abletonManager.abletonOSCSender.GetTempo();
+			else
+				abletonManager.abletonOSCSender.Tempo(normalizedValue);
 		}
 
 		public override void GetSetTime(float normalizedValue)
 		{
-			if (normalizedValue < 0) abletonManager.abletonOSCSender.GetTime(); else abletonManager.abletonOSCSender.Time(normalizedValue);
+			if (normalizedValue < 0)
+				abletonManager.abletonOSCSender.GetTime();
+			else
+				abletonManager.abletonOSCSender.Time(normalizedValue);
 		}
 
 		protected override void GetSends(int trackIndex, int sendId, int consoleIndex = -1)

@@ -79,7 +79,10 @@ namespace LanleVik.Profiles
         public int GetNextAvaliableIndex(InteractableType type)
         {
             int index = 0;
-            while (interactablesInfos[type].ContainsKey(index)) index++;
+            while (interactablesInfos[type].ContainsKey(index))
+            {
+                index++;
+            }
             return index;
         }
 
