@@ -1,10 +1,6 @@
 // The hub's scene, the DAW profile manager with its console port groups, and Ableton Live over OSC.
 using System.Collections.Generic;
-using LanleVik;
 using LanleVik.Network;
-using LanleVik.UI;
-using LanleVik.Utilities;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

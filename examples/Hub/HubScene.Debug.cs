@@ -1,6 +1,5 @@
 // The hub's scene: the debug page with its consoles, the usage counters, and the version and data-path displays.
 using LanleVik.UI;
-using LanleVik.Utilities;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,13 +1,10 @@
 // The hub's managers and the widgets they are wired to: message hubs, network, DAW profile, Ableton, plug-in,
 // Dolby, virtual MIDI ports and the debug consoles.
 using System.Collections.Generic;
-using LanleVik;
 using LanleVik.Network;
-using LanleVik.UI;
 using LanleVik.Utilities;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Hub
 {

@@ -1,9 +1,6 @@
 // The hub's scene, network: the OSC and Protobuf receivers and senders, the auto ping, client devices and version checks.
-using System.Collections.Generic;
-using LanleVik;
 using LanleVik.Network;
 using LanleVik.UI;
-using LanleVik.Utilities;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,10 +1,4 @@
 // The hub's scene, the DAW audio plug-in bridge and its page.
-using System.Collections.Generic;
-using LanleVik;
-using LanleVik.Network;
-using LanleVik.UI;
-using LanleVik.Utilities;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

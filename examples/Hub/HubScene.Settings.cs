@@ -1,11 +1,8 @@
 // The hub's scene, settings: the settings page (HUBSettingsPanel) over the DAW profile manager's widgets, the MIDI
 // device list, the VR-only part with the outbound filters, and the number-of-consoles option kept for a Rift.
 using System.Collections.Generic;
-using System.Reflection;
 using LanleVik;
-using LanleVik.Network;
 using LanleVik.UI;
-using LanleVik.Utilities;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -54,19 +51,19 @@ namespace Hub
             Kit.Set(DawProfiles, ("settingsPanel", SettingsPanel));
 
             // The settings page shows the DAW profile manager's own dropdowns: it fills none of them.
-            Dropdown daw = Widget<Dropdown>(DawProfiles, "DAWDropDown"), midiIn = Widget<Dropdown>(DawProfiles, "MidiInPort"),
-                midiOut = Widget<Dropdown>(DawProfiles, "MidiOutPort"), consoles = Widget<Dropdown>(DawProfiles, "NumberOfTrackDropDown"),
-                mcuType = Widget<Dropdown>(DawProfiles, "mcuModeDropDown"), mcuConnection = Widget<Dropdown>(DawProfiles, "mcuConnectionModeDropDown");
-            List<PortGroup> groups = Widget<List<PortGroup>>(DawProfiles, "portGroups");
+            Dropdown daw = Kit.Get<Dropdown>(DawProfiles, "DAWDropDown"), midiIn = Kit.Get<Dropdown>(DawProfiles, "MidiInPort"),
+                midiOut = Kit.Get<Dropdown>(DawProfiles, "MidiOutPort"), consoles = Kit.Get<Dropdown>(DawProfiles, "NumberOfTrackDropDown"),
+                mcuType = Kit.Get<Dropdown>(DawProfiles, "mcuModeDropDown"), mcuConnection = Kit.Get<Dropdown>(DawProfiles, "mcuConnectionModeDropDown");
+            List<PortGroup> groups = Kit.Get<List<PortGroup>>(DawProfiles, "portGroups");
             var consolePorts = new List<Dropdown>();
             foreach (PortGroup group in groups)
-                consolePorts.AddRange(new[] { Widget<Dropdown>(group, "InPortDropDown"), Widget<Dropdown>(group, "OutPortDropDown") });
+                consolePorts.AddRange(new[] { Kit.Get<Dropdown>(group, "InPortDropDown"), Kit.Get<Dropdown>(group, "OutPortDropDown") });
 
             consoles.onValueChanged.AddListener(_ => DawProfiles.UpdatePortOptions());
             consoles.onValueChanged.AddListener(_ => DawProfiles.UpdateConsoleCount());
             foreach (Dropdown setting in new List<Dropdown>(consolePorts) { daw, midiIn, midiOut, consoles, mcuType, mcuConnection })
                 setting.onValueChanged.AddListener(_ => SettingsPanel.SavePortSettings());
-            Toggle virtualPorts = Widget<Toggle>(DawProfiles, "virtualPortToggle");
+            Toggle virtualPorts = Kit.Get<Toggle>(DawProfiles, "virtualPortToggle");
             virtualPorts.isOn = true;
             virtualPorts.onValueChanged.AddListener(_ => DawProfiles.UseVirtualPort(virtualPorts));
 
@@ -134,11 +131,6 @@ namespace Hub
             var entry = new EventTrigger.Entry { eventID = type };
             trigger.triggers.Add(entry);
             return entry.callback;
-        }
-
-        static T Widget<T>(object owner, string field)
-        {
-            return (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
 using LanleVik.Network;
@@ -16,35 +15,31 @@ namespace ControlRoom.Tests
     /// </summary>
     public class AbletonTests
     {
-        const int HubPort = 8500, AbletonPort = 9000, HubAbletonPort = 9001;
+        const int AbletonPort = 9000, HubAbletonPort = 9001;
 
         /// <summary>The hub with Ableton_OSC chosen and alive, a connected OSC client and a fake Ableton on 9000.</summary>
         sealed class Rig : IDisposable
         {
             public readonly HubRun Hub = new HubRun();
-            public readonly OscClient Client = new OscClient();
             public readonly OscClient Ableton = new OscClient(AbletonPort);
+            public readonly OscClient Client;
 
             public Rig()
             {
                 GameObject.Find("DAW").GetComponent<Dropdown>().value = (int)DAWProfile.Ableton_OSC;
                 Ableton.Send(HubAbletonPort, "/live/ping");
                 Assert.True(Hub.Until(() => Hub.Scene.DawProfiles.IsDawControllerConnected()));
-                Client.Send(HubPort, "/ControlRoom/1/" + (int)PlayerCommands.Ping, "3.0.0", "127.0.0.1", Client.Port, "127.0.0.1", HubPort, false, (int)LanleVikDeviceType.VRQuest, "Quest");
-                Assert.True(Hub.Until(() => GameObject.Find("Devices").transform.childCount > 0));
-                GameObject.Find("Devices").GetComponentInChildren<Toggle>().isOn = true;
+                Client = Hub.ConnectClient();
             }
 
             public void Command(PlayerCommands command, params object[] args) =>
-                Client.Send(HubPort, "/ControlRoom/0/" + (int)command + "/127.0.0.1", args);
+                Client.Send(OscClient.HubPort, "/ControlRoom/0/" + (int)command + "/127.0.0.1", args);
 
             public bool AbletonGot(string address, params object[] args) =>
                 Hub.Until(() => Ableton.With(address).Any(m => m.Args.SequenceEqual(args)));
 
-            public IEnumerable<OscClient.Message> ClientGets(HubMessageType type) => Client.With("/ControlRoom/0/" + (int)type + "/127.0.0.1");
-
             public bool ClientGot(HubMessageType type, params object[] args) =>
-                Hub.Until(() => ClientGets(type).Any(m => m.Args.SequenceEqual(args)));
+                Hub.Until(() => Client.Got(type).Any(m => m.Args.SequenceEqual(args)));
 
             /// <summary>Ableton sends to the hub; the hub has taken it in when this returns.</summary>
             public void Live(string address, params object[] args)
@@ -134,8 +129,8 @@ namespace ControlRoom.Tests
             rig.Tool(InteractableType.console, false);
             rig.Live("/live/volume", 1, 0.25f);
             rig.Hub.Frames(0.3);
-            Assert.Empty(rig.ClientGets(HubMessageType.DawTrackName));
-            Assert.Empty(rig.ClientGets(HubMessageType.DawVolFaderMove));
+            Assert.Empty(rig.Client.Got(HubMessageType.DawTrackName));
+            Assert.Empty(rig.Client.Got(HubMessageType.DawVolFaderMove));
         }
 
         [Fact]
@@ -182,7 +177,7 @@ namespace ControlRoom.Tests
             Assert.True(rig.AbletonGot("/live/master/volume", 0.5f));
             rig.Hub.Frames(0.3);
             Assert.Single(rig.Ableton.With("/live/prev/cue"));
-            Assert.Single(rig.Ableton.With("/live/master/volume").Where(m => m.Args.Length > 0));
+            Assert.Single(rig.Ableton.With("/live/master/volume"), m => m.Args.Length > 0);
         }
     }
 }

@@ -3,7 +3,9 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using Hub;
+using LanleVik.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,10 +41,39 @@ namespace ControlRoom.Tests
 
         public bool Logged(string text) => Log.Any(line => line.Contains(text));
 
+        /// <summary>The bytes sent on a MIDI out port so far, a message a line ("B0 0F 0E").</summary>
+        public string[] MidiOut(string port = "ControlRoom Out 2") =>
+            Log.Where(line => line.StartsWith($"MIDI out [{port}]: ")).Select(line => line.Substring(port.Length + 13)).ToArray();
+
+        /// <summary>A VR headset client that pinged the hub and whose device button's toggle was switched on.</summary>
+        public OscClient ConnectClient()
+        {
+            var client = new OscClient();
+            client.Ping();
+            Transform devices = Scene.Panel("Network").Find("Devices");
+            Assert.True(Until(() => devices.GetComponentInChildren<ClientDeviceButton>() != null));
+            devices.GetComponentInChildren<Toggle>().isOn = true;
+            return client;
+        }
+
         public void Dispose()
         {
             Player.Quit();
             Application.logMessageReceived -= Keep;
+        }
+    }
+
+    /// <summary>Widgets used as a user would: their events fire as Unity's do.</summary>
+    public static class Widgets
+    {
+        /// <summary>Picks the option shown with this text.</summary>
+        public static void Choose(this Dropdown dropdown, string option) => dropdown.value = dropdown.options.FindIndex(o => o.text == option);
+
+        /// <summary>Types the text and leaves the field.</summary>
+        public static void EndEdit(this InputField field, string text)
+        {
+            field.text = text;
+            field.onEndEdit.Invoke(text);
         }
     }
 }

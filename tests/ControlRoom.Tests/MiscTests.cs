@@ -1,5 +1,5 @@
 using System.Linq;
-using System.Reflection;
+using Hub;
 using LanleVik.Network;
 using LanleVik.UI;
 using TMPro;
@@ -73,7 +73,7 @@ namespace ControlRoom.Tests
             var label = new GameObject("Name").AddComponent<TextMeshProUGUI>();
             var apply = label.gameObject.AddComponent<ApplyText>();
             bool reported = false;
-            var completeEdit = (UnityEvent)typeof(ApplyText).GetField("OnCompleteEdit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(apply);
+            var completeEdit = Kit.Get<UnityEvent>(apply, "OnCompleteEdit");
             completeEdit.AddListener(() => reported = true);
             var input = new GameObject("Input").AddComponent<InputField>();
             input.text = "Lead vocal";

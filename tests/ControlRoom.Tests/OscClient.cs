@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using LanleVik.Network;
 
 namespace ControlRoom.Tests
 {
@@ -13,6 +14,8 @@ namespace ControlRoom.Tests
     /// </summary>
     public sealed class OscClient : IDisposable
     {
+        public const int HubPort = 8500;
+
         public sealed class Message
         {
             public string Address;
@@ -51,6 +54,18 @@ namespace ControlRoom.Tests
         }
 
         public IEnumerable<Message> With(string address) => Received.Where(m => m.Address == address);
+
+        /// <summary>The client's ping: version, its ip and port, its target ip and port, force connect, device type, device name.</summary>
+        public void Ping(string version = "3.0.0", string address = "/ControlRoom/1/73") =>
+            Send(HubPort, address, version, "127.0.0.1", Port, "127.0.0.1", HubPort, false, (int)LanleVikDeviceType.VRQuest, "Quest");
+
+        /// <summary>A client's command to the hub: /ControlRoom/1/command/127.0.0.1.</summary>
+        public void Command(PlayerCommands command, params object[] args) =>
+            Send(HubPort, "/ControlRoom/1/" + (int)command + "/127.0.0.1", args);
+
+        /// <summary>What the hub sends this client as /ControlRoom/id/type/127.0.0.1 (a live view, as With is).</summary>
+        public IEnumerable<Message> Got(HubMessageType type, HubConnectionMessageID id = HubConnectionMessageID.Daw) =>
+            With("/ControlRoom/" + (int)id + "/" + (int)type + "/127.0.0.1");
 
         public void Dispose() => socket.Close();
 

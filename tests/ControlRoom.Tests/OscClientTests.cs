@@ -4,7 +4,6 @@ using LanleVik;
 using LanleVik.Network;
 using LanleVik.Profiles;
 using LanleVik.UI;
-using LanleVik.Utilities;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,12 +13,7 @@ namespace ControlRoom.Tests
 {
     public class OscClientTests
     {
-        const int HubPort = 8500;
         const string PingAddress = "/ControlRoom/1/73";
-
-        /// <summary>The client's ping: version, its ip and port, its target ip and port, force connect, device type, device name.</summary>
-        static void Ping(OscClient client, string version, string address = PingAddress) =>
-            client.Send(HubPort, address, version, "127.0.0.1", client.Port, "127.0.0.1", HubPort, false, (int)LanleVikDeviceType.VRQuest, "Quest");
 
         static ClientDeviceButton[] Devices(HubRun hub) =>
             hub.Scene.Panel("Network").Find("Devices").GetComponentsInChildren<ClientDeviceButton>();
@@ -36,7 +30,7 @@ namespace ControlRoom.Tests
             using var client = new OscClient();
             hub.Scene.Logger.ToggleDebugMode(true); // as the debug page does when it opens
 
-            Ping(client, "3.0.0");
+            client.Ping();
             Assert.True(hub.Until(() => Devices(hub).Length == 1));
             ClientDeviceButton device = Devices(hub)[0];
             Assert.Equal("Quest 3.0.0", Part<TMP_Text>(device, "Name").text);
@@ -45,14 +39,12 @@ namespace ControlRoom.Tests
             Part<Toggle>(device, "Connect").OnPointerClick(null);
             Assert.Equal("127.0.0.1", Sender(hub).oscOuts.Single().remoteIpAddress);
 
-            string request = "/ControlRoom/1/" + (int)PlayerCommands.requestDawType + "/127.0.0.1";
-            string answer = "/ControlRoom/0/" + (int)HubMessageType.DawSendProfile + "/127.0.0.1";
-            client.Send(HubPort, request);
-            Assert.True(hub.Until(() => client.With(answer).Any() && hubPings.With(PingAddress).Any()));
-            Assert.Equal(new object[] { (int)DAWProfile.PROTOOLS_HUI, 1 }, client.With(answer).First().Args);
-            Assert.Equal(new object[] { "127.0.0.1", HubPort }, hubPings.With(PingAddress).First().Args.Skip(1).Take(2));
-            Assert.Contains(request, hub.Scene.Logger.InBoundConsole.text);
-            Assert.Contains(answer, hub.Scene.Logger.OutBoundConsole.text);
+            client.Command(PlayerCommands.requestDawType);
+            Assert.True(hub.Until(() => client.Got(HubMessageType.DawSendProfile).Any() && hubPings.With(PingAddress).Any()));
+            Assert.Equal(new object[] { (int)DAWProfile.PROTOOLS_HUI, 1 }, client.Got(HubMessageType.DawSendProfile).First().Args);
+            Assert.Equal(new object[] { "127.0.0.1", OscClient.HubPort }, hubPings.With(PingAddress).First().Args.Skip(1).Take(2));
+            Assert.Contains("/ControlRoom/1/" + (int)PlayerCommands.requestDawType + "/127.0.0.1", hub.Scene.Logger.InBoundConsole.text);
+            Assert.Contains("/ControlRoom/0/" + (int)HubMessageType.DawSendProfile + "/127.0.0.1", hub.Scene.Logger.OutBoundConsole.text);
         }
 
         [Theory]
@@ -62,7 +54,7 @@ namespace ControlRoom.Tests
         {
             using var hub = new HubRun();
             using var client = new OscClient();
-            Ping(client, "3.0.0", address);
+            client.Ping(address: address);
             hub.Frames(0.5);
             Assert.Empty(Devices(hub));
         }
@@ -72,14 +64,14 @@ namespace ControlRoom.Tests
         {
             using var hub = new HubRun();
             using var client = new OscClient();
-            Ping(client, "2.9.0");
+            client.Ping("2.9.0");
             Assert.True(hub.Until(() => Devices(hub).Length == 1));
             ClientDeviceButton device = Devices(hub)[0];
             Part<Button>(device, "Check Version").OnPointerClick(null);
             Assert.Contains("incompatible version", hub.Scene.VRWarning.text);
             Assert.True(device.transform.Find("Version Warning").gameObject.activeSelf);
 
-            Ping(client, "3.1.0");
+            client.Ping("3.1.0");
             Assert.True(hub.Until(() => device.versionNumber == "3.1.0"));
             Part<Button>(device, "Check Version").OnPointerClick(null);
             Assert.Equal("", hub.Scene.VRWarning.text);
@@ -91,13 +83,13 @@ namespace ControlRoom.Tests
             using var hub = new HubRun();
             Kit.Set(hub.Scene.DevicePings, ("CheckCoolDown", 0.2f), ("cutOffTimer", 0.5f)); // the inspector's 5 s, shortened
             using var client = new OscClient();
-            Ping(client, "3.0.0");
+            client.Ping();
             Assert.True(hub.Until(() => Devices(hub).Length == 1));
             Part<Toggle>(Devices(hub)[0], "Connect").OnPointerClick(null);
             Assert.Single(Sender(hub).oscOuts);
 
             Assert.True(hub.Until(() => Devices(hub).Length == 0 && Sender(hub).oscOuts.Count == 0));
-            Ping(client, "3.0.0");
+            client.Ping();
             Assert.True(hub.Until(() => Devices(hub).Length == 1 && Sender(hub).oscOuts.Count == 1));
             Assert.True(Part<Toggle>(Devices(hub)[0], "Connect").isOn);
         }

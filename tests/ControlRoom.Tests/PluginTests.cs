@@ -1,6 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
 using LanleVik.Network;
-using LanleVik.UI;
 using LanleVik.Utilities;
 using UnityEngine.UI;
 using Xunit;
@@ -13,22 +13,9 @@ namespace ControlRoom.Tests
     /// </summary>
     public class PluginTests
     {
-        static readonly string ClientVolume = "/ControlRoom/" + (int)HubConnectionMessageID.Daw + "/" + (int)HubMessageType.DawPluginVolume + "/127.0.0.1";
-        static readonly string ClientMeter = "/ControlRoom/" + (int)HubConnectionMessageID.DawMessage + "/" + (int)HubMessageType.DawOnPluginMetering + "/127.0.0.1";
-        static readonly string ClientPluginPing = "/ControlRoom/" + (int)HubConnectionMessageID.Ping + "/" + (int)HubMessageType.DawOnPluginPing + "/127.0.0.1";
+        static IEnumerable<OscClient.Message> Volume(OscClient client) => client.Got(HubMessageType.DawPluginVolume);
 
-        /// <summary>A client that pinged the hub and whose device button was turned on.</summary>
-        static OscClient Connect(HubRun hub)
-        {
-            var client = new OscClient();
-            client.Send(8500, "/ControlRoom/1/73", "3.0.0", "127.0.0.1", client.Port, "127.0.0.1", 8500, false, (int)LanleVikDeviceType.VRQuest, "Quest");
-            Assert.True(hub.Until(() => hub.Scene.Window.GetComponentInChildren<ClientDeviceButton>() != null));
-            hub.Scene.Window.GetComponentInChildren<ClientDeviceButton>().SetToggleOn();
-            return client;
-        }
-
-        static void Command(OscClient client, PlayerCommands command, params object[] args) =>
-            client.Send(8500, "/ControlRoom/1/" + (int)command + "/127.0.0.1", args);
+        static IEnumerable<OscClient.Message> Meter(OscClient client) => client.Got(HubMessageType.DawOnPluginMetering, HubConnectionMessageID.DawMessage);
 
         static string Console(HubRun hub, string name) =>
             hub.Scene.Panel("Plugin").Find(name).GetComponent<Text>().text;
@@ -38,7 +25,7 @@ namespace ControlRoom.Tests
         {
             plugin.Send(7000, "/lanlevik/trackname", uid, "Bass", 2, "1.0.3");
             Assert.True(hub.Until(() => Console(hub, "Plugin In Console").Contains("trackname")));
-            Command(client, PlayerCommands.pluginToggled, uid, true);
+            client.Command(PlayerCommands.pluginToggled, uid, true);
             Assert.True(hub.Until(() => plugin.With("/lanlevik/status").Any()));
         }
 
@@ -46,29 +33,29 @@ namespace ControlRoom.Tests
         public void PluginOutgainReachesTheClientOnlyOnceTheClientTurnsItOn()
         {
             using var hub = new HubRun();
-            using var client = Connect(hub);
+            using var client = hub.ConnectClient();
             using var plugin = new OscClient(7001);
             plugin.Send(7000, "/lanlevik/trackname", "a1", "Bass", 2, "1.0.3");
             plugin.Send(7000, "/lanlevik/outgain", "a1", 0.25f);
             Assert.True(hub.Until(() => Console(hub, "Plugin In Console").Contains("outgain")));
 
-            Command(client, PlayerCommands.pluginToggled, "a1", true);
+            client.Command(PlayerCommands.pluginToggled, "a1", true);
             Assert.True(hub.Until(() => plugin.With("/lanlevik/status").Any()));
             plugin.Send(7000, "/lanlevik/outgain", "a1", 0.5f);
 
-            Assert.True(hub.Until(() => client.With(ClientVolume).Any()));
-            Assert.Equal(new object[] { "a1", 0.5f }, client.With(ClientVolume).Single().Args);
+            Assert.True(hub.Until(() => Volume(client).Any()));
+            Assert.Equal(new object[] { "a1", 0.5f }, Volume(client).Single().Args);
         }
 
         [Fact]
         public void ClientPluginVolumeReachesThePluginOn7001()
         {
             using var hub = new HubRun();
-            using var client = Connect(hub);
+            using var client = hub.ConnectClient();
             using var plugin = new OscClient(7001);
             TurnOn(hub, client, plugin, "a1");
 
-            Command(client, PlayerCommands.pluginVolumeChange, "a1", 1, 0.75f);
+            client.Command(PlayerCommands.pluginVolumeChange, "a1", 1, 0.75f);
 
             Assert.True(hub.Until(() => plugin.With("/lanlevik/outgain").Any()));
             Assert.Equal(new object[] { "a1", 1, 0.75f }, plugin.With("/lanlevik/outgain").Single().Args);
@@ -108,16 +95,16 @@ namespace ControlRoom.Tests
         public void MasterPluginPingsTheClientsAndTakesItsVolumeAndMuteOn7002()
         {
             using var hub = new HubRun();
-            using var client = Connect(hub);
+            using var client = hub.ConnectClient();
             using var channel = new OscClient(7001);
             using var master = new OscClient(7002);
 
             master.Send(7000, "/lanlevik/trackname", "master", "Master", 2, "1.0.0");
-            Assert.True(hub.Until(() => client.With(ClientPluginPing).Any()));
-            Assert.Equal(new object[] { "master" }, client.With(ClientPluginPing).Single().Args);
+            Assert.True(hub.Until(() => client.Got(HubMessageType.DawOnPluginPing, HubConnectionMessageID.Ping).Any()));
+            Assert.Equal(new object[] { "master" }, client.Got(HubMessageType.DawOnPluginPing, HubConnectionMessageID.Ping).Single().Args);
 
-            Command(client, PlayerCommands.pluginVolumeChange, "master", 1, 0.6f);
-            Command(client, PlayerCommands.pluginMute, "master", true);
+            client.Command(PlayerCommands.pluginVolumeChange, "master", 1, 0.6f);
+            client.Command(PlayerCommands.pluginMute, "master", true);
             Assert.True(hub.Until(() => master.With("/lanlevik/outgain").Any() && master.With("/lanlevik/mute").Any()));
             Assert.Equal(new object[] { "master", 1 }, master.With("/lanlevik/mute").Single().Args);
             hub.Frames(0.2);
@@ -128,40 +115,40 @@ namespace ControlRoom.Tests
         public void IgnoreMeteringToggleHoldsBackThePluginsWaveform()
         {
             using var hub = new HubRun();
-            using var client = Connect(hub);
+            using var client = hub.ConnectClient();
             using var plugin = new OscClient(7001);
             TurnOn(hub, client, plugin, "a1");
 
             plugin.Send(14000, "/lanlevik/waveform", "a1", "0.1,0.2,0.3,0.4");
-            Assert.True(hub.Until(() => client.With(ClientMeter).Any()));
-            Assert.Equal(new object[] { "a1", 0.1f, 0.2f, 0.3f, 0.4f }, client.With(ClientMeter).Single().Args);
+            Assert.True(hub.Until(() => Meter(client).Any()));
+            Assert.Equal(new object[] { "a1", 0.1f, 0.2f, 0.3f, 0.4f }, Meter(client).Single().Args);
 
             hub.Scene.IgnorePluginMetering.isOn = true;
             plugin.Send(14000, "/lanlevik/waveform", "a1", "0.5,0.6,0.7,0.8");
             Assert.True(hub.Until(() => Console(hub, "Waveform Console").Contains("0.5,0.6")));
             hub.Frames(0.2);
-            Assert.Single(client.With(ClientMeter));
+            Assert.Single(Meter(client));
         }
 
         [Fact]
         public void ClientTouchHoldsBackThePluginsOwnOutgainUntilRelease()
         {
             using var hub = new HubRun();
-            using var client = Connect(hub);
+            using var client = hub.ConnectClient();
             using var plugin = new OscClient(7001);
             TurnOn(hub, client, plugin, "a1");
 
-            Command(client, PlayerCommands.pluginVolumeChange, "a1", (int)PluginTouchState.touch, 0.3f);
+            client.Command(PlayerCommands.pluginVolumeChange, "a1", (int)PluginTouchState.touch, 0.3f);
             Assert.True(hub.Until(() => plugin.With("/lanlevik/outgain").Count() == 1));
             plugin.Send(7000, "/lanlevik/outgain", "a1", 0.3f);
             Assert.True(hub.Until(() => Console(hub, "Plugin In Console").Contains("outgain")));
 
-            Command(client, PlayerCommands.pluginVolumeChange, "a1", (int)PluginTouchState.release, 0.6f);
+            client.Command(PlayerCommands.pluginVolumeChange, "a1", (int)PluginTouchState.release, 0.6f);
             Assert.True(hub.Until(() => plugin.With("/lanlevik/outgain").Count() == 2));
             plugin.Send(7000, "/lanlevik/outgain", "a1", 0.6f);
 
-            Assert.True(hub.Until(() => client.With(ClientVolume).Any()));
-            Assert.Equal(new object[] { "a1", 0.6f }, client.With(ClientVolume).Single().Args);
+            Assert.True(hub.Until(() => Volume(client).Any()));
+            Assert.Equal(new object[] { "a1", 0.6f }, Volume(client).Single().Args);
         }
     }
 }

@@ -6,8 +6,6 @@ using ForieroEngine.MIDIUnified.SysEx.HostControl;
 using LanleVik;
 using LanleVik.Network;
 using LanleVik.Profiles;
-using LanleVik.UI;
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -30,21 +28,21 @@ namespace ControlRoom.Tests
         public void ClientCommandsBecomeHuiSwitchesAndFaderOnTheOutPort()
         {
             using var hub = new HubRun();
-            using var client = Client(hub);
+            using var client = hub.ConnectClient();
             ConnectProTools(hub);
-            int sent = OutBytes(hub, DawOut).Length;
+            int sent = hub.MidiOut(DawOut).Length;
 
-            client.Send(8500, Command(PlayerCommands.play));
-            client.Send(8500, Command(PlayerCommands.faderMoved), 0, 2, 0.75f);
-            client.Send(8500, Command(PlayerCommands.mute), 0, 3, 1);
+            client.Command(PlayerCommands.play);
+            client.Command(PlayerCommands.faderMoved, 0, 2, 0.75f);
+            client.Command(PlayerCommands.mute, 0, 3, 1);
 
-            Assert.True(hub.Until(() => OutBytes(hub, DawOut).Length >= sent + 10));
+            Assert.True(hub.Until(() => hub.MidiOut(DawOut).Length >= sent + 10));
             Assert.Equal(new[]
             {
                 "B0 0F 0E", "B0 2F 44", "B0 0F 0E", "B0 2F 04",
                 "B0 02 5F", "B0 22 7F",
                 "B0 0F 03", "B0 2F 42", "B0 0F 03", "B0 2F 02"
-            }, OutBytes(hub, DawOut).Skip(sent));
+            }, hub.MidiOut(DawOut).Skip(sent));
         }
 
         [Fact]
@@ -58,7 +56,7 @@ namespace ControlRoom.Tests
             MidiINPlugin.Feed(DawIn, 0x90, 0x00, 0x00);
 
             Assert.True(hub.Until(() => hub.Scene.DawProfiles.IsDawControllerConnected()));
-            Assert.Contains("90 00 7F", OutBytes(hub, DawOut));
+            Assert.Contains("90 00 7F", hub.MidiOut(DawOut));
             Assert.Equal(DefaultSettings.IndicatorPositiveColor, indicator.color);
             Assert.Equal(DefaultSettings.IndicatorPositiveColor, Widget<Image>(hub, "Master Connection").color);
             Assert.True(hub.Until(() => !hub.Scene.DawProfiles.IsDawControllerConnected()));
@@ -69,19 +67,19 @@ namespace ControlRoom.Tests
         public void DawFaderAndStripNameReachTheClientOnceTheConsoleToolIsOn()
         {
             using var hub = new HubRun();
-            using var client = Client(hub);
+            using var client = hub.ConnectClient();
             ConnectProTools(hub);
-            client.Send(8500, Command(PlayerCommands.onToolsBeingToggled), (int)InteractableType.console, true);
+            client.Command(PlayerCommands.onToolsBeingToggled, (int)InteractableType.console, true);
             hub.Frames(0.3);
 
             MidiINPlugin.Feed(DawIn, 0xB0, 0x02, 0x5F, 0xB0, 0x22, 0x7F);
             MidiINPlugin.Feed(DawIn, 0xF0, 0x00, 0x00, 0x66, 0x05, 0x00, 0x10, 0x01, (byte)'K', (byte)'i', (byte)'c', (byte)'k', 0xF7);
 
-            Assert.True(hub.Until(() => Got(client, HubMessageType.DawVolFaderMove).Any() && Got(client, HubMessageType.DawTrackName).Any()));
-            object[] fader = Got(client, HubMessageType.DawVolFaderMove).Single();
+            Assert.True(hub.Until(() => client.Got(HubMessageType.DawVolFaderMove).Any() && client.Got(HubMessageType.DawTrackName).Any()));
+            object[] fader = client.Got(HubMessageType.DawVolFaderMove).Single().Args;
             Assert.Equal(2, fader[0]);
             Assert.Equal(0.75f, (float)fader[1], 3);
-            Assert.Equal(new object[] { 1, "Kick", 0 }, Got(client, HubMessageType.DawTrackName).Single());
+            Assert.Equal(new object[] { 1, "Kick", 0 }, client.Got(HubMessageType.DawTrackName).Single().Args);
         }
 
         [Fact]
@@ -97,7 +95,7 @@ namespace ControlRoom.Tests
             mcu.MoveFader((TrackID)2, 1f);
             MidiINPlugin.Feed("ControlRoom In 3", 0x90, 0x12, 0x7F);
 
-            Assert.Equal(new[] { "E2 00 7F" }, OutBytes(hub, "ControlRoom Out 3"));
+            Assert.Equal(new[] { "E2 00 7F" }, hub.MidiOut("ControlRoom Out 3"));
             Assert.True(hub.Until(() => muted != null));
             Assert.Equal(((TrackID)2, SwitchState.SWITCH_PRESSED), muted);
         }
@@ -107,7 +105,7 @@ namespace ControlRoom.Tests
         {
             using var hub = new HubRun();
             OnlineHui(hub);
-            int sent = OutBytes(hub, "ControlRoom Out 2").Length;
+            int sent = hub.MidiOut().Length;
 
             hui.MoveFader((TrackID)0, 0f);
             hui.MoveFader((TrackID)7, 1f);
@@ -115,7 +113,7 @@ namespace ControlRoom.Tests
             hui.MoveVPot((TrackID)1, (VPOTDirection)0, 3);
 
             Assert.Equal(new[] { "B0 00 00", "B0 20 00", "B0 07 7F", "B0 27 7F", "B0 41 03", "B0 41 43" },
-                OutBytes(hub, "ControlRoom Out 2").Skip(sent));
+                hub.MidiOut().Skip(sent));
         }
 
         [Fact]
@@ -154,7 +152,7 @@ namespace ControlRoom.Tests
             hui.Play();
             MidiINPlugin.Feed("ControlRoom In 2", 0xB0, 0x00, 0x7F, 0xB0, 0x20, 0x7F);
             hub.Frames(0.2);
-            Assert.Empty(OutBytes(hub, "ControlRoom Out 2"));
+            Assert.Empty(hub.MidiOut());
             Assert.Equal(-1, fader);
 
             MidiINPlugin.Feed("ControlRoom In 2", 0x90, 0x00, 0x00);
@@ -166,23 +164,12 @@ namespace ControlRoom.Tests
             Assert.Equal(new[] { false, true }, offline);
         }
 
-        // An OSC client whose ping the hub has seen, connected as its device toggle does.
-        static OscClient Client(HubRun hub)
-        {
-            var client = new OscClient();
-            client.Send(8500, "/ControlRoom/1/" + (int)PlayerCommands.Ping, "1.0.0", "127.0.0.1", client.Port, "127.0.0.1", 8500, false,
-                (int)LanleVikDeviceType.VRQuest, "Quest");
-            Assert.True(hub.Until(() => UnityEngine.Object.FindObjectOfType<ClientDeviceButton>() != null));
-            DevicePingListener.Instance.ConnectToThisDevice(true, "127.0.0.1", LanleVikDeviceType.VRQuest, "Quest", "1.0.0");
-            return client;
-        }
-
         // PROTOOLS_HUI and the first console's ports chosen in the settings, Connect clicked, then the DAW's first ping.
         static void ConnectProTools(HubRun hub, bool ping = true)
         {
             Widget<Dropdown>(hub, "DAW").value = (int)DAWProfile.PROTOOLS_HUI;
-            Choose(Widget<Dropdown>(hub, "Console 1 Ports/In Port"), DawIn);
-            Choose(Widget<Dropdown>(hub, "Console 1 Ports/Out Port"), DawOut);
+            Widget<Dropdown>(hub, "Console 1 Ports/In Port").Choose(DawIn);
+            Widget<Dropdown>(hub, "Console 1 Ports/Out Port").Choose(DawOut);
             Widget<Button>(hub, "Connect").onClick.Invoke();
             if (!ping) return;
             MidiINPlugin.Feed(DawIn, 0x90, 0x00, 0x00);
@@ -198,15 +185,5 @@ namespace ControlRoom.Tests
         }
 
         static T Widget<T>(HubRun hub, string path) => hub.Scene.Panel("Settings").Find(path).GetComponent<T>();
-
-        static void Choose(Dropdown dropdown, string option) => dropdown.value = dropdown.options.FindIndex(o => o.text == option);
-
-        static string Command(PlayerCommands command) => "/ControlRoom/1/" + (int)command;
-
-        static string[] OutBytes(HubRun hub, string port) =>
-            hub.Log.Where(line => line.StartsWith($"MIDI out [{port}]: ")).Select(line => line.Substring(port.Length + 13)).ToArray();
-
-        static IEnumerable<object[]> Got(OscClient client, HubMessageType type) =>
-            client.Received.Where(m => m.Address.StartsWith($"/ControlRoom/{(int)HubConnectionMessageID.Daw}/{(int)type}/")).Select(m => m.Args);
     }
 }

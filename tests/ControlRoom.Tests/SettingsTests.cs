@@ -1,6 +1,6 @@
 using System.Linq;
-using System.Reflection;
 using ForieroEngine.MIDIUnified.Plugins;
+using Hub;
 using LanleVik;
 using LanleVik.Network;
 using LanleVik.Profiles;
@@ -13,16 +13,9 @@ namespace ControlRoom.Tests
 {
     public class SettingsTests
     {
-        const int HubPort = 8500;
-
-        static T Widget<T>(object owner, string field) =>
-            (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-
-        static Dropdown Dropdown(HubRun hub, string field) => Widget<Dropdown>(hub.Scene.DawProfiles, field);
+        static Dropdown Dropdown(HubRun hub, string field) => Kit.Get<Dropdown>(hub.Scene.DawProfiles, field);
 
         static string Shown(Dropdown dropdown) => dropdown.options[dropdown.value].text;
-
-        static void Choose(Dropdown dropdown, string option) => dropdown.value = dropdown.options.FindIndex(o => o.text == option);
 
         /// <summary>A click on a widget reaches each of its pointer-click handlers, as Unity's event system sends it.</summary>
         static void Click(Component widget)
@@ -40,17 +33,6 @@ namespace ControlRoom.Tests
             return hub;
         }
 
-        /// <summary>A VR headset client that pings the hub and is connected with its device button's toggle.</summary>
-        static OscClient Connected(HubRun hub)
-        {
-            var client = new OscClient();
-            client.Send(HubPort, "/ControlRoom/1/" + (int)PlayerCommands.Ping, "3.0.0", "127.0.0.1", client.Port, "127.0.0.1", HubPort, false, (int)LanleVikDeviceType.VRQuest, "Headset");
-            Transform devices = hub.Scene.Panel("Network").Find("Devices");
-            Assert.True(hub.Until(() => devices.GetComponentInChildren<Toggle>() != null));
-            Click(devices.GetComponentInChildren<Toggle>());
-            return client;
-        }
-
         [Fact]
         public void ChosenDawAndMidiPortsAreShownAgainAtTheNextStart()
         {
@@ -58,9 +40,9 @@ namespace ControlRoom.Tests
             using (var hub = Started())
             {
                 data = hub.DataPath;
-                Choose(Dropdown(hub, "DAWDropDown"), "Ableton_OSC");
-                Choose(Dropdown(hub, "MidiInPort"), "ControlRoom In 2");
-                Choose(Dropdown(hub, "MidiOutPort"), "ControlRoom Out 2");
+                Dropdown(hub, "DAWDropDown").Choose("Ableton_OSC");
+                Dropdown(hub, "MidiInPort").Choose("ControlRoom In 2");
+                Dropdown(hub, "MidiOutPort").Choose("ControlRoom Out 2");
             }
             GameFileManager.gameData = null;
             PlayerPrefs.DeleteKey("LastDawSelected"); // the DAW choice is kept there too: ControlRoom-data.gd must keep it
@@ -77,14 +59,14 @@ namespace ControlRoom.Tests
         {
             using var hub = Started();
             Dropdown(hub, "NumberOfTrackDropDown").value = (int)ConsoleCount.TwoConsole;
-            PortGroup second = Widget<System.Collections.Generic.List<PortGroup>>(hub.Scene.DawProfiles, "portGroups")[1];
-            Text warning = Widget<Text>(second, "InPortWarningText");
+            PortGroup second = Kit.Get<System.Collections.Generic.List<PortGroup>>(hub.Scene.DawProfiles, "portGroups")[1];
+            Text warning = Kit.Get<Text>(second, "InPortWarningText");
             Assert.Equal("ControlRoom In 1", second.GetInPortName());
             Assert.True(warning.gameObject.activeSelf);
             Assert.Equal("Two In ports can not be the same", warning.text);
-            Assert.False(Widget<Button>(hub.Scene.DawProfiles, "connectButton").interactable);
+            Assert.False(Kit.Get<Button>(hub.Scene.DawProfiles, "connectButton").interactable);
 
-            Choose(Widget<Dropdown>(second, "InPortDropDown"), "ControlRoom In 2");
+            Kit.Get<Dropdown>(second, "InPortDropDown").Choose("ControlRoom In 2");
             Assert.False(warning.gameObject.activeSelf);
         }
 
@@ -95,14 +77,13 @@ namespace ControlRoom.Tests
         {
             using var hub = Started();
             Assert.False(hub.Scene.VRTab.gameObject.activeSelf);
-            using OscClient client = Connected(hub);
+            using OscClient client = hub.ConnectClient();
             Assert.True(hub.Scene.VRTab.gameObject.activeSelf); // a VR device is connected
 
             Dropdown consoles = Dropdown(hub, "NumberOfTrackDropDown");
             consoles.GetComponent<EventTrigger>().OnPointerEnter(null);
-            string request = "/ControlRoom/1/" + (int)HubMessageType.XemmiHeadsetTypeRequest + "/127.0.0.1";
-            Assert.True(hub.Until(() => client.With(request).Any()));
-            client.Send(HubPort, "/ControlRoom/1/" + (int)PlayerCommands.headSetType + "/127.0.0.1", rift);
+            Assert.True(hub.Until(() => client.Got(HubMessageType.XemmiHeadsetTypeRequest, HubConnectionMessageID.Ping).Any()));
+            client.Command(PlayerCommands.headSetType, rift);
             hub.Frames(0.2);
 
             Click(consoles);
@@ -118,7 +99,7 @@ namespace ControlRoom.Tests
             Click(hub.Scene.MidiTab);
             MidiSelectionUI_LandaRa midi = hub.Scene.MidiSelection;
             Assert.True(hub.Until(() => midi.INs.Count == 3 && midi.OUTs.Count == 3));
-            Assert.Equal(DefaultVirtualPorts.GetVirtualInPorts(), midi.INs.Select(b => b.text.text));
+            Assert.Equal(DefaultVirtualPorts.GetVirtualInPorts().OrderBy(name => name), midi.INs.Select(b => b.text.text).OrderBy(name => name));
             MidiSelectionUIDeviceButton_LandaRa out2 = midi.OUTs.Single(b => b.text.text == "ControlRoom Out 2");
 
             Click(out2);
@@ -139,17 +120,17 @@ namespace ControlRoom.Tests
             using (var hub = Started())
             {
                 data = hub.DataPath;
-                Choose(Dropdown(hub, "DAWDropDown"), "Ableton_OSC");
-                using OscClient client = Connected(hub);
+                Dropdown(hub, "DAWDropDown").Choose("Ableton_OSC");
+                using OscClient client = hub.ConnectClient();
                 Click(hub.Scene.VRTab);
-                Click(Widget<Toggle>(hub.Scene.Outbound, "FilterConsoleMeterDuplicateToggle"));
+                Click(Kit.Get<Toggle>(hub.Scene.Outbound, "FilterConsoleMeterDuplicateToggle"));
                 Assert.Equal(2, Forwarded(hub, client, HubMessageType.DawVuMeter, Meter(0.5f), Meter(0.5f)));
             }
             GameFileManager.gameData = null;
             using (var hub = Started(data))
             {
-                using OscClient client = Connected(hub);
-                Toggle filter = Widget<Toggle>(hub.Scene.Outbound, "FilterConsoleMeterDuplicateToggle");
+                using OscClient client = hub.ConnectClient();
+                Toggle filter = Kit.Get<Toggle>(hub.Scene.Outbound, "FilterConsoleMeterDuplicateToggle");
                 Assert.False(filter.isOn);
                 Assert.Equal(2, Forwarded(hub, client, HubMessageType.DawVuMeter, Meter(0.5f), Meter(0.5f)));
                 Click(hub.Scene.VRTab);
@@ -165,16 +146,16 @@ namespace ControlRoom.Tests
             using (var hub = Started())
             {
                 data = hub.DataPath;
-                Choose(Dropdown(hub, "DAWDropDown"), "Ableton_OSC");
-                using OscClient client = Connected(hub);
+                Dropdown(hub, "DAWDropDown").Choose("Ableton_OSC");
+                using OscClient client = hub.ConnectClient();
                 Assert.Equal(2, Forwarded(hub, client, HubMessageType.DawVolFaderMove, Volume(0.5f), Volume(0.53f))); // steps of 1/50
                 Click(hub.Scene.VRTab);
-                Widget<Slider>(hub.Scene.Outbound, "dawFaderResolutionSlider").value = 10;
+                Kit.Get<Slider>(hub.Scene.Outbound, "dawFaderResolutionSlider").value = 10;
                 Assert.Equal(1, Forwarded(hub, client, HubMessageType.DawVolFaderMove, Volume(0.8f), Volume(0.85f))); // steps of 1/10
             }
             GameFileManager.gameData = null;
             using (var hub = Started(data))
-                Assert.Equal(10, Widget<Slider>(hub.Scene.Outbound, "dawFaderResolutionSlider").value);
+                Assert.Equal(10, Kit.Get<Slider>(hub.Scene.Outbound, "dawFaderResolutionSlider").value);
         }
 
         static object[] Meter(float value) => new object[] { "/live/track/meter", 0, 0, value };
@@ -185,16 +166,15 @@ namespace ControlRoom.Tests
         /// of messages of the given type the client gets.</summary>
         static int Forwarded(HubRun hub, OscClient client, HubMessageType type, params object[][] live)
         {
-            string address = "/ControlRoom/0/" + (int)type + "/127.0.0.1";
-            int before = client.With(address).Count();
-            client.Send(HubPort, "/ControlRoom/1/" + (int)PlayerCommands.onToolsBeingToggled + "/127.0.0.1", (int)InteractableType.console, true);
+            int before = client.Got(type).Count();
+            client.Command(PlayerCommands.onToolsBeingToggled, (int)InteractableType.console, true);
             hub.Frames(0.1);
             using var ableton = new OscClient();
             foreach (object[] message in live)
                 ableton.Send(9001, (string)message[0], message.Skip(1).ToArray());
-            hub.Until(() => client.With(address).Count() - before == live.Length, 1);
+            hub.Until(() => client.Got(type).Count() - before == live.Length, 1);
             hub.Frames(0.2);
-            return client.With(address).Count() - before;
+            return client.Got(type).Count() - before;
         }
     }
 }

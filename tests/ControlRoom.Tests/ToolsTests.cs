@@ -35,8 +35,7 @@ namespace ControlRoom.Tests
 
             public static void Type(InputField field, string text)
             {
-                field.text = text;
-                field.onEndEdit.Invoke(text);
+                field.EndEdit(text);
                 Player.Frame();
             }
             public void Type(string path, string text) => Type(Get<InputField>(path), text);
@@ -79,8 +78,7 @@ namespace ControlRoom.Tests
             Assert.Equal(3, page.Rows("Drum Tools").Length);
 
             page.Click("Open");
-            var sessions = page.Get<Dropdown>("Open Session Window/Sessions");
-            sessions.value = sessions.options.FindIndex(o => o.text == "Gig");
+            page.Get<Dropdown>("Open Session Window/Sessions").Choose("Gig");
             page.Click("Open Session Window/Load");
             Assert.False(page.Shown("Open Session Window"));
             Assert.Equal("Gig", page.Text("Session Name"));
@@ -129,25 +127,19 @@ namespace ControlRoom.Tests
         public void AClientGetsTheToolsAndThePositionsItSaved()
         {
             using var hub = new HubRun();
-            using var client = new OscClient();
-            client.Send(8500, "/ControlRoom/1/73", "3.0.0", "127.0.0.1", client.Port, "127.0.0.1", 8500, false, (int)LanleVikDeviceType.VRQuest, "Quest");
-            Transform devices = hub.Scene.Panel("Network").Find("Devices");
-            Assert.True(hub.Until(() => devices.childCount == 1));
-            devices.GetChild(0).Find("Connect").GetComponent<Toggle>().OnPointerClick(null);
-
-            string Request(PlayerCommands command) => "/ControlRoom/1/" + (int)command + "/127.0.0.1";
-            string answer = "/ControlRoom/1/" + (int)HubMessageType.HubInteractableSpawnList + "/127.0.0.1";
-            client.Send(8500, Request(PlayerCommands.getInteractableSpawnList));
-            Assert.True(hub.Until(() => client.With(answer).Any()));
-            string tools = (string)client.With(answer).First().Args[0];
+            using var client = hub.ConnectClient();
+            var spawnList = client.Got(HubMessageType.HubInteractableSpawnList, HubConnectionMessageID.Ping);
+            client.Command(PlayerCommands.getInteractableSpawnList);
+            Assert.True(hub.Until(() => spawnList.Any()));
+            string tools = (string)spawnList.First().Args[0];
             foreach (string tool in new[] { "drum 3", "fxCube 1", "bff 1", "eq 1" })
                 Assert.Contains("\"name\":\"" + tool + "\"", tools);
 
-            answer = "/ControlRoom/1/" + (int)HubMessageType.HubInteractablePositionAndRotation + "/127.0.0.1";
-            client.Send(8500, Request(PlayerCommands.saveInteractablePosition), 0, (int)InteractableType.drum, 1, "1.5,2,3", "0,90,0");
-            client.Send(8500, Request(PlayerCommands.getInteractablePosition), 0);
-            Assert.True(hub.Until(() => client.With(answer).Any()));
-            Assert.Equal("{\"type\":2,\"toolIndex\":1,\"position\":[1.5,2.0,3.0],\"Euler\":[0.0,90.0,0.0]}", client.With(answer).First().Args[0]);
+            var position = client.Got(HubMessageType.HubInteractablePositionAndRotation, HubConnectionMessageID.Ping);
+            client.Command(PlayerCommands.saveInteractablePosition, 0, (int)InteractableType.drum, 1, "1.5,2,3", "0,90,0");
+            client.Command(PlayerCommands.getInteractablePosition, 0);
+            Assert.True(hub.Until(() => position.Any()));
+            Assert.Equal("{\"type\":2,\"toolIndex\":1,\"position\":[1.5,2.0,3.0],\"Euler\":[0.0,90.0,0.0]}", position.First().Args[0]);
         }
 
         [Fact]
