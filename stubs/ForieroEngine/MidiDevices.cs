@@ -97,9 +97,10 @@ namespace ForieroEngine.MIDIUnified.Plugins
         }
     }
 
-    public static class MidiINPlugin
+    // The calls MidiINPlugin and MidiOUTPlugin share, each on its own direction's ports.
+    public abstract class MidiPlugin<TPlugin>
     {
-        internal static readonly MidiPorts ports = new MidiPorts("in");
+        internal static readonly MidiPorts ports = new MidiPorts(typeof(TPlugin) == typeof(MidiINPlugin) ? "in" : "out");
         public static List<MidiDevice> connectedDevices => ports.connected;
 
         public static int GetDeviceCount() => ports.devices.Count;
@@ -111,7 +112,10 @@ namespace ForieroEngine.MIDIUnified.Plugins
         public static int OpenVirtualPort(string name, bool debug) => ports.OpenVirtualPort(name, debug);
         public static Task<int> OpenVirtualPortAsync(string name, bool debug) => Task.FromResult(ports.OpenVirtualPort(name, debug));
         public static void CloseVirtualPorts(bool debug) => ports.CloseVirtualPorts(debug);
+    }
 
+    public sealed class MidiINPlugin : MidiPlugin<MidiINPlugin>
+    {
         // Stand-in hook: bytes arriving on the in port `portName` as a DAW sends them (one or more messages,
         // running status allowed). Callable from any thread: like the plug-in, it raises MidiInput's events
         // on the main thread, at the start of the next frame, one event per message.
@@ -123,19 +127,5 @@ namespace ForieroEngine.MIDIUnified.Plugins
         }
     }
 
-    public static class MidiOUTPlugin
-    {
-        internal static readonly MidiPorts ports = new MidiPorts("out");
-        public static List<MidiDevice> connectedDevices => ports.connected;
-
-        public static int GetDeviceCount() => ports.devices.Count;
-        public static string GetDeviceName(int index) => ports.devices[index].name;
-        public static MidiDevice ConnectDeviceByName(string name, bool debug) => ports.Connect(name, debug);
-        public static void DisconnectDevice(MidiDevice device) => ports.Disconnect(device, false);
-        public static void DisconnectDeviceByName(string name, bool debug) { var d = ports.Find(name); if (d != null) ports.Disconnect(d, debug); }
-        public static void StoreConnections() => ports.StoreConnections();
-        public static int OpenVirtualPort(string name, bool debug) => ports.OpenVirtualPort(name, debug);
-        public static Task<int> OpenVirtualPortAsync(string name, bool debug) => Task.FromResult(ports.OpenVirtualPort(name, debug));
-        public static void CloseVirtualPorts(bool debug) => ports.CloseVirtualPorts(debug);
-    }
+    public sealed class MidiOUTPlugin : MidiPlugin<MidiOUTPlugin> { }
 }

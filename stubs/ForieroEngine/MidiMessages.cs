@@ -8,16 +8,14 @@ using UnityEngine;
 
 namespace ForieroEngine.MIDIUnified
 {
-    // MIDI status bytes (channel 0); each member in the three spellings callers use.
+    // MIDI status bytes (channel 0), in each spelling callers use.
     public enum CommandEnum
     {
-        NoteOff = 0x80, NOTE_OFF = NoteOff, MIDI_NOTE_OFF = NoteOff,
         NoteOn = 0x90, NOTE_ON = NoteOn, MIDI_NOTE_ON = NoteOn,
-        AfterTouch = 0xA0, AFTER_TOUCH = AfterTouch, MIDI_AFTER_TOUCH = AfterTouch,
+        AfterTouch = 0xA0,
         ControlChange = 0xB0, CONTROL_CHANGE = ControlChange, MIDI_CONTROL_CHANGE = ControlChange,
-        ProgramChange = 0xC0, PROGRAM_CHANGE = ProgramChange, MIDI_PROGRAM_CHANGE = ProgramChange,
-        ChannelPressure = 0xD0, CHANNEL_PRESSURE = ChannelPressure, MIDI_CHANNEL_PRESSURE = ChannelPressure,
-        PitchBend = 0xE0, PITCH_WHEEL_CHANGE = PitchBend, MIDI_PITCH_BEND = PitchBend
+        CHANNEL_PRESSURE = 0xD0,
+        PITCH_WHEEL_CHANGE = 0xE0
     }
 
     public static class Utils

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -17,12 +16,6 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
     public sealed class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
@@ -32,13 +25,11 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal volatile bool done;
-        public bool isDone => done;
     }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitOn;
@@ -60,7 +51,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{mb.name}' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = mb, root = routine, methodName = methodName };
+            var c = new Coroutine { owner = mb, methodName = methodName };
             c.stack.Push(routine);
             running.Add(c);
             Step(c);
@@ -111,7 +102,7 @@ namespace UnityEngine
                 case object _ when phase != Phase.Normal: return false;
                 case WaitForSeconds _: return Time.time >= c.resumeAt && Time.frameCount > c.lastFrame;
                 case Coroutine other: return other.finished;
-                case AsyncOperation op: return op.isDone && Time.frameCount > c.lastFrame;
+                case AsyncOperation op: return op.done && Time.frameCount > c.lastFrame;
                 case CustomYieldInstruction y: return Time.frameCount > c.lastFrame && !y.keepWaiting;
                 default: return phase == Phase.Normal && Time.frameCount > c.lastFrame;
             }

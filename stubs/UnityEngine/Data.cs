@@ -35,14 +35,11 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
         public static void SetInt(string key, int value) => Set(key, value);
         public static float GetFloat(string key) => Get(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static string GetString(string key) => Get(key, "");
-        public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
-        public static void SetString(string key, string value) => Set(key, value ?? "");
+        internal static void SetString(string key, string value) => Set(key, value ?? "");
         public static bool HasKey(string key) { lock (gate) return values.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (gate) values.Remove(key); Save(); }
-        public static void Save()
+        static void Save()
         {
             lock (gate)
             {
@@ -59,8 +56,6 @@ namespace UnityEngine
         // Stand-in hook: the start registers the prefab that Resources.Load(path) returns.
         public static void Register(string path, Object prefab) => registry[path] = prefab;
         public static Object Load(string path) => registry.TryGetValue(path, out var o) && o != null ? o : null;
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
-        public static Object Load(string path, Type systemTypeInstance) => Load(path) is Object o && systemTypeInstance.IsInstanceOfType(o) ? o : null;
     }
 
     public static class JsonUtility
@@ -104,20 +99,12 @@ namespace UnityEngine
             MaxDepth = 10,
         };
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
+        public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, Formatting.None, settings);
+        public static T FromJson<T>(string json)
         {
-            if (string.IsNullOrEmpty(json)) return null;
-            if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            try { var o = JsonConvert.DeserializeObject(json, type, settings); Serialization.FillNullFields(o); return o; }
-            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
-        }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            try { JsonConvert.PopulateObject(json, objectToOverwrite, settings); Serialization.FillNullFields(objectToOverwrite); }
+            if (string.IsNullOrEmpty(json)) return (T)(object)null;
+            if (typeof(Object).IsAssignableFrom(typeof(T))) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + typeof(T).Name + ".'");
+            try { var o = JsonConvert.DeserializeObject(json, typeof(T), settings); Serialization.FillNullFields(o); return (T)o; }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
         }
     }

@@ -7,22 +7,12 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public InputButton button { get; set; }
-    }
+    public class BaseEventData { }
+    public class PointerEventData : BaseEventData { }
 
     public abstract class UIBehaviour : MonoBehaviour
     {
@@ -34,7 +24,7 @@ namespace UnityEngine.EventSystems
     // Stand-in hook: Unity's EventTrigger, with which the scene wires pointer events on a widget to methods.
     public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerClick = 4 }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerClickHandler
     {
         [Serializable] public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
         [Serializable] public class Entry { public EventTriggerType eventID = EventTriggerType.PointerClick; public TriggerEvent callback = new TriggerEvent(); }
@@ -47,7 +37,6 @@ namespace UnityEngine.EventSystems
                 if (entry.eventID == id) entry.callback.Invoke(eventData);
         }
         public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
-        public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
         public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
     }
 
@@ -62,27 +51,21 @@ namespace UnityEngine.EventSystems
         protected override void OnEnable() { systems.RemoveAll(s => s == null); systems.Add(this); }
         protected override void OnDisable() => systems.Remove(this);
 
-        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        public void SetSelectedGameObject(GameObject selected)
         {
             if (alreadySelecting) { Debug.LogError("Attempting to select " + selected + "while already selecting an object."); return; }
             alreadySelecting = true;
             try
             {
                 if (selected == this.selected) return;
-                Execute<IDeselectHandler>(this.selected, h => h.OnDeselect(pointer));
                 this.selected = selected;
-                Execute<ISelectHandler>(selected, h => h.OnSelect(pointer));
+                if (selected == null || !selected.activeInHierarchy) return;
+                var data = new BaseEventData();
+                foreach (var c in selected.GetComponents<Component>())
+                    if (c is ISelectHandler h && (!(c is Behaviour b) || b.isActiveAndEnabled))
+                        try { h.OnSelect(data); } catch (Exception e) { Debug.LogException(e, c); }
             }
             finally { alreadySelecting = false; }
-        }
-
-        internal static void Execute<T>(GameObject target, Action<T> call) where T : IEventSystemHandler
-        {
-            if (target == null || !target.activeInHierarchy) return;
-            foreach (var c in target.GetComponents<Component>())
-                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled))
-                    try { call(h); } catch (Exception e) { Debug.LogException(e, c); }
         }
     }
 }

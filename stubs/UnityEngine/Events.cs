@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityEvent with runtime and persistent (scene-wired) listeners.
+// Stand-in for UnityEngine.Events (Unity engine): UnityEvent with runtime and persistent (scene-wired) listeners; SceneManagement's namespace.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,11 +21,9 @@ namespace UnityEngine.Events
         // whose target (or a lambda's captured variable) is a GameObject or component of the copied hierarchy is repointed at
         // the clone. The call ignores the event's arguments (Unity's void or fixed-argument persistent call).
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
-        protected void AddPersistentDynamic(Delegate call) => persistent.Add(call);
 
         public void RemoveAllListeners() => runtime.Clear();
         protected void Add(Delegate d) => runtime.Add(d);
-        protected void Remove(Delegate d) => runtime.Remove(d);
 
         protected void Fire(params object[] args)
         {
@@ -70,7 +68,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() => Fire();
     }
 
@@ -78,9 +75,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
-        // Stand-in hook: a scene-wired listener that receives the event's argument (Unity's dynamic persistent call).
-        public void AddPersistentListener(UnityAction<T0> call) => AddPersistentDynamic(call);
         public void Invoke(T0 arg0) => Fire(arg0);
     }
 
@@ -88,13 +82,12 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1, T2 arg2) => Fire(arg0, arg1, arg2);
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name => "Main"; }
-    public static class SceneManager { public static Scene GetActiveScene() => default; }
+    // Only a `using` line of src names this namespace.
+    public static class SceneManager { }
 }

@@ -8,14 +8,12 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         internal byte[] bytes = Array.Empty<byte>();
         public string text => Encoding.UTF8.GetString(bytes);
         internal virtual void Received(byte[] body) => bytes = body;
-        public virtual void Dispose() { }
     }
-    public sealed class DownloadHandlerBuffer : DownloadHandler { }
 
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
@@ -24,59 +22,41 @@ namespace UnityEngine.Networking
         internal override void Received(byte[] body)
         {
             base.Received(body);
-            var t = new Texture2D(2, 2);
-            if (t.LoadImage(body)) tex = t;
+            if (body != null && body.Length > 0) tex = new Texture2D();
         }
-        public static Texture2D GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerTexture)?.texture;
     }
 
-    public class UploadHandler : IDisposable
-    {
-        internal byte[] payload;
-        internal string contentType = "application/octet-stream";
-        public void Dispose() { }
-    }
-    public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { payload = data; } }
-
-    public sealed class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public sealed class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
         static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
+        readonly string url;
+        readonly byte[] payload;
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         UnityWebRequestAsyncOperation operation;
 
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        internal UnityWebRequest(string url, string method, DownloadHandler downloadHandler, byte[] payload)
         {
-            this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler;
+            this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.payload = payload;
         }
 
-        public string url { get; set; }
         public string method { get; set; }
-        public DownloadHandler downloadHandler { get; set; }
-        public UploadHandler uploadHandler { get; set; }
-        public Result result { get; private set; } = Result.InProgress;
-        public long responseCode { get; private set; }
+        public DownloadHandler downloadHandler { get; }
         public string error { get; private set; }
-        public bool isDone => operation != null && operation.isDone;
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
+        public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
 
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, "PUT", new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData));
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandler(), null);
+        public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, "PUT", new DownloadHandler(), bodyData);
 
         public void SetRequestHeader(string name, string value) => headers[name] = value;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be changed");
-            operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            operation = new UnityWebRequestAsyncOperation();
             _ = Task.Run(Send);
             return operation;
         }
@@ -86,29 +66,28 @@ namespace UnityEngine.Networking
             try
             {
                 using var req = new HttpRequestMessage(new HttpMethod(method), url);
-                string contentType = uploadHandler?.contentType;
+                string contentType = "application/octet-stream";
                 foreach (var h in headers)
                     if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) contentType = h.Value;
                     else req.Headers.TryAddWithoutValidation(h.Key, h.Value);
-                if (uploadHandler?.payload != null)
+                if (payload != null)
                 {
-                    req.Content = new ByteArrayContent(uploadHandler.payload);
+                    req.Content = new ByteArrayContent(payload);
                     req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
                 }
                 using var resp = await client.SendAsync(req).ConfigureAwait(false);
                 var body = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                responseCode = (long)resp.StatusCode;
-                downloadHandler?.Received(body);
-                if (responseCode >= 400) { result = Result.ProtocolError; error = $"HTTP/1.1 {responseCode} {resp.ReasonPhrase}"; }
-                else if (downloadHandler is DownloadHandlerTexture t && t.texture == null) { result = Result.DataProcessingError; error = "Failed to decode texture"; }
-                else result = Result.Success;
+                long responseCode = (long)resp.StatusCode;
+                downloadHandler.Received(body);
+                if (responseCode >= 400) { isHttpError = true; error = $"HTTP/1.1 {responseCode} {resp.ReasonPhrase}"; }
+                else if (downloadHandler is DownloadHandlerTexture t && t.texture == null) error = "Failed to decode texture";
             }
-            catch (HttpRequestException e) { result = Result.ConnectionError; error = e.InnerException is System.Net.Sockets.SocketException ? "Cannot connect to destination host" : e.Message; }
-            catch (Exception e) { result = Result.ConnectionError; error = e.Message; }
+            catch (HttpRequestException e) { isNetworkError = true; error = e.InnerException is System.Net.Sockets.SocketException ? "Cannot connect to destination host" : e.Message; }
+            catch (Exception e) { isNetworkError = true; error = e.Message; }
             operation.done = true;
         }
 
-        public void Dispose() { downloadHandler?.Dispose(); uploadHandler?.Dispose(); }
+        public void Dispose() { }
     }
 
     public static class UnityWebRequestTexture

@@ -12,11 +12,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
-        public RuntimeInitializeLoadType loadType { get; }
-        public RuntimeInitializeOnLoadMethodAttribute() { loadType = RuntimeInitializeLoadType.AfterSceneLoad; }
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
     }
-    public enum RuntimeInitializeLoadType { AfterSceneLoad = 0, BeforeSceneLoad = 1, AfterAssembliesLoaded = 2, BeforeSplashScreen = 3, SubsystemRegistration = 4 }
+    public enum RuntimeInitializeLoadType { BeforeSceneLoad = 1 }
 
     // Stand-in hook: the Unity player's part (the start and tests drive the world through it).
     public static class Player
@@ -31,18 +29,13 @@ namespace UnityEngine
             PlayerPrefs.Load();
         }
 
-        static readonly RuntimeInitializeLoadType[] order = {
-            RuntimeInitializeLoadType.SubsystemRegistration, RuntimeInitializeLoadType.AfterAssembliesLoaded,
-            RuntimeInitializeLoadType.BeforeSplashScreen, RuntimeInitializeLoadType.BeforeSceneLoad, RuntimeInitializeLoadType.AfterSceneLoad };
-
         public static void RunInitializeOnLoadMethods(params Assembly[] assemblies)
         {
             var methods = assemblies.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
                 .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Select(m => (m, a: m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()))
-                .Where(x => x.a != null && x.m.GetParameters().Length == 0)
-                .OrderBy(x => Array.IndexOf(order, x.a.loadType));
-            foreach (var (m, _) in methods)
+                .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute)) && m.GetParameters().Length == 0)
+                .ToList();
+            foreach (var m in methods)
             {
                 try { m.Invoke(null, null); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
@@ -139,9 +132,6 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray())
                 if (b.enabledState && b.started && !b.destroyed) Lifecycle.Call(b, message, null, false);
         }
-
-        internal static IEnumerable<Object> FindObjects(Type type) =>
-            gameObjects.ToArray().Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
 
         internal static void QueueDestroy(Object obj, float delay)
         {
@@ -248,7 +238,7 @@ namespace UnityEngine
         internal static void Deactivate(Behaviour b, bool stopCoroutines)
         {
             if (b.enabledState) { b.enabledState = false; Call(b, "OnDisable"); }
-            if (stopCoroutines && b is MonoBehaviour mb) mb.StopAllCoroutines();
+            if (stopCoroutines && b is MonoBehaviour mb) Coroutines.Stop(mb, c => true);
         }
 
         internal static void Propagate(GameObject go, bool active)

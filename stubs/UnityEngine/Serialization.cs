@@ -74,7 +74,7 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position = null, Quaternion? rotation = null)
+        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position = null)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -109,7 +109,7 @@ namespace UnityEngine
                 rt.SetParent(parent, worldPositionStays);
                 root.activeSelfState = srcGo.activeSelfState;
             }
-            if (position.HasValue) { rt.position = position.Value; rt.rotation = rotation.Value; }
+            if (position.HasValue) rt.position = position.Value;
             if (root.activeInHierarchy) Lifecycle.Propagate(root, true);
             return original is GameObject ? root : (Object)map[original];
         }
@@ -124,7 +124,7 @@ namespace UnityEngine
                 crt.sizeDelta = srt.sizeDelta;
             }
             var t = cg.transform;
-            t.localPosition = g.transform.localPosition; t.localRotation = g.transform.localRotation; t.localScale = g.transform.localScale;
+            t.localPos = g.transform.localPos;
             var gp = g.transform.parentTransform;
             if (gp != null && map.TryGetValue(gp, out var cp)) { t.parentTransform = (Transform)cp; t.parentTransform.children.Add(t); }
             map[g] = cg; map[g.transform] = t;
