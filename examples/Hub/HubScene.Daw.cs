@@ -15,13 +15,11 @@ namespace Hub
             {
                 PortGroup group = Kit.Add<PortGroup>("Console " + console + " Ports", panel);
                 Kit.Set(group, ("connectionIndicator", Kit.Add<Image>("Indicator", group.transform)),
-                    ("InPortDropDown", Kit.Add<Dropdown>("In Port", group.transform)),
-                    ("OutPortDropDown", Kit.Add<Dropdown>("Out Port", group.transform)),
+                    ("InPortDropDown", PortDropdown("In Port", group.transform)),
+                    ("OutPortDropDown", PortDropdown("Out Port", group.transform)),
                     ("InPortWarningText", Kit.Label("In Port Warning", group.transform)),
                     ("OutPortWarningText", Kit.Label("Out Port Warning", group.transform)));
                 portGroups.Add(group);
-                group.transform.Find("In Port").GetComponent<Dropdown>().onValueChanged.AddListener(_ => DawProfiles.CheckPortDuplicate());
-                group.transform.Find("Out Port").GetComponent<Dropdown>().onValueChanged.AddListener(_ => DawProfiles.CheckPortDuplicate());
             }
             Dropdown daw = Kit.Add<Dropdown>("DAW", panel);
             daw.onValueChanged.AddListener(_ => DawProfiles.DawTypeSwapped());
@@ -38,31 +36,35 @@ namespace Hub
                 ("DisconnectButton", Kit.Button("Disconnect", panel, DawProfiles.DisconnectDaw)),
                 ("ChallengeButton", Kit.Button("Challenge", panel)),
                 ("ResetButton", Kit.Button("Reset", panel)),
-                ("MidiOutPort", Kit.Add<Dropdown>("Midi Out Port", panel)),
-                ("MidiInPort", Kit.Add<Dropdown>("Midi In Port", panel)),
+                ("MidiOutPort", PortDropdown("Midi Out Port", panel)),
+                ("MidiInPort", PortDropdown("Midi In Port", panel)),
                 ("MidiOutPortWarningText", Kit.Label("Midi Out Port Warning", panel)),
                 ("MidiInPortWarningText", Kit.Label("Midi In Port Warning", panel)),
                 ("HuiMCUOptions", Kit.Node("HUI MCU Options", panel)),
                 ("AbletonOSCOptions", Kit.Node("Ableton OSC Options", panel)),
                 ("MidiOnlyOptions", Kit.Node("Midi Only Options", panel)));
-            panel.Find("Midi Out Port").GetComponent<Dropdown>().onValueChanged.AddListener(_ => DawProfiles.CheckPortDuplicate());
-            panel.Find("Midi In Port").GetComponent<Dropdown>().onValueChanged.AddListener(_ => DawProfiles.CheckPortDuplicate());
             DawProfiles.abletonManager = Ableton;
             DawProfiles.hubMain = Main;
             Main.hubDawProfileMananger = DawProfiles;
         }
 
+        /// <summary>A MIDI port choice: changing it checks the chosen ports for duplicates.</summary>
+        Dropdown PortDropdown(string name, Transform parent)
+        {
+            Dropdown port = Kit.Add<Dropdown>(name, parent);
+            port.onValueChanged.AddListener(_ => DawProfiles.CheckPortDuplicate());
+            return port;
+        }
+
         void WireAbleton(Transform panel)
         {
-            GameObject sender = Kit.Node("Ableton OSC Sender", Ableton.transform, false);
+            GameObject sender = Kit.Node("Ableton OSC Sender", Ableton.transform);
             AbletonOSCSender abletonSender = sender.AddComponent<AbletonOSCSender>();
             Kit.Set(abletonSender, ("oscOut", sender.AddComponent<OscOut>()), ("abltnMngr", Ableton));
-            GameObject receiver = Kit.Node("Ableton OSC Receiver", Ableton.transform, false);
+            GameObject receiver = Kit.Node("Ableton OSC Receiver", Ableton.transform);
             AbletonOSCReceiver abletonReceiver = receiver.AddComponent<AbletonOSCReceiver>();
             abletonReceiver.oscIn = receiver.AddComponent<OscIn>();
             Kit.Set(abletonReceiver, ("abltnMngr", Ableton));
-            sender.SetActive(true);
-            receiver.SetActive(true);
 
             Ableton.abletonOSCSender = abletonSender;
             Ableton.abletonOSCReceiver = abletonReceiver;

@@ -205,17 +205,10 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
             if (focusTrack != TrackID.Undefined && autoModeLit.HasValue) OnAutoModeAnswer?.Invoke(focusTrack, autoModeLit.Value);
         }
 
-        static byte AutoModePort(AutoMode mode) => mode switch
-        {
-            AutoMode.Trim => 0,
-            AutoMode.Latch => 1,
-            AutoMode.Read => 2,
-            AutoMode.Off => 3,
-            AutoMode.Write => 4,
-            _ => 5
-        };
-
+        // The automation mode switches, by their port in the auto-mode zone.
         static readonly AutoMode[] autoModeOfPort = { AutoMode.Trim, AutoMode.Latch, AutoMode.Read, AutoMode.Off, AutoMode.Write, AutoMode.Touch };
+
+        static byte AutoModePort(AutoMode mode) => (byte)Array.IndexOf(autoModeOfPort, mode);
 
         void SetSwitch(byte zone, byte port, SwitchState state)
         {
