@@ -665,7 +665,7 @@ namespace LanleVik.Network
             int devicename = GetIntValue(0, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
 
-            HubInbound_S.Instance.InvokeGetTrackVolEvt(devicename, trackIndex);
+            HubInbound_S.Instance.InvokeGetTrackVolEvt(trackIndex, devicename);
         }
 
         void GetTrackVol(LanleVikMessage incomingMessage)
@@ -683,7 +683,7 @@ namespace LanleVik.Network
             int devicename = GetIntValue(0, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
 
-            HubInbound_S.Instance.InvokeGetTrackPanValueEvt(devicename, trackIndex);
+            HubInbound_S.Instance.InvokeGetTrackPanValueEvt(trackIndex, devicename);
         }
 
         void GetTrackPan(LanleVikMessage incomingMessage)

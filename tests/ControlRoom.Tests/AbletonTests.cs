@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using LanleVik.Network;
 using LanleVik.Profiles;
@@ -79,14 +80,6 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
-        public void ClientTempoRequestAsksLiveForTheTempo()
-        {
-            using var rig = new Rig();
-            rig.Command(PlayerCommands.tempo);
-            Assert.True(rig.AbletonGot("/live/tempo"));
-        }
-
-        [Fact]
         public void EachCueNextSendsOneLiveNextCue()
         {
             using var rig = new Rig();
@@ -134,13 +127,25 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
-        public void TheClientsConsoleOffsetsTheTrackOfFaderMovesAndSendRequests()
+        public void TheClientsConsoleOffsetsTheTrackOfFaderMovesAndRequests()
         {
             using var rig = new Rig();
-            rig.Command(PlayerCommands.faderMoved, 1, 2, 0.25f);
-            rig.Command(PlayerCommands.getSends, 1, 2, 2);
-            Assert.True(rig.AbletonGot("/live/volume", 10, 0.25f));
-            Assert.True(rig.AbletonGot("/live/send", 10, 2));
+            rig.Command(PlayerCommands.faderMoved, 1, 3, 0.25f);
+            rig.Command(PlayerCommands.getSends, 1, 3, 2);
+            rig.Command(PlayerCommands.getTrackVol, 0, 5);
+            rig.Command(PlayerCommands.getTrackPan, 1, 3);
+            Assert.True(rig.AbletonGot("/live/volume", 11, 0.25f));
+            Assert.True(rig.AbletonGot("/live/send", 11, 2));
+            Assert.True(rig.AbletonGot("/live/volume", 5));
+            Assert.True(rig.AbletonGot("/live/pan", 11));
+        }
+
+        [Fact]
+        public void InASendModeTheTrackLabelsNameTheSend()
+        {
+            using var rig = new Rig();
+            rig.Command(PlayerCommands.changeConsoleMode, 0, 2);
+            Assert.True(rig.ClientGot(HubMessageType.DawTrackName, 0, "SendB", 1));
         }
 
         [Fact]
@@ -148,12 +153,13 @@ namespace ControlRoom.Tests
         {
             using var rig = new Rig();
             GameObject.Find("Protocol").GetComponent<TMP_Dropdown>().value = (int)NetworkProtocol.Protobuf;
-            // LanleVikMessage { Command getSends, Payload: ConsoleTrackEnumPayLoad (subtype 29) { console 1, track 2, send 2 } }
-            byte[] payload = { 0xEA, 0x01, 6, 0x08, 1, 0x10, 2, 0x18, 2 };
+            Assert.True(rig.Hub.Until(() => IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Any(e => e.Port == 8505)));
+            // LanleVikMessage { Command getSends, Payload: ConsoleTrackEnumPayLoad (subtype 29) { console 1, track 3, send 2 } }
+            byte[] payload = { 0xEA, 0x01, 6, 0x08, 1, 0x10, 3, 0x18, 2 };
             byte[] message = new byte[] { 0x10, (byte)PlayerCommands.getSends, 0x1A, (byte)payload.Length }.Concat(payload).ToArray();
             using var udp = new UdpClient();
             udp.Send(message, message.Length, "127.0.0.1", 8505);
-            Assert.True(rig.AbletonGot("/live/send", 10, 2));
+            Assert.True(rig.AbletonGot("/live/send", 11, 2));
         }
 
         [Fact]

@@ -56,6 +56,11 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
     {
         VOL = 0,
         Volume = VOL,
-        Track = VOL
+        Track = VOL,
+        SendA = 1,
+        SendB = 2,
+        SendC = 3,
+        SendD = 4,
+        SendE = 5
     }
 }
