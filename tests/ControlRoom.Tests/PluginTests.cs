@@ -131,6 +131,26 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
+        public void PluginFFTReachesTheClientOnlyWhileTheIgnoreFFTToggleIsOff()
+        {
+            using var hub = new HubRun();
+            using var client = hub.ConnectClient();
+            using var plugin = new OscClient(7001);
+            TurnOn(hub, client, plugin, "a1");
+            IEnumerable<OscClient.Message> fft() => client.Got(HubMessageType.DawOnPluginFFT, HubConnectionMessageID.DawMessage);
+
+            plugin.Send(14001, "/lanlevik/fft", "a1", "0.1,0.2");
+            Assert.True(hub.Until(() => Console(hub, "FFT Console").Contains("0.1,0.2")));
+            hub.Frames(0.2);
+            Assert.Empty(fft());
+
+            hub.Scene.IgnorePluginFFT.isOn = false;
+            plugin.Send(14001, "/lanlevik/fft", "a1", "0.3,0.4");
+            Assert.True(hub.Until(() => fft().Any()));
+            Assert.Equal(new object[] { "a1", "0.3,0.4" }, fft().Single().Args);
+        }
+
+        [Fact]
         public void ClientTouchHoldsBackThePluginsOwnOutgainUntilRelease()
         {
             using var hub = new HubRun();

@@ -1120,6 +1120,16 @@ public class HubPluginManager : LanlevikNetworkBase
 
     void OnFFT(string uid, OscMessage incomingMessage)
     {
+        if (IgnoreFFT)
+            return;
+        if (uid != "master")
+        {
+            if (!TrackIDandInfo.ContainsKey(uid)) return;
+            if (!TrackIDandInfo[uid].isVRpluginActived) return;
+        }
+
+        string valueArray = GetStringValue(1, incomingMessage);
+        HubOutbound_S.Instance.InvokeOnPluginFFT(uid, valueArray);
     }
 
     void RegisterChannelPluginIDandName(string uid, OscMessage incomingMessage)
