@@ -15,15 +15,15 @@ namespace Hub
 
         partial void BuildTools()
         {
+            Transform page = Panel("Tools");
+            ToolsPanel = page.gameObject.AddComponent<HUBToolsPanel>();
+            HUBToolsPanel tools = ToolsPanel;
+
             Resources.Register(PrefabLocations.toolEditArea, ToolRowPrefab());
             Resources.Register(PrefabLocations.widgetPrefabMap[InteractableType.drum], DrumMapPrefab());
             Resources.Register(PrefabLocations.widgetPrefabMap[InteractableType.fxCube], MapAreaPrefab<WidgetMapArea>("FxMapArea", 3).gameObject);
             Resources.Register(PrefabLocations.widgetPrefabMap[InteractableType.bff], MapAreaPrefab<WidgetBFFMap>("BffMapArea", 4).gameObject);
             Resources.Register(PrefabLocations.widgetPrefabMap[InteractableType.eq], MapAreaPrefab<WidgetEqMap>("EqMapArea", 9).gameObject);
-
-            Transform page = Panel("Tools");
-            ToolsPanel = page.gameObject.AddComponent<HUBToolsPanel>();
-            HUBToolsPanel tools = ToolsPanel;
 
             Text sessionName = Kit.Label("Session Name", page);
             Kit.Set(page.gameObject.AddComponent<CurrentSessionNameDisplayBox>(), ("CurrentSessionNameTextBox", sessionName));
@@ -114,7 +114,8 @@ namespace Hub
             return row;
         }
 
-        /// <summary>A tool's edit dialog: name, one label, CC input and MIDI learn button per CC, MIDI channel, save and a message box.</summary>
+        /// <summary>A tool's edit dialog: name, one label, CC input and MIDI learn button per CC, MIDI channel, save (the tools list
+        /// shows the saved names) and a message box.</summary>
         T MapAreaPrefab<T>(string name, int count) where T : WidgetMapArea
         {
             GameObject root = Kit.Node(name, Prefabs.transform);
@@ -131,7 +132,9 @@ namespace Hub
             }
             area.midiChannelInput = Kit.Input("Midi Channel", root.transform);
             WireChannel(area, area.midiChannelInput);
-            Kit.Button("Save", root.transform).onClick.AddPersistentListener(area.UpdateTexts);
+            Button save = Kit.Button("Save", root.transform);
+            save.onClick.AddPersistentListener(area.UpdateTexts);
+            save.onClick.AddPersistentListener(ToolsPanel.UpdateToolListNames);
             Kit.Set(area, ("WarningText", Kit.Label("Warning", root.transform)));
             return area;
         }

@@ -64,6 +64,10 @@ namespace Hub
             BuildDebug();
             BuildTabs();
 
+            // The window opens on the Settings page, where the DAW is chosen; the others are hidden as a tab click leaves them.
+            foreach (Transform page in Main.detailsParent)
+                page.gameObject.SetActive(page == Panel("Settings"));
+
             Managers.SetActive(true);
             Window.SetActive(true);
         }

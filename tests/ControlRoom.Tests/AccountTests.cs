@@ -34,7 +34,13 @@ namespace ControlRoom.Tests
                 process.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
             }
 
-            public HubRun Hub() => new HubRun(configure: s => s.WordPressUrl = Url);
+            /// <summary>The hub on this site, its window on the page.</summary>
+            public HubRun Hub(string page)
+            {
+                var hub = new HubRun(configure: s => s.WordPressUrl = Url);
+                hub.Open(page);
+                return hub;
+            }
 
             public void Dispose()
             {
@@ -59,7 +65,7 @@ namespace ControlRoom.Tests
         public void ListedUserLogsInUnpaidSeesTheAccountAndLogsOut()
         {
             using var site = new Site();
-            using var hub = site.Hub();
+            using var hub = site.Hub("Account");
             Assert.False(Unlocked(hub));
             LogIn(hub, "listener", "mixdown-42");
             Assert.True(hub.Until(() => GameFileManager.loggedIn));
@@ -83,7 +89,7 @@ namespace ControlRoom.Tests
         public void NewsShowsOneScrubbedItemPerPostAndOpensItsLink()
         {
             using var site = new Site();
-            using var hub = site.Hub();
+            using var hub = site.Hub("News");
             var posts = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "posts.json")),
                 new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).RootElement;
             Transform list = hub.Scene.News.listParent;
@@ -104,6 +110,7 @@ namespace ControlRoom.Tests
         public void HelpLinksOpenTheirPages()
         {
             using var hub = new HubRun(configure: s => s.WordPressUrl = "http://127.0.0.1:9/");
+            hub.Open("Help");
             Click("User Manual", hub.Scene.Help);
             Click("Support", hub.Scene.Help);
             Assert.True(hub.Logged("OpenURL: http://127.0.0.1:9/manual/"));
@@ -114,7 +121,7 @@ namespace ControlRoom.Tests
         public void WrongPasswordShowsTheSiteMessageAndKeepsTheAreasLocked()
         {
             using var site = new Site();
-            using var hub = site.Hub();
+            using var hub = site.Hub("Account");
             LogIn(hub, "listener", "wrong");
             Assert.True(hub.Until(() => Label(hub, "Message").text != ""));
             Assert.Equal("Invalid username or password.", Label(hub, "Message").text.Trim());
@@ -130,6 +137,7 @@ namespace ControlRoom.Tests
             using (var site = new Site())
                 url = site.Url;
             using var hub = new HubRun(configure: s => s.WordPressUrl = url);
+            hub.Open("News");
             Assert.True(hub.Until(() => hub.Logged("Cannot connect to destination host")));
             hub.Frames(0.3);
             Assert.Contains(hub.Log, line => line.Contains("JSON parse error"));

@@ -21,6 +21,14 @@ namespace ControlRoom.Tests
 
         static void Click(HubRun hub, string path) => Click(hub.Scene.Panel("Dolby"), path);
 
+        /// <summary>The Dolby page's spheres, reached through its tab once ControlRoom is purchased.</summary>
+        static void OpenSpheres(HubRun hub)
+        {
+            hub.Purchase();
+            hub.Open("Dolby");
+            Click(hub, "Open Dolby Spheres");
+        }
+
         static DolbyHubSpherePanel[] Rows(HubRun hub) =>
             hub.Scene.DolbyPanel.GetComponentsInChildren<DolbyHubSpherePanel>().ToArray();
 
@@ -29,7 +37,7 @@ namespace ControlRoom.Tests
         {
             using var hub = new HubRun();
             using var client = Connect(hub);
-            Click(hub, "Open Dolby Spheres");
+            OpenSpheres(hub);
             Click(hub, "Dolby Spheres/Add");
             Click(hub, "Dolby Spheres/Add");
             hub.Frames(0.1);
@@ -60,6 +68,7 @@ namespace ControlRoom.Tests
             Assert.Equal("MidiChannel can not be higher than 16", Part<Text>(hub, "Dolby Spheres/Warning").text);
             Assert.Equal(1, GameFileManager.GetDolbyMidiChannel());
 
+            hub.Open("Tools");
             Transform tools = hub.Scene.ToolsPanel.transform;
             Click(tools, "Save As");
             Part<InputField>(tools, "Save As Window/Name").EndEdit("Atmos");
@@ -71,6 +80,7 @@ namespace ControlRoom.Tests
             Click(tools, "Open");
             Part<Dropdown>(tools, "Open Session Window/Sessions").Choose("Atmos");
             Click(tools, "Open Session Window/Load");
+            OpenSpheres(hub);
             hub.Frames(0.1);
             Assert.Equal(new[] { (named, "Lead Vocal"), (other, "") },
                 Rows(hub).TakeLast(2).Select(row => (row.dolbySphereInfo.uid, row.GetComponentInChildren<TMP_InputField>().text)));
@@ -105,7 +115,7 @@ namespace ControlRoom.Tests
         {
             using var hub = new HubRun();
             using var client = Connect(hub);
-            Click(hub, "Open Dolby Spheres");
+            OpenSpheres(hub);
             Click(hub, "Dolby Spheres/Add");
 
             client.Command(PlayerCommands.dolbySphereMovement, Rows(hub).Last().dolbySphereInfo.uid, 1f, 1f, 1f, 1f);
@@ -121,7 +131,7 @@ namespace ControlRoom.Tests
         {
             using var hub = new HubRun();
             using var client = Connect(hub);
-            Click(hub, "Open Dolby Spheres");
+            OpenSpheres(hub);
             hub.Frames(0.1);
             Part<InputField>(hub, "Dolby Spheres/Midi Channel").EndEdit(typed);
             Assert.Equal(warning, Part<Text>(hub, "Dolby Spheres/Warning").text);
@@ -136,7 +146,7 @@ namespace ControlRoom.Tests
         {
             using var hub = new HubRun();
             PickPorts(hub);
-            Click(hub, "Open Dolby Spheres");
+            OpenSpheres(hub);
             hub.Frames(0.1);
             Transform row = Rows(hub)[0].transform;
             Click(row, "Expand");
@@ -157,7 +167,7 @@ namespace ControlRoom.Tests
         {
             using var hub = new HubRun();
             using var client = Connect(hub);
-            Click(hub, "Open Dolby Spheres");
+            OpenSpheres(hub);
             hub.Frames(0.1);
             DolbyHubSpherePanel[] rows = Rows(hub);
             string removed = rows[1].dolbySphereInfo.uid;

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using Hub;
+using LanleVik;
 using LanleVik.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -54,6 +55,22 @@ namespace ControlRoom.Tests
             Assert.True(Until(() => devices.GetComponentInChildren<ClientDeviceButton>() != null));
             devices.GetComponentInChildren<Toggle>().isOn = true;
             return client;
+        }
+
+        /// <summary>Clicks the page's tab, as a user would: a locked tab is hidden and can't be clicked.</summary>
+        public void Open(string page)
+        {
+            Button tab = Scene.Main.transform.Find("Tabs/" + page + " Tab").GetComponent<Button>();
+            Assert.True(tab.IsActive(), "the " + page + " tab can't be clicked");
+            tab.onClick.Invoke();
+            Player.Frame();
+        }
+
+        /// <summary>The test's own purchase of ControlRoom: the VR tools' tabs are shown, as after a paid account's login.</summary>
+        public void Purchase()
+        {
+            GameFileManager.gameData.playerInfo.purchasedControlRoom = true;
+            Scene.Main.ToggleLockedAreas();
         }
 
         public void Dispose()

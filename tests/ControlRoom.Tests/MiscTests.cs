@@ -12,8 +12,6 @@ namespace ControlRoom.Tests
 {
     public class MiscTests
     {
-        static Button Tab(HubRun hub, string page) => hub.Scene.Main.transform.Find("Tabs").Find(page + " Tab").GetComponent<Button>();
-
         [Fact]
         public void EachStartIsCountedAndReported()
         {
@@ -28,11 +26,20 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
+        public void TheWindowOpensOnTheSettingsPageAndTheVRToolsPagesStayLockedUnpaid()
+        {
+            using var hub = new HubRun();
+            Assert.True(hub.Scene.Panel("Settings").gameObject.activeInHierarchy);
+            Assert.All(hub.Scene.Main.detailsParent.Cast<Transform>().Where(page => page.name != "Settings"), page => Assert.False(page.gameObject.activeSelf));
+            foreach (string page in new[] { "Tools", "Dolby", "Plugin" })
+                Assert.Throws<Xunit.Sdk.TrueException>(() => hub.Open(page));
+        }
+
+        [Fact]
         public void ATabShowsItsPageAndHidesTheOthers()
         {
             using var hub = new HubRun();
-            Tab(hub, "Debug").onClick.Invoke();
-            hub.Until(() => false, 0.1);
+            hub.Open("Debug");
 
             Assert.True(hub.Scene.Panel("Debug").gameObject.activeSelf);
             Assert.All(hub.Scene.Main.detailsParent.Cast<Transform>().Where(page => page.name != "Debug"), page => Assert.False(page.gameObject.activeSelf));
@@ -52,7 +59,7 @@ namespace ControlRoom.Tests
             hub.Frames(0.3);
             Assert.Equal("", inbound.text);
 
-            Tab(hub, "Debug").onClick.Invoke();
+            hub.Open("Debug");
             for (int i = 1; i <= 12; i++)
                 client.Send(8500, address, i);
             Assert.True(hub.Until(() => inbound.text.Contains(" 12")));

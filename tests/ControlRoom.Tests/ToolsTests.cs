@@ -16,7 +16,12 @@ namespace ControlRoom.Tests
         sealed class Page
         {
             readonly Transform root;
-            public Page(HubRun hub) { root = hub.Scene.ToolsPanel.transform; }
+            public Page(HubRun hub)
+            {
+                hub.Purchase();
+                hub.Open("Tools");
+                root = hub.Scene.ToolsPanel.transform;
+            }
 
             public T Get<T>(string path) => root.Find(path).GetComponent<T>();
             public bool Shown(string path) => root.Find(path).gameObject.activeInHierarchy;
@@ -96,7 +101,7 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
-        public void ToolsAreEditedWithinRangeAndDeletedOnlyWhenConfirmed()
+        public void ToolsAreEditedWithinRangeRenamedAndDeletedOnlyWhenConfirmed()
         {
             using var hub = new HubRun();
             var page = new Page(hub);
@@ -108,6 +113,9 @@ namespace ControlRoom.Tests
             Assert.Equal(NoteOctavesEnum.Eb1, fx.midiInfo.notes[0]);
             Page.Type(page.Dialog.ccInputs[0], "100");
             Assert.Equal(100, (int)fx.midiInfo.notes[0]);
+            page.Dialog.nameInput.text = "Sweep";
+            Page.Click(page.Dialog.transform.Find("Save").GetComponent<Button>(), "the dialog's Save");
+            Assert.Equal("Sweep", fx.transform.Find("Name").GetComponent<Text>().text);
 
             page.Click("Remove Tools");
             Page.Click(page.Rows("Eq Tools").Single().removeButton, "the EQ's remove button");
