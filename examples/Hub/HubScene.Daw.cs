@@ -23,6 +23,7 @@ namespace Hub
             }
             Dropdown daw = Kit.Add<Dropdown>("DAW", panel);
             daw.onValueChanged.AddListener(_ => DawProfiles.DawTypeSwapped());
+            daw.onValueChanged.AddListener(_ => DawProfiles.CheckPortDuplicate());
             Kit.Set(DawProfiles,
                 ("DAWDropDown", daw),
                 ("MasterConnectionIndicator", Kit.Add<Image>("Master Connection", panel)),

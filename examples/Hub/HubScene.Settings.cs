@@ -112,7 +112,9 @@ namespace Hub
             deviceButton.text = Kit.Label("Text", prefab.transform);
             click.onClick.AddPersistentListener(deviceButton.OnClick);
 
-            var midi = panel.AddComponent<MidiSelectionUI_LandaRa>();
+            // The list's script sits with the managers, so that it fills the list and rechecks the chosen ports as soon as the
+            // MIDI ports are open, whichever page is shown.
+            var midi = Kit.Add<MidiSelectionUI_LandaRa>("MidiSelectionUI", Managers.transform);
             midi.midiPanel = panel.GetComponent<RectTransform>();
             midi.inPanel = Kit.Node("In Devices", panel.transform).GetComponent<RectTransform>();
             midi.outPanel = Kit.Node("Out Devices", panel.transform).GetComponent<RectTransform>();

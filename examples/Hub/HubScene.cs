@@ -33,7 +33,7 @@ namespace Hub
         {
             Directory.CreateDirectory(settings.DataPath);
             Player.Reset(settings.DataPath);
-            Player.RunInitializeOnLoadMethods(typeof(HUBMain).Assembly);
+            Player.RunInitializeOnLoadMethods(typeof(HUBMain).Assembly, typeof(ForieroEngine.MIDIUnified.MIDI).Assembly);
             WpApi.siteUrl = settings.WordPressUrl;
             WpApi.hostUrl = settings.WordPressUrl + "wp-json/";
             var scene = new HubScene { Settings = settings };

@@ -11,6 +11,15 @@ namespace ForieroEngine.MIDIUnified
     {
         public static bool initialized => true;
 
+        // The plug-in starts with the player: no port is open yet, and the connections stored last time come back as their
+        // devices appear.
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+        static void Start()
+        {
+            Plugins.MidiINPlugin.ports.Start();
+            Plugins.MidiOUTPlugin.ports.Start();
+        }
+
         public static void RefreshMidiIO()
         {
             Plugins.MidiINPlugin.ports.Refresh();
@@ -41,8 +50,21 @@ namespace ForieroEngine.MIDIUnified.Plugins
         readonly string direction;
         internal readonly List<MidiDevice> devices = new List<MidiDevice>();
         internal readonly List<MidiDevice> connected = new List<MidiDevice>();
+        string[] stored = new string[0];
 
         internal MidiPorts(string direction) { this.direction = direction; }
+
+        string StoreKey => "MIDIUnified." + direction + ".connections";
+
+        internal void Start()
+        {
+            lock (gate)
+            {
+                devices.Clear();
+                connected.Clear();
+                stored = PlayerPrefs.GetString(StoreKey).Split(';');
+            }
+        }
 
         internal MidiDevice Find(string name) { lock (gate) return devices.Find(d => d.name == name); }
         internal MidiDevice Find(int deviceId) { lock (gate) return devices.Find(d => d.deviceId == deviceId); }
@@ -53,6 +75,7 @@ namespace ForieroEngine.MIDIUnified.Plugins
             {
                 var device = devices.Find(d => d.name == name);
                 if (device == null) devices.Add(device = new MidiDevice { name = name, deviceId = nextDeviceId++ });
+                if (Array.IndexOf(stored, name) >= 0 && !connected.Contains(device)) connected.Add(device);
                 if (debug) Debug.Log($"MIDI {direction}: virtual port [{name}] open as {device.deviceId}");
                 return device.deviceId;
             }
@@ -93,7 +116,7 @@ namespace ForieroEngine.MIDIUnified.Plugins
 
         internal void StoreConnections()
         {
-            lock (gate) PlayerPrefs.SetString("MIDIUnified." + direction + ".connections", string.Join(";", connected.ConvertAll(d => d.name)));
+            lock (gate) PlayerPrefs.SetString(StoreKey, string.Join(";", connected.ConvertAll(d => d.name)));
         }
     }
 

@@ -7,7 +7,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
     public static class Debug
     {
@@ -52,8 +52,8 @@ namespace UnityEngine
         }
         public static string persistentDataPath { get { if (dataPath == null) SetDataPath(null); return dataPath; } }
         public static bool isEditor => false;
-        public static RuntimePlatform platform { get; } =
-            OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+        // The hub is a desktop player on the Mac, where it opens its own virtual MIDI ports.
+        public static RuntimePlatform platform => RuntimePlatform.OSXPlayer;
         public static bool runInBackground { get; set; }
         // Stand-in hook: the start may set the version; otherwise the entry assembly's.
         public static string version

@@ -37,6 +37,7 @@ namespace UnityEngine
         public static float GetFloat(string key) => Get(key, 0f);
         public static void SetFloat(string key, float value) => Set(key, value);
         internal static void SetString(string key, string value) => Set(key, value ?? "");
+        internal static string GetString(string key) => Get(key, "");
         public static bool HasKey(string key) { lock (gate) return values.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (gate) values.Remove(key); Save(); }
         static void Save()

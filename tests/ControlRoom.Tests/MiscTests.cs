@@ -29,8 +29,10 @@ namespace ControlRoom.Tests
         public void TheWindowOpensOnTheSettingsPageAndTheVRToolsPagesStayLockedUnpaid()
         {
             using var hub = new HubRun();
+            hub.Frames(0.2);
             Assert.True(hub.Scene.Panel("Settings").gameObject.activeInHierarchy);
-            Assert.All(hub.Scene.Main.detailsParent.Cast<Transform>().Where(page => page.name != "Settings"), page => Assert.False(page.gameObject.activeSelf));
+            foreach (string page in new[] { "Tools", "Dolby", "Plugin", "Account", "Debug" })
+                Assert.False(hub.Scene.Panel(page).gameObject.activeSelf, page);
             foreach (string page in new[] { "Tools", "Dolby", "Plugin" })
                 Assert.Throws<Xunit.Sdk.TrueException>(() => hub.Open(page));
         }

@@ -43,6 +43,7 @@ namespace ControlRoom.Tests
             Assert.True(hub.Until(() => client.Got(HubMessageType.DawSendProfile).Any() && hubPings.With(PingAddress).Any()));
             Assert.Equal(new object[] { (int)DAWProfile.PROTOOLS_HUI, 1 }, client.Got(HubMessageType.DawSendProfile).First().Args);
             Assert.Equal(new object[] { "127.0.0.1", OscClient.HubPort }, hubPings.With(PingAddress).First().Args.Skip(1).Take(2));
+            Assert.Equal((int)LanleVikDeviceType.Hub, hubPings.With(PingAddress).First().Args[6]);
             Assert.Contains("/ControlRoom/1/" + (int)PlayerCommands.requestDawType + "/127.0.0.1", hub.Scene.Logger.InBoundConsole.text);
             Assert.Contains("/ControlRoom/0/" + (int)HubMessageType.DawSendProfile + "/127.0.0.1", hub.Scene.Logger.OutBoundConsole.text);
         }

@@ -24,11 +24,12 @@ namespace ControlRoom.Tests
                 handler.OnPointerClick(null);
         }
 
-        /// <summary>Starts the hub and runs it until the DAW profile manager has filled its dropdowns and loaded the settings.</summary>
+        /// <summary>Starts the hub and runs it until the DAW profile manager has filled its dropdowns and loaded the settings,
+        /// and the MIDI ports are open.</summary>
         static HubRun Started(string data = null)
         {
             var hub = new HubRun(data);
-            Assert.True(hub.Until(() => Dropdown(hub, "DAWDropDown").options.Count > 0));
+            Assert.True(hub.Until(() => Dropdown(hub, "DAWDropDown").options.Count > 0 && hub.Scene.VirtualPorts.isVirtualPortCreated));
             hub.Frames(0.1);
             return hub;
         }
@@ -40,18 +41,35 @@ namespace ControlRoom.Tests
             using (var hub = Started())
             {
                 data = hub.DataPath;
-                Dropdown(hub, "DAWDropDown").Choose("Ableton_OSC");
-                Dropdown(hub, "MidiInPort").Choose("ControlRoom In 2");
+                Dropdown(hub, "DAWDropDown").Choose("MidiOnly");
+                Dropdown(hub, "MidiInPort").Choose("ControlRoom In 3");
                 Dropdown(hub, "MidiOutPort").Choose("ControlRoom Out 2");
             }
             GameFileManager.gameData = null;
             PlayerPrefs.DeleteKey("LastDawSelected"); // the DAW choice is kept there too: ControlRoom-data.gd must keep it
             using (var hub = Started(data))
             {
-                Assert.Equal("Ableton_OSC", Shown(Dropdown(hub, "DAWDropDown")));
-                Assert.Equal("ControlRoom In 2", Shown(Dropdown(hub, "MidiInPort")));
+                Assert.Equal("MidiOnly", Shown(Dropdown(hub, "DAWDropDown")));
+                Assert.Equal("ControlRoom In 3", Shown(Dropdown(hub, "MidiInPort")));
                 Assert.Equal("ControlRoom Out 2", Shown(Dropdown(hub, "MidiOutPort")));
+
+                using OscClient client = hub.ConnectClient();
+                client.Command(PlayerCommands.midiMessage, 0x90, (int)InteractableType.drum, 0, 0, 1f);
+                Assert.True(hub.Until(() => hub.MidiOut("ControlRoom Out 2").Contains("90 24 7F")));
+                MidiINPlugin.Feed("ControlRoom In 3", 0x90, 0x24, 0x7F);
+                Assert.True(hub.Until(() => client.Got(HubMessageType.DawSendMidi).Any()));
             }
+        }
+
+        [Fact]
+        public void SwitchingFromMidiOnlyToProToolsWithDistinctPortsLeavesConnectClickable()
+        {
+            using var hub = Started();
+            Button connect = Kit.Get<Button>(hub.Scene.DawProfiles, "connectButton");
+            Dropdown(hub, "DAWDropDown").Choose("MidiOnly");
+            Assert.False(connect.interactable);
+            Dropdown(hub, "DAWDropDown").Choose("PROTOOLS_HUI");
+            Assert.True(connect.interactable);
         }
 
         [Fact]
@@ -92,25 +110,47 @@ namespace ControlRoom.Tests
             Assert.Equal(rift, twoConsoles.interactable);
         }
 
-        [Fact]
-        public void ClickingADeviceInTheMidiListConnectsItAndASecondClickDisconnectsIt()
+        /// <summary>The MIDI device list's Reset: all sound off on every channel of each connected out device; how many of
+        /// those reached the port.</summary>
+        static int ResetReaches(HubRun hub, string port)
         {
-            using var hub = Started();
-            Click(hub.Scene.MidiTab);
-            MidiSelectionUI_LandaRa midi = hub.Scene.MidiSelection;
-            Assert.True(hub.Until(() => midi.INs.Count == 3 && midi.OUTs.Count == 3));
-            Assert.Equal(DefaultVirtualPorts.GetVirtualInPorts().OrderBy(name => name), midi.INs.Select(b => b.text.text).OrderBy(name => name));
-            MidiSelectionUIDeviceButton_LandaRa out2 = midi.OUTs.Single(b => b.text.text == "ControlRoom Out 2");
+            int before = hub.MidiOut(port).Count(m => m == "B0 78 00");
+            Click(hub.Scene.MidiSelection.midiPanel.Find("Reset").GetComponent<Button>());
+            return hub.MidiOut(port).Count(m => m == "B0 78 00") - before;
+        }
 
-            Click(out2);
-            Assert.Equal(new[] { "ControlRoom Out 2" }, MidiOUTPlugin.connectedDevices.Select(d => d.name));
-            Assert.Equal(midi.connectedColor, out2.image.color);
-            Click(midi.transform.Find("Save").GetComponent<Button>());
-            Assert.Equal(new[] { "ControlRoom Out 2" }, GameFileManager.gameData.midiConnInfo.chosenOutDevices);
+        [Fact]
+        public void ClickingADeviceInTheMidiListConnectsItUntilASecondClickAndASavedConnectionIsBackAtTheNextStart()
+        {
+            string data;
+            using (var hub = Started())
+            {
+                data = hub.DataPath;
+                Click(hub.Scene.MidiTab);
+                MidiSelectionUI_LandaRa midi = hub.Scene.MidiSelection;
+                Assert.True(hub.Until(() => midi.INs.Count == 3 && midi.OUTs.Count == 3));
+                Assert.Equal(DefaultVirtualPorts.GetVirtualInPorts().OrderBy(name => name), midi.INs.Select(b => b.text.text).OrderBy(name => name));
+                MidiSelectionUIDeviceButton_LandaRa out1 = midi.OUTs.Single(b => b.text.text == "ControlRoom Out 1");
+                Assert.Equal(0, ResetReaches(hub, "ControlRoom Out 1"));
 
-            Click(out2);
-            Assert.Empty(MidiOUTPlugin.connectedDevices);
-            Assert.Equal(midi.disconnectedColor, out2.image.color);
+                Click(out1);
+                Assert.Equal(midi.connectedColor, out1.image.color);
+                Assert.Equal(1, ResetReaches(hub, "ControlRoom Out 1"));
+                Assert.Equal(0, ResetReaches(hub, "ControlRoom Out 2"));
+                Click(midi.midiPanel.Find("Save").GetComponent<Button>());
+                Assert.Equal(new[] { "ControlRoom Out 1" }, GameFileManager.gameData.midiConnInfo.chosenOutDevices);
+            }
+            using (var hub = Started(data))
+            {
+                Click(hub.Scene.MidiTab);
+                MidiSelectionUIDeviceButton_LandaRa out1 = hub.Scene.MidiSelection.OUTs.Single(b => b.text.text == "ControlRoom Out 1");
+                Assert.Equal(hub.Scene.MidiSelection.connectedColor, out1.image.color);
+                Assert.Equal(1, ResetReaches(hub, "ControlRoom Out 1"));
+
+                Click(out1);
+                Assert.Equal(hub.Scene.MidiSelection.disconnectedColor, out1.image.color);
+                Assert.Equal(0, ResetReaches(hub, "ControlRoom Out 1"));
+            }
         }
 
         [Fact]

@@ -50,7 +50,7 @@ namespace LanleVik.Utilities
         {
 
             yield return new WaitWhile(()=>!MIDI.initialized);
-            if (Application.platform != RuntimePlatform.WindowsPlayer && Application.platform != RuntimePlatform.WindowsEditor)
+            if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
             {
                 CreateVirtualPortAsync();
                 recreatVirtualPortButton.gameObject.SetActive(false);
