@@ -1122,11 +1122,6 @@ public class HubPluginManager : LanlevikNetworkBase
     {
         if (IgnoreFFT)
             return;
-        if (uid != "master")
-        {
-            if (!TrackIDandInfo.ContainsKey(uid)) return;
-            if (!TrackIDandInfo[uid].isVRpluginActived) return;
-        }
 
         string valueArray = GetStringValue(1, incomingMessage);
         HubOutbound_S.Instance.InvokeOnPluginFFT(uid, valueArray);
