@@ -24,8 +24,7 @@ namespace ControlRoom.Tests
         /// <summary>The Dolby page's spheres, reached through its tab once ControlRoom is purchased.</summary>
         static void OpenSpheres(HubRun hub)
         {
-            hub.Purchase();
-            hub.Open("Dolby");
+            hub.OpenPurchased("Dolby");
             Click(hub, "Open Dolby Spheres");
         }
 

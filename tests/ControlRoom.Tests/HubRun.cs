@@ -66,11 +66,13 @@ namespace ControlRoom.Tests
             Player.Frame();
         }
 
-        /// <summary>The test's own purchase of ControlRoom: the VR tools' tabs are shown, as after a paid account's login.</summary>
-        public void Purchase()
+        /// <summary>Opens a VR tools' page after the test's own purchase of ControlRoom: its tab is shown, as after a paid
+        /// account's login.</summary>
+        public void OpenPurchased(string page)
         {
             GameFileManager.gameData.playerInfo.purchasedControlRoom = true;
             Scene.Main.ToggleLockedAreas();
+            Open(page);
         }
 
         public void Dispose()

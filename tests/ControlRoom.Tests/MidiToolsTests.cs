@@ -46,8 +46,7 @@ namespace ControlRoom.Tests
         {
             using var hub = new HubRun();
             PickPorts(hub);
-            hub.Purchase();
-            hub.Open("Tools");
+            hub.OpenPurchased("Tools");
             Transform tools = hub.Scene.ToolsPanel.transform;
             tools.Find("Tool List/Fx Tools").GetComponentInChildren<WidgetToolEdit>().transform.Find("Edit").GetComponent<Button>().onClick.Invoke();
             tools.Find("Modal Panel").GetComponent<WidgetModalPanel>().objScript.transform.Find("Learn 1").GetComponent<Button>().onClick.Invoke();

@@ -18,8 +18,7 @@ namespace ControlRoom.Tests
             readonly Transform root;
             public Page(HubRun hub)
             {
-                hub.Purchase();
-                hub.Open("Tools");
+                hub.OpenPurchased("Tools");
                 root = hub.Scene.ToolsPanel.transform;
             }
 
