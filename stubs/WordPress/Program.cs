@@ -55,8 +55,8 @@ public static class Program
 
     // POST wp-json/jwt-auth/v1/token {"username","password"}: the password arrives as the lower-case hex SHA-512
     // that WpApi.Hash makes; users.json stores it so. A listed user (by username or email) gets the account
-    // (PlayerInfo's fields) with a token; the account is never paid. The listed user is "listener"
-    // (or listener@example.com) with the plain password "mixdown-42"; anyone else gets the "invalid" error.
+    // (PlayerInfo's fields) with a token; the account is never paid. The listed users and their plain
+    // passwords are in users.json's header; anyone else gets the "invalid" error.
     static void Token(HttpListenerRequest req, HttpListenerResponse res)
     {
         string username = null, password = null;

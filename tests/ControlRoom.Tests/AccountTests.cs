@@ -83,6 +83,16 @@ namespace ControlRoom.Tests
             Assert.Equal("", Input(hub, "Password").text);
             Assert.True(hub.Scene.Login.subPanels[0].activeSelf);
             Assert.False(Unlocked(hub));
+
+            // a later login lists only its own products, also after a log out of an account with several
+            LogIn(hub, "producer", "bounce-77");
+            Assert.True(hub.Until(() => GameFileManager.loggedIn));
+            Click("Log Out", hub.Scene.Login);
+            LogIn(hub, "producer", "bounce-77");
+            Assert.True(hub.Until(() => GameFileManager.loggedIn));
+            hub.Frames(0.1);
+            Assert.Equal(new[] { "Drum Kit", "Reverb Pack" },
+                hub.Scene.Login.GetComponentsInChildren<Text>(true).Where(t => t.name == "ProductText(Clone)").Select(t => t.text));
         }
 
         [Fact]

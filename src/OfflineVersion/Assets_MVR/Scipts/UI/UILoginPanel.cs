@@ -176,7 +176,7 @@ namespace LanleVik.UI
             int i = productTextParent.childCount;
             while (i-- > 0)
             {
-                Destroy(productTextParent.GetChild(0).gameObject);
+                Destroy(productTextParent.GetChild(i).gameObject);
             }
 
             if (GameFileManager.gameData.playerInfo.purchasedProductNames == null || GameFileManager.gameData.playerInfo.purchasedProductNames.Length == 0)
