@@ -86,7 +86,7 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
-        public void IncomingCCsOnTheDolbyChannelReachTheClientsForSelectedSpheresOnly()
+        public void IncomingCCsOnTheDolbyChannelReachTheClientsForSelectedSpheresOnlyAlsoAfterAPause()
         {
             using var hub = new HubRun();
             using var client = Connect(hub);
@@ -100,6 +100,8 @@ namespace ControlRoom.Tests
             hub.Frames(0.2);
             Assert.Equal(new object[] { second, 1, 1f }, client.Got(HubMessageType.DolbyMidiMessage).Single().Args);
 
+            hub.Scene.DolbyManager.enabled = false;
+            hub.Scene.DolbyManager.enabled = true;
             client.Command(PlayerCommands.dolbySelectedSphere, second, false);
             client.Command(PlayerCommands.dolbySelectedSphere, first, true);
             hub.Frames(0.2);

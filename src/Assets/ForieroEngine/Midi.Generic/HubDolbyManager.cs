@@ -17,11 +17,6 @@ public class HubDolbyManager : MonoBehaviour
     MidiEvents midiEvents = new MidiEvents();
     Dictionary<string, bool> SpheresActiveStatus = new Dictionary<string, bool>();
 
-    void Start()
-    {
-        StartCoroutine(Init());
-    }
-
     IEnumerator Init()
     {
         yield return new WaitWhile( () => MIDI.initialized == false );                        
@@ -32,6 +27,7 @@ public class HubDolbyManager : MonoBehaviour
 
     void OnEnable()
     {        
+        StartCoroutine(Init());
         SubscribeToEvents();        
     }
 
