@@ -83,21 +83,22 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
-        public void McuTurnsAFaderMoveIntoPitchBendAndAFedSwitchIntoItsCallback()
+        public void McuTurnsAFaderMoveIntoPitchBendAndAFedSwitchAndFaderIntoTheirCallbacks()
         {
             using var hub = new HubRun();
             mcu = new MCUHostControl(MCUHostControl.DAW.MCU_LOGIC, MCUHostControl.Model.MackieControl,
                 MCUHostControl.Connection.ASSUME_SUCCESSFUL_CONNECTION, "1.0", "ControlRoom In 3", "ControlRoom Out 3", true);
-            (TrackID, SwitchState)? muted = null;
-            mcu.OnMute = (track, state) => muted = (track, state);
+            var seen = new List<string>();
+            mcu.OnMute = (track, state) => seen.Add($"mute {(int)track} {state}");
+            mcu.OnFader = (track, value) => seen.Add($"fader {(int)track} {value}");
             mcu.Connect();
 
             mcu.MoveFader((TrackID)2, 1f);
-            MidiINPlugin.Feed("ControlRoom In 3", 0x90, 0x12, 0x7F);
+            MidiINPlugin.Feed("ControlRoom In 3", 0x90, 0x12, 0x7F, 0xE1, 0x7F, 0x7F);
 
             Assert.Equal(new[] { "E2 00 7F" }, hub.MidiOut("ControlRoom Out 3"));
-            Assert.True(hub.Until(() => muted != null));
-            Assert.Equal(((TrackID)2, SwitchState.SWITCH_PRESSED), muted);
+            Assert.True(hub.Until(() => seen.Count == 2));
+            Assert.Equal(new[] { "mute 2 SWITCH_PRESSED", "fader 1 1" }, seen);
         }
 
         [Fact]

@@ -598,8 +598,6 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
                     responseBytes = CalculateResponseFromChallenge(challengeBytes);
                     break;
             }
-
-            MidiInput.MidiBytesEvent += MidiInput_MidiBytesEvent;
         }
 
         ~MCUHostControl()
@@ -698,6 +696,7 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
                 return;
             }
 
+            MidiInput.MidiBytesEvent += MidiInput_MidiBytesEvent;
             if (connection == Connection.CHALLANGE_RESPONSE)
             {
                 Challange();
@@ -716,6 +715,7 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
         {
             Debug.Log("Disconnecting...");
             GoOffLine();
+            MidiInput.MidiBytesEvent -= MidiInput_MidiBytesEvent;
             if (midiInDevice != null)
             {
                 Debug.Log($"Closing midi IN Port : {midiInDevice.name}");
@@ -916,7 +916,7 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
                         int channel = bytes[0] & 0x0F;
                         int faderValue  = ((bytes[1] + (bytes[2] << 7)) >> 4);
                         LogReceived("FADER_MOVED Track : " + channel);
-                        OnFader?.Invoke((TrackID)channel, faderValue / 127f);
+                        OnFader?.Invoke((TrackID)channel, faderValue / 1023f);
                         return;
                     }
                     case CommandEnum.NOTE_ON:
@@ -950,11 +950,11 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
                                 break;
                             case >= 24 and < 32:
                                 LogReceived("OnSelect Track : " + switchId);
-                                OnSelect?.Invoke((TrackID) switchId, (SwitchState) switchState);
+                                OnSelect?.Invoke((TrackID) (switchId - 24), (SwitchState) switchState);
                                 break;
                             case >= 32 and < 40:
                                 LogReceived("OnVSelect Track : " + switchId);
-                                OnVSelect?.Invoke((TrackID) switchId, (SwitchState) switchState);
+                                OnVSelect?.Invoke((TrackID) (switchId - 32), (SwitchState) switchState);
                                 break;
                         }
 
