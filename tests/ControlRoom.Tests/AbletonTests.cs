@@ -91,11 +91,14 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
-        public void LivePlayReachesTheClientAsTransportStateAtOnce()
+        public void LivePlayReachesTheClientAsTransportStateAtOnceAndLeavesRecordingAsItWas()
         {
             using var rig = new Rig();
+            rig.Live("/live/record", 1);
             rig.Live("/live/play", 2);
             Assert.True(rig.ClientGot(HubMessageType.DawTransport, 0, true));
+            rig.Command(PlayerCommands.record);
+            Assert.True(rig.AbletonGot("/live/record", 0));
         }
 
         [Fact]
@@ -141,9 +144,10 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
-        public void InASendModeTheTrackLabelsNameTheSend()
+        public void InASendModeTheTrackLabelsNameTheSendOnTheStripsAfterANudge()
         {
             using var rig = new Rig();
+            rig.Command(PlayerCommands.nudgeRight);
             rig.Command(PlayerCommands.changeConsoleMode, 0, 2);
             Assert.True(rig.ClientGot(HubMessageType.DawTrackName, 0, "SendB", 1));
         }

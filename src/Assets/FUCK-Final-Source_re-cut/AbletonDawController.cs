@@ -24,7 +24,7 @@ namespace LanleVik.Profiles
 		int trackIndexOffset;
 
 
-		float lastTimePinged;
+		float lastTimePinged = Time.time;
 		bool isReady;
 		bool isRecording;
 
@@ -69,7 +69,7 @@ namespace LanleVik.Profiles
 
 		public override void OnPing()
 		{
-			if (lastTimePinged - Time.time > 5) // assume ableton is disconnected
+			if (Time.time - lastTimePinged > 5) // assume ableton is disconnected
 			{
 				isReady = false;
 				hubDawProfileMananger.SetMasterConnectionIndicator(DefaultSettings.IndicatorNegativeColor);
@@ -302,7 +302,8 @@ namespace LanleVik.Profiles
 		// static
 		public override void OnTransport(ForieroEngine.MIDIUnified.SysEx.HostControl.Transport transport, bool onOff)
 		{
-			isRecording = onOff;
+			if (transport == ForieroEngine.MIDIUnified.SysEx.HostControl.Transport.Record)
+				isRecording = onOff;
 			OnTransportBase(transport, onOff);
 		}
 		#endregion // Receivers
@@ -626,7 +627,7 @@ namespace LanleVik.Profiles
 
 			for (int i = trackIndexOffset; i < numberOfTrackInVR + trackIndexOffset; i++)
 			{
-				OnTrackNameBase(i, currentMode.ToString(), 1);
+				OnTrackNameBase(CalculateOffsettedTrackIndex(i), currentMode.ToString(), 1);
 			}
 		}
 
