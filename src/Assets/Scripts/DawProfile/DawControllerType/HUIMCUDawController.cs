@@ -19,6 +19,7 @@ namespace LanleVik.Profiles
         [SerializeField]
         private bool userChangingAutomation;
         private Coroutine lastCoroutine;
+        private int automationChanges;
 
         public HUIMCUDawController(HubDawProfileManager hubDawProfileMananger, DAWProfile HUIProfile) : base(hubDawProfileMananger, HUIProfile)
         {
@@ -467,11 +468,13 @@ namespace LanleVik.Profiles
 
         IEnumerator DisableAutoMationInboundListening()
         {
+            int change = ++automationChanges;
             userChangingAutomation = true;
 
             yield return new WaitForSeconds(0.5f);
 
-            userChangingAutomation = false;
+            if (change == automationChanges)
+                userChangingAutomation = false;
 
         }
 

@@ -99,6 +99,7 @@ namespace LanleVik.Profiles
     {
       if (iHostControl == null)
       {
+        UnSubscribeFromHubEvents();
         return;
       }
       if (currentFaderMode != SendMode.Track)
@@ -186,7 +187,7 @@ namespace LanleVik.Profiles
     }
     private void OnVRToolsBeingToggled(InteractableType key, bool onOff)
     {
-      if (key == InteractableType.console)
+      if (key == InteractableType.console && iHostControl != null)
       {
         if (onOff == true)
         {
