@@ -88,6 +88,7 @@ public class HubDawProfileManager : MonoBehaviour
         else if (Instance != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(gameObject);
@@ -368,6 +369,7 @@ public class HubDawProfileManager : MonoBehaviour
     {
         timesConnectedDAWSuccessful++;
 
+        PlayerPrefs.SetInt("timesConnectedDAWSuccessful", timesConnectedDAWSuccessful);
         connectedDAWSuccessfulDict["timesPressed"] = timesConnectedDAWSuccessful;
 
         Analytics.CustomEvent("ConnectedDAWSuccessful", connectedDAWSuccessfulDict);
@@ -628,12 +630,12 @@ public class HubDawProfileManager : MonoBehaviour
         string midiOutPortName = "";
         string midiInPortName = "";
 
-        if (MidiOutPort.options.Count > 1)
+        if (MidiOutPort.options.Count > 0)
         {
             midiOutPortName = MidiOutPort.options[MidiOutPort.value].text;
         }
 
-        if (MidiInPort.options.Count > 1)
+        if (MidiInPort.options.Count > 0)
         {
             midiInPortName = MidiInPort.options[MidiInPort.value].text;
         }
@@ -650,7 +652,7 @@ public class HubDawProfileManager : MonoBehaviour
                 DisplayMidiOutPortWarning(true, "Must not be the same as HUI/MCU Out Ports", Color.red);
                 DisplayHUIMCUOutPortWarning(true, "Must not be the same as Midi Out Ports", Color.red, i);
             }
-            else
+            else if (!midiOutDuplicatePortNameDetected)
             {
 
                 DisplayMidiOutPortWarning(false, "", Color.green);
@@ -662,7 +664,7 @@ public class HubDawProfileManager : MonoBehaviour
                 DisplayMidiInPortWarning(true, "Must not be the same as HUI/MCU In Ports", Color.red);
                 DisplayHUIMCUInPortWarning(true, "Must not be the same as Midi In Ports", Color.red, i);
             }
-            else
+            else if (!midiInDuplicatePortNameDetected)
             {
                 DisplayMidiInPortWarning(false, "", Color.green);
             }
@@ -807,6 +809,7 @@ public class HubDawProfileManager : MonoBehaviour
     void PopulateMCUconnectionOptions()
     {
         var data = Enum.GetNames(typeof(MCUHostControl.Connection)).ToList();
+        mcuConnectionModeDropDown.ClearOptions();
         mcuConnectionModeDropDown.AddOptions(data);
         mcuConnectionModeDropDown.value = 1;
     }
@@ -814,6 +817,7 @@ public class HubDawProfileManager : MonoBehaviour
     void PopulateMCUmodeOptions()
     {
         var data = Enum.GetNames(typeof(MCUHostControl.Model)).ToList();
+        mcuModeDropDown.ClearOptions();
         mcuModeDropDown.AddOptions(data);
         mcuModeDropDown.value = GetMcuModeEnumIndex(MCUHostControl.Model.MackieControl); //Default to Mackie Control
     }
@@ -865,6 +869,7 @@ public class HubDawProfileManager : MonoBehaviour
             data.Add(cc.ToDescription());
         }
 
+        NumberOfTrackDropDown.ClearOptions();
         NumberOfTrackDropDown.AddOptions(data);
         NumberOfTrackDropDown.value = 0;
 
