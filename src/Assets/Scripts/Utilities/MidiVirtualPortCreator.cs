@@ -94,15 +94,18 @@ namespace LanleVik.Utilities
             Plugins.MidiOUTPlugin.CloseVirtualPorts(false);
         }
 
+        Task creationRun = Task.CompletedTask;
+
         public void CreateVirtualPortAsync()
         {
             isVirtualPortCreated = false;
-            virtualPortCreatedCount = 0;
-            _ = Task.Run(CreateAllVirtualPortsAsync);
+            creationRun = creationRun.ContinueWith(_ => CreateAllVirtualPortsAsync()).Unwrap();
+            creationRun.ContinueWith(t => Debug.LogError(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private async Task CreateAllVirtualPortsAsync()
         {
+            virtualPortCreatedCount = 0;
             FiredAsyncTaskIn.Clear();
             FiredAsyncTaskOut.Clear();
 
@@ -121,6 +124,7 @@ namespace LanleVik.Utilities
 
         private async Task HandleAsyncResult(Task<(string, int)> task, VirtualInOut inOrOut)
         {
+            await Task.WhenAny(task);
             if (task.IsFaulted || task.IsCanceled)
                  {
                 Debug.LogWarning("asyn failed");
