@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using UnityEngine;
@@ -30,7 +31,7 @@ namespace LanleVik
 		public static Dictionary<string, string> DolbyTrackName = new Dictionary<string, string>();
 
 
-		private static BinaryFormatter bf = new BinaryFormatter();
+		private static BinaryFormatter bf = new BinaryFormatter { Binder = new DataFileBinder() };
 		private static List<string> duplicateNames = new List<string>();
 		private static StringBuilder stringBuilder = new StringBuilder();
 		private static System.Random randomGenerator = new System.Random();
@@ -40,6 +41,49 @@ namespace LanleVik
 		private static string currentLoadedPresistentSessionName;
 		private static bool ThereAreUnSavedChanges;
 		public static bool loggedIn;
+
+		/// <summary>
+		/// Lets the formatter build only the types that the data file and the sessions hold; any other type fails the load.
+		/// </summary>
+		private sealed class DataFileBinder : SerializationBinder
+		{
+			private static readonly HashSet<Type> dataTypes = new HashSet<Type>
+			{
+				typeof(GameData), typeof(PlayerInfo), typeof(MidiConnectionInfo), typeof(SessionData), typeof(InteractablePositionRotation),
+				typeof(SettingsInfo), typeof(MidiDrumInfo), typeof(MidiFxInfo), typeof(MidiBffInfo), typeof(MidiEqInfo),
+				typeof(DolbyATMOSInfo), typeof(DolbyATMOSphereInfo), typeof(InteractableType), typeof(NoteOctavesEnum),
+				typeof(ForieroEngine.MIDIUnified.CommandEnum), typeof(string)
+			};
+			private static readonly HashSet<string> collectionTypes = new HashSet<string>
+			{
+				"System.Collections.Generic.Dictionary`2", "System.Collections.Generic.KeyValuePair`2", "System.Collections.Generic.List`1",
+				"System.Collections.Generic.GenericEqualityComparer`1", "System.Collections.Generic.EnumEqualityComparer`1"
+			};
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+				if(type == null || !IsDataType(type))
+				{
+					throw new SerializationException("Type not allowed in a data file: " + typeName);
+				}
+				return type;
+			}
+
+			private static bool IsDataType(Type type)
+			{
+				if(type.IsArray)
+				{
+					return IsDataType(type.GetElementType());
+				}
+				if(type.IsGenericType)
+				{
+					return type.Assembly == typeof(object).Assembly && collectionTypes.Contains(type.GetGenericTypeDefinition().FullName)
+						&& Array.TrueForAll(type.GetGenericArguments(), IsDataType);
+				}
+				return type.IsPrimitive || dataTypes.Contains(type);
+			}
+		}
 
 
 		public static bool AreThereDuplicateNames(string newSessionName)
