@@ -176,11 +176,18 @@ namespace ControlRoom.Tests
             Click(hub, "Dolby Spheres/Cancel");
             Assert.Equal(rows.Length, Rows(hub).Length);
 
+            hub.Open("Tools");
+            Transform tools = hub.Scene.ToolsPanel.transform;
+            Click(tools, "Save As");
+            Part<InputField>(tools, "Save As Window/Name").EndEdit("Atmos");
+            Click(tools, "Save As Window/Save");
+            OpenSpheres(hub);
             Click(hub, "Dolby Spheres/Remove");
             Click(rows[1].transform, "Delete Overlay/Delete");
             Click(hub, "Dolby Spheres/Confirm");
             hub.Frames(0.1);
             Assert.Equal(rows.Length - 1, Rows(hub).Length);
+            Assert.True(Part<Button>(tools, "Save").interactable); // the removal is a change to be saved
             client.Command(PlayerCommands.dolbyRequestSphereList);
             Assert.True(hub.Until(() => client.Got(HubMessageType.DolbyUpdateSphereList).Any()));
             string list = (string)client.Got(HubMessageType.DolbyUpdateSphereList).Single().Args[0];

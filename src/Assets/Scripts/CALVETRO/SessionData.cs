@@ -235,6 +235,8 @@ namespace LanleVik.Profiles
         public void DeleteDolbySphere(DolbyATMOSphereInfo sphereToDelete)
         {
             GetDolbySettingInfo().DeleteSphere(sphereToDelete);
+
+            GameFileManager.SaveSessionData("CRTS");
         }
 
         public void UpdateDolbySphereDetail(DolbyATMOSphereInfo sphereInfo)
