@@ -46,7 +46,7 @@ namespace LanleVik.Utilities
 
         private void Update()
         {
-            if (Input.GetKeyDown(KeyCode.Tab))
+            if (Input.GetKeyDown(KeyCode.Tab) && EventSystem.current.currentSelectedGameObject == myField.gameObject)
             {
                 if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
                 {
