@@ -90,9 +90,13 @@ namespace ControlRoom.Tests
             Assert.Equal(1, page.Rows("Drum Tools").Single(row => row.midiInfo.toolIndex == 3).midiInfo.midiChannel);
 
             page.Click("Save As");
-            page.Type("Save As Window/Name", "Gig2");
+            page.Type("Save As Window/Name", "Gig.2");
             page.Click("Save As Window/Save");
-            Assert.True(File.Exists(Path.Combine(hub.DataPath, "Gig2.crs")));
+            Assert.True(File.Exists(Path.Combine(hub.DataPath, "Gig.2.crs")));
+            page.Click("Open");
+            page.Get<Dropdown>("Open Session Window/Sessions").Choose("Gig.2");
+            page.Click("Open Session Window/Load");
+            Assert.Equal("Gig.2", page.Text("Session Name"));
 
             page.Click("New");
             page.Type("New Session Window/Name", "Gig");

@@ -27,7 +27,7 @@ namespace LanleVik.UI
             {
                 if (file.Extension == ".crs" && file.Name != "CRTS.crs")
                 {
-                    string fileName = file.Name.Split('.')[0];
+                    string fileName = Path.GetFileNameWithoutExtension(file.Name);
                     SavedSessionFiles.Add(fileName);
                 }
             }
