@@ -138,6 +138,10 @@ namespace ControlRoom.Tests
             Assert.Null(GameFileManager.gameData.playerInfo.email);
             Assert.True(hub.Scene.Login.subPanels[0].activeSelf);
             Assert.False(Unlocked(hub));
+
+            LogIn(hub, "composer", "träumerei-3"); // a password with a letter beyond ASCII
+            Assert.True(hub.Until(() => Label(hub, "Email").text == "composer@example.com"));
+            Click("Log Out", hub.Scene.Login);
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace LanleVik
 		public static string Hash(string password)
 		{
 			string hashPassword = "";
-			byte[] data = System.Text.Encoding.ASCII.GetBytes(password);
+			byte[] data = System.Text.Encoding.UTF8.GetBytes(password);
 			byte[] temporaryData = new SHA512Managed().ComputeHash(data);
 			foreach (byte item in temporaryData)
 			{
