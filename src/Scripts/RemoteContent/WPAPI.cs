@@ -45,7 +45,7 @@ namespace LanleVik
 		{
 			string requestUrl = hostUrl + endpointToken;
 			string passwordHash = Hash(password).ToLower();
-			string jsonData = "{\"username\":\""+ username + "\",\"password\":\""+ passwordHash + "\"}";
+			string jsonData = "{\"username\":\""+ username.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\",\"password\":\""+ passwordHash + "\"}";
 			byte[] jsonDataBytes = System.Text.Encoding.UTF8.GetBytes(jsonData);
 
 
