@@ -87,12 +87,12 @@ public static class Program
     }
 
     // GET wp-json/wp/v2/posts: the posts of posts.json with "{site}" made this site's URL, filtered by status
-    // and cut to per_page (default 10). Query keys and values are trimmed: the hub sends them with spaces.
+    // and cut to per_page (default 10).
     static void Posts(HttpListenerRequest req, HttpListenerResponse res, string site)
     {
         var query = Uri.UnescapeDataString(req.Url.Query.TrimStart('?')).Split('&')
             .Select(p => p.Split('=', 2)).Where(p => p.Length == 2)
-            .ToDictionary(p => p[0].Trim(), p => p[1].Trim());
+            .ToDictionary(p => p[0], p => p[1]);
         int perPage = query.TryGetValue("per_page", out string n) ? int.Parse(n) : 10;
         string status = query.TryGetValue("status", out string s) ? s : "publish";
         JsonArray all = JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "posts.json")).Replace("{site}", site), null, WithComments).AsArray();

@@ -103,10 +103,11 @@ namespace ControlRoom.Tests
             var posts = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "posts.json")),
                 new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).RootElement;
             Transform list = hub.Scene.News.listParent;
-            Assert.True(hub.Until(() => list.childCount == posts.GetArrayLength()));
+            Assert.True(posts.GetArrayLength() > 3);
+            Assert.True(hub.Until(() => list.childCount == 3)); // the hub asks for three posts a page
             hub.Frames(0.3);
             var items = list.GetComponentsInChildren<WidgetNewsLink>();
-            Assert.Equal(posts.GetArrayLength(), items.Length);
+            Assert.Equal(3, items.Length);
             Assert.All(items, i => Assert.NotNull(i.featuredImg.texture));
             Assert.Contains(items, i => i.excerptText.text == "Place Dolby Atmos objects around you in VR.");
             Assert.Contains(items, i => i.excerptText.text == "The hub now talks to Ableton Live over LiveOSC.");

@@ -23,7 +23,7 @@ namespace LanleVik.UI
         }
         void Start()
         {
-            string thisUrl = WpApi.endpointBlog + "/? filter[category_name] = News & per_page = 3 & status = publish";
+            string thisUrl = WpApi.endpointBlog + "/?filter[category_name]=News&per_page=3&status=publish";
             StartCoroutine(WpApi.Get(thisUrl, (string value) =>
             {
                 DisplayNews(value);
