@@ -62,6 +62,25 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
+        public void PortsChosenAfterAStartWithoutSavedMidiSettingsAreSaved()
+        {
+            string data;
+            using (var hub = Started())
+            {
+                data = hub.DataPath;
+                GameFileManager.gameData.midiConnInfo = null;
+                hub.Scene.Main.SaveSettings();
+            }
+            GameFileManager.gameData = null;
+            using (var hub = Started(data))
+            {
+                Dropdown(hub, "MidiInPort").Choose("ControlRoom In 3");
+                Assert.Equal("ControlRoom In 3", GameFileManager.gameData.midiConnInfo.portMidiIn);
+                Assert.DoesNotContain(hub.Log, line => line.Contains("Exception"));
+            }
+        }
+
+        [Fact]
         public void SwitchingFromMidiOnlyToProToolsWithDistinctPortsLeavesConnectClickable()
         {
             using var hub = Started();

@@ -113,6 +113,7 @@ namespace LanleVik.UI
             if(midiSettings == null)
             {
                 if (Debug.isDebugBuild) Debug.LogWarning("No Saved Midi Settings Found");
+                GameFileManager.gameData.midiConnInfo = new MidiConnectionInfo();
                 acceptValueChanges = true;
                 return;
             }
