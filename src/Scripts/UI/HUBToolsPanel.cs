@@ -242,6 +242,7 @@ namespace LanleVik.UI
             Destroy(toolScript.gameObject);
             markedForDelete.Add(toolScript.midiInfo);
             CheckIfAllowAddingMore();
+            toolAddBtn.gameObject.SetActive(false);
             RefreshPanel();
             mainMenu.SaveSettings();
         }
@@ -315,6 +316,7 @@ namespace LanleVik.UI
 
             toolAddBtn.gameObject.SetActive(true);
             toolRemoveBtn.gameObject.SetActive(true);
+            CheckIfAllowAddingMore();
 
             if (markedForDelete.Count > 0)
             {
