@@ -116,6 +116,7 @@ namespace LanleVik.UI
             }
 
             ShowAddnRemoveButton(true);
+            ResizeScrollContent();
         }
 
         private void ShowAddnRemoveButton(bool OnOff)
@@ -131,6 +132,7 @@ namespace LanleVik.UI
             if (hubMain.hubDawProfileMananger.selectedMidiOutDeviceId == -1)
             {
                 DisplayResult(DefaultSettings.IndicatorNegativeColor, "midi port is not set correctly in setting");
+                return;
             }
 
             hubMain.hubDawProfileMananger.MapMidiMessage(commandEnum, GameFileManager.GetDolbyMidiChannel(), ccNote);
@@ -148,7 +150,13 @@ namespace LanleVik.UI
                 return;
             }
 
-            int newMidiChannelValue = int.Parse(MidiChannelInput.text);
+            int newMidiChannelValue;
+            if (!int.TryParse(MidiChannelInput.text, out newMidiChannelValue))
+            {
+                DisplayResult(DefaultSettings.IndicatorNegativeColor, "MidiChannel must be a number");
+                MidiChannelInput.text = originalMidiChannel.ToString();
+                return;
+            }
             if (newMidiChannelValue == originalMidiChannel)
             {
                 return;
@@ -190,11 +198,11 @@ namespace LanleVik.UI
         public void ResizeScrollContent()
         {
             float x = DolbySphereUIContainer.sizeDelta.x;
-            float y = 70 * dolbyHubSpherePanels.Count;
+            float y = 70 * (dolbyHubSpherePanels.Count - panelRegisteredForDeletion.Count);
 
             foreach (DolbyHubSpherePanel panel in dolbyHubSpherePanels)
             {
-                if (panel.isExpanded)
+                if (panel.isExpanded && !panelRegisteredForDeletion.Contains(panel))
                 {
                     y += 200;
                 }

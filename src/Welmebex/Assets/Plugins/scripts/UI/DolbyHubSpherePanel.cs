@@ -114,7 +114,13 @@ namespace LanleVik.UI
                 SetCCValueBackToOriginal(whichCC);
                 return;
             }
-            int ccValue = int.Parse(ccInputs[whichCC].text);
+            int ccValue;
+            if (!int.TryParse(ccInputs[whichCC].text, out ccValue))
+            {
+                DisplayResult(DefaultSettings.IndicatorNegativeColor, "cc must be a number");
+                SetCCValueBackToOriginal(whichCC);
+                return;
+            }
             if (ccValue < 0)
             {
                 DisplayResult(DefaultSettings.IndicatorNegativeColor, "cc can not be less than zero");
