@@ -58,6 +58,7 @@ namespace LanleVik.UI
                 thisBlogData.excerptText.text = ScrubHtml(thispost.excerpt.rendered);
                 thisBlogData.featuredImg.texture = ((DownloadHandlerTexture)request.downloadHandler).texture as Texture;
             }
+            request.Dispose();
         }
     }
 }
