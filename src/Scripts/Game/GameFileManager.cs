@@ -230,6 +230,7 @@ namespace LanleVik
 				catch (Exception e)
 				{
 					sessionData = new SessionData();
+					Debug.LogError("Failed to read session file " + fileName + " " + e);
 					hasSucceeded = false;
 				}
 				file.Close();
