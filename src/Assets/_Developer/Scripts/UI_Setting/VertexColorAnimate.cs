@@ -145,7 +145,7 @@ public class VertexColorAnimate : MonoBehaviour
 
     public void SetCustomColor(Color color)
     {
-        if (myMesh == null)
+        if (myMesh == null || myColors == null)
         {
             SetupReference();
         }
@@ -164,7 +164,7 @@ public class VertexColorAnimate : MonoBehaviour
         {
             tmode = value;
 
-            if (myMesh == null)
+            if (myMesh == null || myColors == null)
             {
                 SetupReference();
             }
