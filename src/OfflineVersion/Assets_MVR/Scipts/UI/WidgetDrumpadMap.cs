@@ -120,10 +120,10 @@ namespace LanleVik.UI
         void SetNote(WidgetDrumpadHex panel, int newVal, int midiId){
             //wrap around the max-min notes so you can't go below lowest or higher than highest number
             if(newVal < 0){
-                newVal = noteMax + newVal;
+                newVal = noteMax + 1 + newVal;
             }
             if(newVal > noteMax){
-                newVal -= noteMax;
+                newVal -= noteMax + 1;
             }
 
             panel.note = newVal;
