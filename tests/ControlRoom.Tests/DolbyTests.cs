@@ -188,6 +188,9 @@ namespace ControlRoom.Tests
             hub.Frames(0.1);
             Assert.Equal(rows.Length - 1, Rows(hub).Length);
             Assert.True(Part<Button>(tools, "Save").interactable); // the removal is a change to be saved
+            Click(tools, "Save");
+            Part<InputField>(hub, "Dolby Spheres/Midi Channel").EndEdit("5");
+            Assert.True(Part<Button>(tools, "Save").interactable); // and so is a new channel
             client.Command(PlayerCommands.dolbyRequestSphereList);
             Assert.True(hub.Until(() => client.Got(HubMessageType.DolbyUpdateSphereList).Any()));
             string list = (string)client.Got(HubMessageType.DolbyUpdateSphereList).Single().Args[0];

@@ -183,6 +183,7 @@ namespace LanleVik.UI
         private void UpdateMidiChannel(int newChannel)
         {
             GameFileManager.sessionData.GetDolbySettingInfo().midiChannel = newChannel;
+            GameFileManager.SaveSessionData("CRTS");
         }
 
         public void HideWarning()
