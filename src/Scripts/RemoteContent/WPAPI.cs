@@ -45,7 +45,7 @@ namespace LanleVik
 		{
 			string requestUrl = hostUrl + endpointToken;
 			string passwordHash = Hash(password).ToLower();
-			string jsonData = "{\"username\":\""+ username + "\",\"password\":\""+ passwordHash + "\"}";
+			string jsonData = "{\"username\":\""+ username.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\",\"password\":\""+ passwordHash + "\"}";
 			byte[] jsonDataBytes = System.Text.Encoding.UTF8.GetBytes(jsonData);
 
 
@@ -75,7 +75,7 @@ namespace LanleVik
 		public static string Hash(string password)
 		{
 			string hashPassword = "";
-			byte[] data = System.Text.Encoding.ASCII.GetBytes(password);
+			byte[] data = System.Text.Encoding.UTF8.GetBytes(password);
 			byte[] temporaryData = new SHA512Managed().ComputeHash(data);
 			foreach (byte item in temporaryData)
 			{
