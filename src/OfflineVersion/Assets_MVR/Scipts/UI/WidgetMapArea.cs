@@ -81,7 +81,12 @@ namespace LanleVik.UI
                 DisplayResult(DefaultSettings.IndicatorNegativeColor, "Input cant be empty");
                 return false ;
             }
-            int userInput = int.Parse(userInputString);
+            int userInput;
+            if (!int.TryParse(userInputString, out userInput))
+            {
+                DisplayResult(DefaultSettings.IndicatorNegativeColor, "Input must be a number");
+                return false;
+            }
             if (userInput > 16)
             {
                 DisplayResult(DefaultSettings.IndicatorNegativeColor, "Input must be 16 or lower");
@@ -134,7 +139,12 @@ namespace LanleVik.UI
                 DisplayResult(DefaultSettings.IndicatorNegativeColor, "Input cant be empty");
                 return;
             }
-            int newCC = int.Parse(inputField.text);
+            int newCC;
+            if (!int.TryParse(inputField.text, out newCC))
+            {
+                DisplayResult(DefaultSettings.IndicatorNegativeColor, "Input must be a number");
+                return;
+            }
             if (newCC > 127)
             {
                 DisplayResult(DefaultSettings.IndicatorNegativeColor, "Input must be less than 127");
