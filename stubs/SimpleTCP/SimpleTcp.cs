@@ -16,6 +16,7 @@ namespace SimpleTCP
 
         public byte[] Data { get; }
         public string MessageString => Encoding.UTF8.GetString(Data);
+        public TcpClient TcpClient => client;
 
         public void Reply(string data)
         {

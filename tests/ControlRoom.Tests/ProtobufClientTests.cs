@@ -10,11 +10,12 @@ using BraraRio;
 using LanleVik.Network;
 using LanleVik.Profiles;
 using TMPro;
+using UnityEngine.UI;
 using Xunit;
 
 namespace ControlRoom.Tests
 {
-    // Messages on TCP end at byte 0x7F, so the values sent here keep 0x7F out of their encoding.
+    // Messages on TCP end at byte 0x7F, a byte that a message's own values may also hold.
     public class ProtobufClientTests
     {
         const int HubTcpPort = 8500, HubUdpPort = 8505;
@@ -125,6 +126,26 @@ namespace ControlRoom.Tests
             while (got < reply.Length)
                 got += stream.Read(reply, got, reply.Length - got);
             Assert.Equal("PONG", Encoding.UTF8.GetString(reply));
+        }
+
+        [Fact]
+        public void ValuesWhoseBytesHoldTheEndByteComeThroughWhole()
+        {
+            using var hub = new HubRun();
+            using var plugin = new OscClient(7001);
+            SwitchToProtobuf(hub);
+            plugin.Send(7000, "/lanlevik/trackname", "a1", "Bass", 2, "1.0.3");
+            Assert.True(hub.Until(() => hub.Scene.Panel("Plugin").Find("Plugin In Console").GetComponent<Text>().text.Contains("trackname")));
+
+            using var tcp = new TcpClient("127.0.0.1", HubTcpPort);
+            var toggle = new LanleVikMessage(1, (int)PlayerCommands.pluginToggled) { Payload = new StringBooleanPayLoad { stringValue = "a1", boolValue = true } };
+            SendTcp(tcp, toggle.Serialize());
+            Assert.True(hub.Until(() => plugin.With("/lanlevik/status").Any()));
+            var volume = new LanleVikMessage(1, (int)PlayerCommands.pluginVolumeChange) { Payload = new StringIntFloatPayLoad { stringValue = "a1", intValue = 1, floatValue = 111 / 127f } };
+            Assert.Contains(End, volume.Serialize()); // 111/127 is 3F5FBF7F
+            SendTcp(tcp, volume.Serialize());
+            Assert.True(hub.Until(() => plugin.With("/lanlevik/outgain").Any()));
+            Assert.Equal(new object[] { "a1", 1, 111 / 127f }, plugin.With("/lanlevik/outgain").Single().Args);
         }
 
         [Fact]

@@ -1,6 +1,10 @@
 using UnityEngine;
 using SimpleTCP;
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 
 namespace BraraRio
 {
@@ -12,6 +16,7 @@ namespace BraraRio
         
         SimpleTcpServer server;
         readonly byte[] TCPDelimiter = new byte[]{127};
+        readonly ConcurrentDictionary<TcpClient, byte[]> partialMessages = new ConcurrentDictionary<TcpClient, byte[]>();
         int receivingPort;
         IPAddress localIp;
         
@@ -41,11 +46,29 @@ namespace BraraRio
                 {
                     // Listener sent a PING for connection establishment.  Echo a PONG and return
                     //
-                    msg.Reply("PONG" + TCPDelimiter[0]);
+                    msg.Reply("PONG" + (char)TCPDelimiter[0]);
                     return;
                 }
                 
-                LanleVikMessage lanleVikMessage = LanleVikMessage.Deserialize(msg.Data);
+                // A message's own bytes may equal the delimiter: a part that doesn't deserialize waits for the rest
+                //
+                byte[] data = msg.Data;
+                byte[] head;
+                if (partialMessages.TryRemove(msg.TcpClient, out head))
+                {
+                    data = head.Concat(TCPDelimiter).Concat(data).ToArray();
+                }
+                
+                LanleVikMessage lanleVikMessage;
+                try
+                {
+                    lanleVikMessage = LanleVikMessage.Deserialize(data);
+                }
+                catch (Exception)
+                {
+                    partialMessages[msg.TcpClient] = data;
+                    return;
+                }
                 if (messageHandler != null & lanleVikMessage != null)
                 {
                     messageHandler(lanleVikMessage);

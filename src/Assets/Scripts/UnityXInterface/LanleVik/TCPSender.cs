@@ -64,94 +64,97 @@ namespace BraraRio
         
         void ConnectTCP()
         {
-            if (isActive == false)
+            while (true)
             {
-                NetworkStatus = NetworkNodeStatus.Closed;
-                return;
-            }
-            
-            if (Thread.CurrentThread.ManagedThreadId != tcpConnectThread.ManagedThreadId)
-            {
-                // Account for situation when ThreadA net's host cancels (goes PINGing) and immediately reopens so ThreadB starts up.  ThreadA may re-enter ConnectTCP and
-                // but was canceled.  Check to see if we're on ThreadB and if so ignore.
-                //
-                NetworkStatus = NetworkNodeStatus.Closed;
-                return;
-            }
-            
-            // We have a thread to attempt our connection...
-			try
-			{
-                if (client != null)
+                if (isActive == false)
                 {
-                    client.Disconnect();
-                    client.Dispose();
-        
-                    client = null;
+                    NetworkStatus = NetworkNodeStatus.Closed;
+                    return;
                 }
                 
-                client = new SimpleTcpClient();
-                client.Delimiter = TCPDelimiter[0];
-                
-                client.Connect(receiverIP, receiverPort);
-
-                NetworkStatus = NetworkNodeStatus.Connected;
-                PingTCPServer();                
-			}    
-            catch (Exception e)
-            {
-                // Error caught while trying to connect.  Take a little breather and then recurse
-                //
-                NetworkStatus = NetworkNodeStatus.Closed;
-                Thread.Sleep(1000);
-                if (tcpConnectThread != null)
+                if (Thread.CurrentThread.ManagedThreadId != tcpConnectThread.ManagedThreadId)
                 {
-                    if (isActive == true & Thread.CurrentThread.ManagedThreadId == tcpConnectThread.ManagedThreadId)
+                    // Account for situation when ThreadA net's host cancels (goes PINGing) and immediately reopens so ThreadB starts up.  ThreadA may come round to connect again
+                    // but was canceled.  Check to see if we're on ThreadB and if so ignore.
+                    //
+                    NetworkStatus = NetworkNodeStatus.Closed;
+                    return;
+                }
+                
+                // We have a thread to attempt our connection...
+                try
+                {
+                    if (client != null)
                     {
-                        // We're still active and still on the same thread from whence we started.  Recurse.
-                        //
-                        ConnectTCP();
+                        client.Disconnect();
+                        client.Dispose();
+        
+                        client = null;
                     }
+                    
+                    client = new SimpleTcpClient();
+                    client.Delimiter = TCPDelimiter[0];
+                    
+                    client.Connect(receiverIP, receiverPort);
+
+                    NetworkStatus = NetworkNodeStatus.Connected;
+                    if (PingTCPServer() == false)
+                    {
+                        return;
+                    }
+                }    
+                catch (Exception e)
+                {
+                    // Error caught while trying to connect.  Take a little breather and then, while still active and
+                    // still on the same thread from whence we started, try again.
+                    //
+                    NetworkStatus = NetworkNodeStatus.Closed;
+                    Thread.Sleep(1000);
                 }
             }
         }
         
-        void PingTCPServer()
+        // Tests the connection with a PING message every 1.5 seconds while it answers.  Returns true when a test
+        // fails and the connection is to be reopened.
+        //
+        bool PingTCPServer()
         {
-            if (isActive == false | client == null)
+            while (true)
             {
-                NetworkStatus = NetworkNodeStatus.Closed;
-                return;
-            }
-
-            // Test the connectin with a PING message
-            //
-	        try
-	        {
-                var response = client.WriteLineAndGetReply("PING" + TCPDelimiter[0], TimeSpan.FromSeconds(3));
-                if (response != null && response.MessageString.Length >= 4 && response.MessageString.Substring(0,4) == "PONG")
+                if (isActive == false | client == null)
                 {
-                    // Successful connection test
-                    //
-                    NetworkStatus = NetworkNodeStatus.Connected;
-                    
-                    // Keep the connection test going
-                    //
-                    Thread.Sleep(1500);
-                    PingTCPServer();
-                }
-                else
-                {
-                    // Unsuccessful test, reopen connection
-                    //
                     NetworkStatus = NetworkNodeStatus.Closed;
-                    ConnectTCP();
+                    return false;
                 }
-	        }
-            catch (Exception e)
-            {
-                NetworkStatus = NetworkNodeStatus.Closed;
-                return;
+
+                // Test the connectin with a PING message
+                //
+                try
+                {
+                    var response = client.WriteLineAndGetReply("PING", TimeSpan.FromSeconds(3));
+                    if (response != null && response.MessageString.Length >= 4 && response.MessageString.Substring(0,4) == "PONG")
+                    {
+                        // Successful connection test
+                        //
+                        NetworkStatus = NetworkNodeStatus.Connected;
+                        
+                        // Keep the connection test going
+                        //
+                        Thread.Sleep(1500);
+                    }
+                    else
+                    {
+                        // Unsuccessful test, reopen connection
+                        //
+                        NetworkStatus = NetworkNodeStatus.Closed;
+                        return true;
+                    }
+                }
+                catch (Exception e)
+                {
+                    NetworkStatus = NetworkNodeStatus.Closed;
+                    return false;
+                }
             }
         }
         
