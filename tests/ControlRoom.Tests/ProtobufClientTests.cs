@@ -149,6 +149,27 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
+        public void UdpReceiverOpenedOnAnotherPortWhileIdleListensThereAndFreesTheOldOne()
+        {
+            var received = new ConcurrentQueue<LanleVikMessage>();
+            var receiver = new UDPReceiver { lanleVikMessageHandler = received.Enqueue };
+            using var udp = new UdpClient();
+            foreach (int port in new[] { HubUdpPort + 10, HubUdpPort + 11, HubUdpPort + 10 })
+            {
+                receiver.OpenPort(port);
+                byte[] message = new LanleVikMessage(port, (int)PlayerCommands.requestDawType).Serialize();
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    udp.Send(message, message.Length, "127.0.0.1", port); // again, until the port is open
+                    Thread.Sleep(50);
+                    return received.Any(m => m.CommandType == port);
+                }, 5000), "port " + port);
+                received.Clear();
+            }
+            receiver.Close();
+        }
+
+        [Fact]
         public void DawCommandIsDroppedWhileNoDawIsConnected()
         {
             using var client = new TargetClient();

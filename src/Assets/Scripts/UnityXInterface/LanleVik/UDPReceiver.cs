@@ -39,7 +39,7 @@ namespace BraraRio
                 
                 if (receiveThread != null)
                 {
-                    isActive = false;
+                    Close();    // Ends a Receive that is waiting for a datagram and frees the old port
                     Debug.Log(this.name + " " + NetworkNodeType() + " waiting for current receiveThread to finish");
                     receiveThread.Join();       // Block current thread until ReceiveData self-terminates
                     Debug.Log(this.name + " " + NetworkNodeType() + " finished joining with receiveThread");
@@ -104,6 +104,7 @@ namespace BraraRio
                     Debug.Log(this.name + " " + NetworkNodeType() + " experienced error: " + e);
                 }
             }
+            client.Close();
         }
 
         // Converts data to an OscMessage that can invoke event handlers
@@ -139,10 +140,10 @@ namespace BraraRio
             //
 
 
-            UInt16 lanleVikClientID = data[i];
+            UInt16 lanleVikClientID = System.BitConverter.ToUInt16(data, i);
             i += sizeof(UInt16);
         
-            UInt16 messageConstant = data[i];
+            UInt16 messageConstant = System.BitConverter.ToUInt16(data, i);
             i += sizeof(UInt16);
 
             OscMessage lanleVikOscMessage = new OscMessage("/"
@@ -153,11 +154,11 @@ namespace BraraRio
 
             // Annotations
             //
-            UInt16 numberOfParameters = data[i];
+            UInt16 numberOfParameters = System.BitConverter.ToUInt16(data, i);
             i += sizeof(UInt16);
             for (int p = 0; p < numberOfParameters; p++)
             {
-                UInt16 parameterMixID = data[i];
+                UInt16 parameterMixID = System.BitConverter.ToUInt16(data, i);
                 i += sizeof(UInt16);
 
                 // Now look at parameterMixID and make it the propper object value in the message
@@ -189,7 +190,7 @@ namespace BraraRio
                         break;
                         
                     case 5:
-                        UInt16 lenString = data[i];
+                        UInt16 lenString = System.BitConverter.ToUInt16(data, i);
                         i += sizeof(UInt16);
                         string stringValue = System.Text.Encoding.UTF8.GetString(data, i, lenString);
                         i += lenString;
