@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using UnityEngine;
@@ -282,8 +283,8 @@ namespace LanleVik.Network
 
             for (int i = 0; i < 3; i++)
             {
-                floatPosition[i] = float.Parse(stringPosition[i]);
-                floatEuler[i] = float.Parse(stringEuler[i]);
+                floatPosition[i] = float.Parse(stringPosition[i], CultureInfo.InvariantCulture);
+                floatEuler[i] = float.Parse(stringEuler[i], CultureInfo.InvariantCulture);
             }
 
             HubInbound_S.Instance.InvokeSaveInteractableNewPositionEvt(sceneIndex, type, toolIndex, floatPosition, floatEuler);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Hub;
@@ -41,6 +42,15 @@ namespace ControlRoom.Tests
         public void Frames(double seconds) => Player.RunUntil(() => false, seconds);
 
         public bool Logged(string text) => Log.Any(line => line.Contains(text));
+
+        /// <summary>Runs the step, and the frames it runs, as on a machine set to this culture.</summary>
+        public static void InCulture(string name, Action step)
+        {
+            CultureInfo was = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(name);
+            try { step(); }
+            finally { CultureInfo.CurrentCulture = was; }
+        }
 
         /// <summary>The bytes sent on a MIDI out port so far, a message a line ("B0 0F 0E").</summary>
         public string[] MidiOut(string port = "ControlRoom Out 2") =>

@@ -89,6 +89,11 @@ namespace ControlRoom.Tests
             hub.Scene.ClosePluginPorts.isOn = false;
             plugin.Send(7000, "/lanlevik/trackname", "a1", "Bass", 2, "1.2.0");
             Assert.True(hub.Until(() => Console(hub, "Plugin In Console").Contains("trackname")));
+
+            hub.Scene.PluginManager.enabled = false; // its ports close with it, and open again with it
+            hub.Scene.PluginManager.enabled = true;
+            plugin.Send(7000, "/lanlevik/trackname", "b1", "Keys", 2, "1.2.0");
+            Assert.True(hub.Until(() => Console(hub, "Plugin In Console").Contains("b1")));
         }
 
         [Fact]
@@ -120,7 +125,7 @@ namespace ControlRoom.Tests
             TurnOn(hub, client, plugin, "a1");
 
             plugin.Send(14000, "/lanlevik/waveform", "a1", "0.1,0.2,0.3,0.4");
-            Assert.True(hub.Until(() => Meter(client).Any()));
+            HubRun.InCulture("de-DE", () => Assert.True(hub.Until(() => Meter(client).Any()))); // on a machine that writes 1,5 for 1.5
             Assert.Equal(new object[] { "a1", 0.1f, 0.2f, 0.3f, 0.4f }, Meter(client).Single().Args);
 
             hub.Scene.IgnorePluginMetering.isOn = true;

@@ -145,7 +145,7 @@ namespace ControlRoom.Tests
             var position = client.Got(HubMessageType.HubInteractablePositionAndRotation, HubConnectionMessageID.Ping);
             client.Command(PlayerCommands.saveInteractablePosition, 0, (int)InteractableType.drum, 1, "1.5,2,3", "0,90,0");
             client.Command(PlayerCommands.getInteractablePosition, 0);
-            Assert.True(hub.Until(() => position.Any()));
+            HubRun.InCulture("de-DE", () => Assert.True(hub.Until(() => position.Any()))); // on a machine that writes 1,5 for 1.5
             Assert.Equal("{\"type\":2,\"toolIndex\":1,\"position\":[1.5,2.0,3.0],\"Euler\":[0.0,90.0,0.0]}", position.First().Args[0]);
         }
 

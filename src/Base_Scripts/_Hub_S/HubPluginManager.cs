@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using LanleVik.Utilities;
 using LanleVik.Network;
@@ -202,7 +203,7 @@ public class HubPluginManager : LanlevikNetworkBase
         }
         #endregion
 
-        if (Time.time - lastTimeAValidMessageWasReceived > 5)
+        if (arePortsOpen && Time.time - lastTimeAValidMessageWasReceived > 5)
         {
             TogglePluginIndicator(DefaultSettings.IndicatorNeturalColor);
         }
@@ -231,6 +232,7 @@ public class HubPluginManager : LanlevikNetworkBase
     void OnEnable()
     {
         SubscribeToHubEvents();
+        if (MethodDictionary != null) OpenPorts(); // Start opens them the first time; this reopens what OnDisable closed
     }
 
     void OnDisable()
@@ -1105,15 +1107,15 @@ public class HubPluginManager : LanlevikNetworkBase
 
         string barArray = GetStringValue(1, incomingMessage);
         string[] splitMessage = barArray.Split(',');
-        float leftMeter = float.Parse(splitMessage[0]);
-        float rightMeeter = float.Parse(splitMessage[1]);
+        float leftMeter = float.Parse(splitMessage[0], CultureInfo.InvariantCulture);
+        float rightMeeter = float.Parse(splitMessage[1], CultureInfo.InvariantCulture);
 
         float leftMeterTransient = 0;
         float rightMeterTransient = 0;
         if(splitMessage.Length > 2)
         {
-            leftMeterTransient = float.Parse(splitMessage[2]);
-            rightMeterTransient = float.Parse(splitMessage[3]);
+            leftMeterTransient = float.Parse(splitMessage[2], CultureInfo.InvariantCulture);
+            rightMeterTransient = float.Parse(splitMessage[3], CultureInfo.InvariantCulture);
         }
         HubOutbound_S.Instance.InvokeOnPluginMetering(uid, leftMeter, rightMeeter, leftMeterTransient, rightMeterTransient);
     }
