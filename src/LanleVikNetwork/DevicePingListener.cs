@@ -86,13 +86,16 @@ namespace LanleVik.Network
                     Destroy( device.Value.gameObject );
                     toRemove.Add( ip );
                     hubNetworkSwitcher.UnRegisterClientDevice( ip );
-                    if ( !DroppedIps.Contains( ip ) ) {
+                    if ( ConnectedDeviceTypes.Remove( ip ) && !DroppedIps.Contains( ip ) ) {
                         DroppedIps.Add( ip );
                     }
                 }
             }
             foreach ( string ip in toRemove ) {
                 ClientDevicesDict.Remove( ip );
+            }
+            if ( toRemove.Count > 0 ) {
+                TallyUpConnectionByDeviceType();
             }
         }
 

@@ -88,11 +88,14 @@ namespace ControlRoom.Tests
             Assert.True(hub.Until(() => Devices(hub).Length == 1));
             Part<Toggle>(Devices(hub)[0], "Connect").OnPointerClick(null);
             Assert.Single(Sender(hub).oscOuts);
+            Assert.True(hub.Scene.VRTab.gameObject.activeSelf); // the VR-only settings, shown while a headset is connected
 
             Assert.True(hub.Until(() => Devices(hub).Length == 0 && Sender(hub).oscOuts.Count == 0));
+            Assert.False(hub.Scene.VRTab.gameObject.activeSelf);
             client.Ping();
             Assert.True(hub.Until(() => Devices(hub).Length == 1 && Sender(hub).oscOuts.Count == 1));
             Assert.True(Part<Toggle>(Devices(hub)[0], "Connect").isOn);
+            Assert.True(hub.Scene.VRTab.gameObject.activeSelf);
         }
     }
 }
