@@ -170,11 +170,15 @@ namespace LanleVik.Network
             if (tcpSender == null)
             {
                 tcpSender = new TCPSender();
+                tcpSender.networkConnectionUpdates.AddListener(NetworkConnectionUpdated);
             }
             tcpSender.name = "Hub";
-            tcpSender.networkConnectionUpdates.AddListener(NetworkConnectionUpdated);
             tcpSender.OpenPort(port, ip);
 
+            if (udpSender != null)
+            {
+                udpSender.Close();
+            }
             udpSender = new UDPSender();
             udpSender.name = "Hub";
             udpSender.networkConnectionUpdates.AddListener(NetworkConnectionUpdated);

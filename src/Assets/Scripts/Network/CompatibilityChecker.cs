@@ -51,6 +51,7 @@ namespace LanleVik.Utilities
             {
                 HubVRWarningDisplay.color = DefaultSettings.IndicatorNegativeColor;
                 HubVRWarningDisplay.text = ComposeAppIncompatibleMessage(deviceName, deviceIp);
+                return VersionCompatability.VersionMalformed;
             }
             for (int i = 0; i < compatiableVRVersion.Length; i++)
             {

@@ -167,7 +167,9 @@ namespace LanleVik.Network
 
         public void ChangeListeningPort()
         {
-            this.localPort = System.Int32.Parse(localPortInputField.text);
+            if (!System.Int32.TryParse(localPortInputField.text, out int port))
+                return;
+            this.localPort = port;
             currentHubNetworkReceiver.OpenPort(localPort,localIP);        
         }        
 
