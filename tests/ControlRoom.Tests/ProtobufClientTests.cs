@@ -89,7 +89,7 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
-        public void CommandsOverTcpAndUdpAreAnsweredAtTheTarget()
+        public void CommandsOverTcpAndUdpAreAnsweredAtTheTargetAlsoAfterAPortChange()
         {
             using var client = new TargetClient();
             using var hub = new HubRun(configure: s => s.TargetPort = client.Port);
@@ -111,6 +111,12 @@ namespace ControlRoom.Tests
                 TwoIntPayLoad payload = Assert.IsType<TwoIntPayLoad>(answer.Payload);
                 Assert.Equal(((int)DAWProfile.PROTOOLS_HUI, 1), (payload.intValueOne, payload.intValueTwo));
             }
+
+            hub.Scene.Panel("Network").Find("Local Port").GetComponent<InputField>().EndEdit("8520");
+            new UdpClient(new IPEndPoint(IPAddress.Loopback, HubUdpPort)).Dispose(); // the old ports are let go
+            using var moved = new TcpClient("127.0.0.1", 8520);
+            SendTcp(moved, Request(1));
+            Assert.True(hub.Until(() => client.Received.Count == 3));
         }
 
         [Fact]

@@ -42,6 +42,10 @@ namespace LanleVik.Network
 
         public override void OpenPort(int port, string ip)
         {
+            if (tcpReceiver != null)
+            {
+                ClosePort();
+            }
             tcpReceiver = new TCPReceiver();
             tcpReceiver.messageHandler = TCPLanleVikMessageReceived;
             tcpReceiver.name = "Hub";
