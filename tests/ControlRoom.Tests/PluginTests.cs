@@ -17,7 +17,7 @@ namespace ControlRoom.Tests
 
         static IEnumerable<OscClient.Message> Meter(OscClient client) => client.Got(HubMessageType.DawOnPluginMetering, HubConnectionMessageID.DawMessage);
 
-        static string Console(HubRun hub, string name) =>
+        internal static string Console(HubRun hub, string name) =>
             hub.Scene.Panel("Plugin").Find(name).GetComponent<Text>().text;
 
         /// <summary>Registers the plug-in and has the client turn it on; the plug-in's status request shows it took.</summary>

@@ -141,7 +141,7 @@ namespace ControlRoom.Tests
             using var plugin = new OscClient(7001);
             SwitchToProtobuf(hub);
             plugin.Send(7000, "/lanlevik/trackname", "a1", "Bass", 2, "1.0.3");
-            Assert.True(hub.Until(() => hub.Scene.Panel("Plugin").Find("Plugin In Console").GetComponent<Text>().text.Contains("trackname")));
+            Assert.True(hub.Until(() => PluginTests.Console(hub, "Plugin In Console").Contains("trackname")));
 
             using var tcp = new TcpClient("127.0.0.1", HubTcpPort);
             var toggle = new LanleVikMessage(1, (int)PlayerCommands.pluginToggled) { Payload = new StringBooleanPayLoad { stringValue = "a1", boolValue = true } };
