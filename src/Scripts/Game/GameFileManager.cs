@@ -330,9 +330,8 @@ namespace LanleVik
 						{
 							for(int noteIndex = 0; noteIndex < settings.notes.Length; noteIndex++)
 							{
-								int temporaryNoteIndex = noteIndex;
 								NoteOctavesEnum noteEnum = settings.notes[noteIndex];
-								MidiMap map = new MidiMap(toolType, toolIndex, temporaryNoteIndex, settings.name, settings.labels[noteIndex]);
+								MidiMap map = new MidiMap(toolType, toolIndex, noteIndex, settings.name, settings.labels[noteIndex]);
 								if(MidiNoteMap[ midiChannel, (int)noteEnum ] == null)
 								{
 									MidiNoteMap[ midiChannel, (int)noteEnum ] = new MidiMaps(map);
@@ -364,7 +363,7 @@ namespace LanleVik
 			DolbyInboundMidiMapDict.Clear();
 			DolbyOutBoundMidiMapDict.Clear();
 
-			DolbyATMOSInfo settingsInfo = (DolbyATMOSInfo)sessionData.GetDolbySettingInfo();
+			DolbyATMOSInfo settingsInfo = sessionData.GetDolbySettingInfo();
 			foreach(var sphere in settingsInfo.spheres)
 			{
 				MapDolbyTracknameDict(sphere);
@@ -517,7 +516,7 @@ namespace LanleVik
 		/// <returns>The dolby midi channel.</returns>
 		public static int GetDolbyMidiChannel()
 		{
-			return ((DolbyATMOSInfo)sessionData.GetDolbySettingInfo()).midiChannel;
+			return sessionData.GetDolbySettingInfo().midiChannel;
 		}
 
 		/// <summary>
