@@ -20,7 +20,7 @@ namespace LanleVik.UI
         }
         void CreateButton(string label, string url, Transform parentPos)
         {
-            GameObject thisButton = Instantiate(buttonPrefab, manualLinksParent.position, manualLinksParent.rotation) as GameObject;
+            GameObject thisButton = Instantiate(buttonPrefab, manualLinksParent.position, manualLinksParent.rotation);
             thisButton.GetComponentInParent<UnityEngine.UI.Button>().onClick.AddListener(() => { GoToPage(url); });
             thisButton.GetComponentInChildren<TextMeshProUGUI>().text = label;
             thisButton.transform.SetParent(parentPos, false);

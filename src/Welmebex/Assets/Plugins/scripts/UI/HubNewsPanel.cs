@@ -18,8 +18,7 @@ namespace LanleVik.UI
         private string ScrubHtml(string value)
         {
             var step1 = Regex.Replace(Regex.Replace(value, @"<[^>]+>", ""), "&nbsp;", " ").Trim();
-            var step2 = Regex.Replace(step1, @"\s{2,}", " ");
-            return step2;
+            return Regex.Replace(step1, @"\s{2,}", " ");
         }
         void Start()
         {
@@ -51,12 +50,12 @@ namespace LanleVik.UI
                 Debug.Log(request.error);
             else
             {
-                GameObject thisBlog = Instantiate(blogPrefab, listParent.position, listParent.rotation) as GameObject;
+                GameObject thisBlog = Instantiate(blogPrefab, listParent.position, listParent.rotation);
                 thisBlog.transform.SetParent(listParent, false);
                 WidgetNewsLink thisBlogData = thisBlog.GetComponent<WidgetNewsLink>();
                 thisBlogData.linkUrl = thispost.link;
                 thisBlogData.excerptText.text = ScrubHtml(thispost.excerpt.rendered);
-                thisBlogData.featuredImg.texture = ((DownloadHandlerTexture)request.downloadHandler).texture as Texture;
+                thisBlogData.featuredImg.texture = ((DownloadHandlerTexture)request.downloadHandler).texture;
             }
             request.Dispose();
         }
