@@ -281,9 +281,9 @@ namespace LanleVik.UI
             {
                 bffBtn.GetComponent<WidgetToolEdit>().ShowRemoveOverlay(true);
             }
-            foreach (Transform vcaBtn in eqGroupParent)
+            foreach (Transform eqBtn in eqGroupParent)
             {
-                vcaBtn.GetComponent<WidgetToolEdit>().ShowRemoveOverlay(true);
+                eqBtn.GetComponent<WidgetToolEdit>().ShowRemoveOverlay(true);
             }
 
             removeOKBtn.gameObject.SetActive(true);
@@ -306,9 +306,9 @@ namespace LanleVik.UI
             {
                 bffBtn.GetComponent<WidgetToolEdit>().ShowRemoveOverlay(false);
             }
-            foreach (Transform vcaBtn in eqGroupParent)
+            foreach (Transform eqBtn in eqGroupParent)
             {
-                vcaBtn.GetComponent<WidgetToolEdit>().ShowRemoveOverlay(false);
+                eqBtn.GetComponent<WidgetToolEdit>().ShowRemoveOverlay(false);
             }
 
             removeCancelBtn.gameObject.SetActive(false);
@@ -517,9 +517,9 @@ namespace LanleVik.UI
             {
                 Destroy(bffBtn.gameObject);
             }
-            foreach (Transform vcaBtn in eqGroupParent)
+            foreach (Transform eqBtn in eqGroupParent)
             {
-                Destroy(vcaBtn.gameObject);
+                Destroy(eqBtn.gameObject);
             }
             foreach (var midiInteractableDictionary in GameFileManager.sessionData.GetInteractableInfo())
             {
