@@ -5,12 +5,10 @@ using UnityEngine.Analytics;
 public class AllCustomEvents : MonoBehaviour
 {
     int timesStartedVRComponent;
-    //day 1
     int timesPlayingTutorialFromMainBoard = 0;
     int timesPlayingStandaloneModeFromMainBoard = 0;
     int timesPlayingDAWControlFromMainBoard = 0;
 
-    //day 2 
     int timesStartedGeneralInteractionTutorial = 0;
     int timesStartedInteractionTutorialFromMainMenu = 0;
     int timesHalfwayThroughInteractionTutorial = 0;
@@ -60,12 +58,10 @@ public class AllCustomEvents : MonoBehaviour
     // Start is called before the first frame update
     public void Start()
     {
-        //Day 1
         timesPlayingTutorialFromMainBoard = PlayerPrefs.GetInt("timesPlayingTutorialFromMainBoard");
         timesPlayingStandaloneModeFromMainBoard = PlayerPrefs.GetInt("timesPlayingStandaloneModeFromMainBoard");
         timesPlayingDAWControlFromMainBoard = PlayerPrefs.GetInt("timesPlayingDAWControlFromMainBoard");
 
-        //Day 2
 
         timesStartedGeneralInteractionTutorial = PlayerPrefs.GetInt("timesStartedGeneralInteractionTutorial");
         timesStartedInteractionTutorialFromMainMenu = PlayerPrefs.GetInt("timesStartedInteractionTutorialFromMainMenu");
