@@ -13,7 +13,7 @@ namespace Hub
     public partial class HubScene
     {
         public HUBSettingsPanel SettingsPanel;
-        public MidiSelectionUI_LandaRa MidiSelection;
+        public MidiSelectionUI MidiSelection;
         public Button MidiTab, NetworkTab, VRTab;
         Transform vrPanel;
 
@@ -102,11 +102,11 @@ namespace Hub
                 ("VROnlytabs", new[] { VRTab.gameObject }), ("VROnlypanels", new[] { vrPanel.gameObject }));
         }
 
-        MidiSelectionUI_LandaRa BuildMidiSelection(GameObject panel)
+        MidiSelectionUI BuildMidiSelection(GameObject panel)
         {
             // The device button prefab: its click connects or disconnects the device it names.
             GameObject prefab = Kit.Node("MidiDeviceButton", Prefabs.transform);
-            var deviceButton = prefab.AddComponent<MidiSelectionUIDeviceButton_LandaRa>();
+            var deviceButton = prefab.AddComponent<MidiSelectionUIDeviceButton>();
             Button click = prefab.AddComponent<Button>();
             click.image = deviceButton.image = prefab.AddComponent<Image>();
             deviceButton.text = Kit.Label("Text", prefab.transform);
@@ -114,7 +114,7 @@ namespace Hub
 
             // The list's script sits with the managers, so that it fills the list and rechecks the chosen ports as soon as the
             // MIDI ports are open, whichever page is shown.
-            var midi = Kit.Add<MidiSelectionUI_LandaRa>("MidiSelectionUI", Managers.transform);
+            var midi = Kit.Add<MidiSelectionUI>("MidiSelectionUI", Managers.transform);
             midi.midiPanel = panel.GetComponent<RectTransform>();
             midi.inPanel = Kit.Node("In Devices", panel.transform).GetComponent<RectTransform>();
             midi.outPanel = Kit.Node("Out Devices", panel.transform).GetComponent<RectTransform>();

@@ -146,10 +146,10 @@ namespace ControlRoom.Tests
             {
                 data = hub.DataPath;
                 Click(hub.Scene.MidiTab);
-                MidiSelectionUI_LandaRa midi = hub.Scene.MidiSelection;
+                MidiSelectionUI midi = hub.Scene.MidiSelection;
                 Assert.True(hub.Until(() => midi.INs.Count == 3 && midi.OUTs.Count == 3));
                 Assert.Equal(DefaultVirtualPorts.GetVirtualInPorts().OrderBy(name => name), midi.INs.Select(b => b.text.text).OrderBy(name => name));
-                MidiSelectionUIDeviceButton_LandaRa out1 = midi.OUTs.Single(b => b.text.text == "ControlRoom Out 1");
+                MidiSelectionUIDeviceButton out1 = midi.OUTs.Single(b => b.text.text == "ControlRoom Out 1");
                 Assert.Equal(0, ResetReaches(hub, "ControlRoom Out 1"));
 
                 Click(out1);
@@ -162,7 +162,7 @@ namespace ControlRoom.Tests
             using (var hub = Started(data))
             {
                 Click(hub.Scene.MidiTab);
-                MidiSelectionUIDeviceButton_LandaRa out1 = hub.Scene.MidiSelection.OUTs.Single(b => b.text.text == "ControlRoom Out 1");
+                MidiSelectionUIDeviceButton out1 = hub.Scene.MidiSelection.OUTs.Single(b => b.text.text == "ControlRoom Out 1");
                 Assert.Equal(hub.Scene.MidiSelection.connectedColor, out1.image.color);
                 Assert.Equal(1, ResetReaches(hub, "ControlRoom Out 1"));
 

@@ -38,7 +38,7 @@ namespace LanleVik.UI
         Dropdown numOfTracksSelect;
         
         [SerializeField]
-        MidiSelectionUI_LandaRa midiSelectionUI;
+        MidiSelectionUI midiSelectionUI;
 
         [SerializeField]
         Text NumOfTrackExplainationText;

@@ -7,7 +7,7 @@ using ForieroEngine.Extensions;
 using System.Collections.Generic;
 using LanleVik;
 
-public class MidiSelectionUI_LandaRa : MonoBehaviour
+public class MidiSelectionUI : MonoBehaviour
 {
     [SerializeField] private HubDawProfileManager hubDawProfileManager;
     public RectTransform midiPanel;
@@ -21,8 +21,8 @@ public class MidiSelectionUI_LandaRa : MonoBehaviour
     public int minWidth = 600;
     public int widthMargin = 10;
     public int minHeight = 100;
-    public List<MidiSelectionUIDeviceButton_LandaRa> INs = new List<MidiSelectionUIDeviceButton_LandaRa>();
-    public List<MidiSelectionUIDeviceButton_LandaRa> OUTs = new List<MidiSelectionUIDeviceButton_LandaRa>();
+    public List<MidiSelectionUIDeviceButton> INs = new List<MidiSelectionUIDeviceButton>();
+    public List<MidiSelectionUIDeviceButton> OUTs = new List<MidiSelectionUIDeviceButton>();
 
     IEnumerator Start()
     {
@@ -54,16 +54,16 @@ public class MidiSelectionUI_LandaRa : MonoBehaviour
 
     void Init()
     {
-        foreach (MidiSelectionUIDeviceButton_LandaRa go in INs)
+        foreach (MidiSelectionUIDeviceButton go in INs)
         {
             Destroy(go.gameObject);
         }
-        foreach (MidiSelectionUIDeviceButton_LandaRa go in OUTs)
+        foreach (MidiSelectionUIDeviceButton go in OUTs)
         {
             Destroy(go.gameObject);
         }
-        INs = new List<MidiSelectionUIDeviceButton_LandaRa>();
-        OUTs = new List<MidiSelectionUIDeviceButton_LandaRa>();
+        INs = new List<MidiSelectionUIDeviceButton>();
+        OUTs = new List<MidiSelectionUIDeviceButton>();
 
         _minHeight = minHeight;
         _minWidth = minWidth;
@@ -73,8 +73,8 @@ public class MidiSelectionUI_LandaRa : MonoBehaviour
             {
                 GameObject go_button = Instantiate(PREFAB_MidiDeviceButton);
                 go_button.transform.SetParent(inPanel, false);
-                MidiSelectionUIDeviceButton_LandaRa button = go_button.GetComponent<MidiSelectionUIDeviceButton_LandaRa>();
-                button.device = MidiSelectionUIDeviceButton_LandaRa.Device.IN;
+                MidiSelectionUIDeviceButton button = go_button.GetComponent<MidiSelectionUIDeviceButton>();
+                button.device = MidiSelectionUIDeviceButton.Device.IN;
                 button.midiSelectionUI = this;
                 button.text.text = MidiINPlugin.GetDeviceName(i);
                 bool connected = false;
@@ -98,8 +98,8 @@ public class MidiSelectionUI_LandaRa : MonoBehaviour
             {
                 GameObject go_button = Instantiate(PREFAB_MidiDeviceButton);
                 go_button.transform.SetParent(outPanel, false);
-                MidiSelectionUIDeviceButton_LandaRa button = go_button.GetComponent<MidiSelectionUIDeviceButton_LandaRa>();
-                button.device = MidiSelectionUIDeviceButton_LandaRa.Device.OUT;
+                MidiSelectionUIDeviceButton button = go_button.GetComponent<MidiSelectionUIDeviceButton>();
+                button.device = MidiSelectionUIDeviceButton.Device.OUT;
                 button.midiSelectionUI = this;
                 button.text.text = MidiOUTPlugin.GetDeviceName(i);
                 bool connected = false;
@@ -126,13 +126,13 @@ public class MidiSelectionUI_LandaRa : MonoBehaviour
         loadingScreen.SetActive(false);
     }
 
-    public void OnDeviceClick(MidiSelectionUIDeviceButton_LandaRa button)
+    public void OnDeviceClick(MidiSelectionUIDeviceButton button)
     {
         if (button.connected)
         {
             switch (button.device)
             {
-                case MidiSelectionUIDeviceButton_LandaRa.Device.IN:
+                case MidiSelectionUIDeviceButton.Device.IN:
 
                     MidiINPlugin.DisconnectDeviceByName(button.text.text, false);
                     button.image.color = disconnectedColor;
@@ -141,7 +141,7 @@ public class MidiSelectionUI_LandaRa : MonoBehaviour
                     MidiINPlugin.StoreConnections();
 
                     break;
-                case MidiSelectionUIDeviceButton_LandaRa.Device.OUT:
+                case MidiSelectionUIDeviceButton.Device.OUT:
 
                     MidiOUTPlugin.DisconnectDeviceByName(button.text.text, false);
                     button.image.color = disconnectedColor;
@@ -158,7 +158,7 @@ public class MidiSelectionUI_LandaRa : MonoBehaviour
 
             switch (button.device)
             {
-                case MidiSelectionUIDeviceButton_LandaRa.Device.IN:
+                case MidiSelectionUIDeviceButton.Device.IN:
 
                     if (MidiINPlugin.ConnectDeviceByName(button.text.text, false) != null)
                     {
@@ -170,7 +170,7 @@ public class MidiSelectionUI_LandaRa : MonoBehaviour
                     }
 
                     break;
-                case MidiSelectionUIDeviceButton_LandaRa.Device.OUT:
+                case MidiSelectionUIDeviceButton.Device.OUT:
 
                     if (MidiOUTPlugin.ConnectDeviceByName(button.text.text, false) != null)
                     {

@@ -2,10 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using ForieroEngine.MIDIUnified.Plugins;
 
-public class MidiSelectionUIDeviceButton_LandaRa : MonoBehaviour
+public class MidiSelectionUIDeviceButton : MonoBehaviour
 {
     public enum Device { IN, OUT }
-    public MidiSelectionUI_LandaRa midiSelectionUI;
+    public MidiSelectionUI midiSelectionUI;
     public Device device;
     public Text text;
     public Image image;
