@@ -104,10 +104,10 @@ public class HubDolbyManager : MonoBehaviour
 
         int deviceId = HubDawProfileManager.Instance.selectedMidiOutDeviceId;
 
-        MidiOut.SendShortMessage(176, (int)channel, (int)xcc, (int)xval, deviceId);
-        MidiOut.SendShortMessage(176, (int)channel, (int)ycc, (int)yval, deviceId);
-        MidiOut.SendShortMessage(176, (int)channel, (int)zcc, (int)zval, deviceId);
-        MidiOut.SendShortMessage(176, (int)channel, (int)scalecc, (int)scaleVal, deviceId);
+        MidiOut.SendShortMessage(CommandEnum.CONTROL_CHANGE.ToInt(), channel, xcc, xval, deviceId);
+        MidiOut.SendShortMessage(CommandEnum.CONTROL_CHANGE.ToInt(), channel, ycc, yval, deviceId);
+        MidiOut.SendShortMessage(CommandEnum.CONTROL_CHANGE.ToInt(), channel, zcc, zval, deviceId);
+        MidiOut.SendShortMessage(CommandEnum.CONTROL_CHANGE.ToInt(), channel, scalecc, scaleVal, deviceId);
     }
 
     private void DolbyRequestSphereListEvt()
