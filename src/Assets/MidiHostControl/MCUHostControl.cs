@@ -932,7 +932,7 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
 							switchState = 0x02;
 						}
                         LogReceived("SET_LED : " +switchId + " " + ((SwitchID) switchId) + " " + switchState); 
-                        OnSwitchOrLed?.Invoke((int) switchId, (int) switchState);
+                        OnSwitchOrLed?.Invoke((int) switchId, switchState);
 
                         switch (switchId)
                         {
@@ -964,20 +964,20 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
                     {
                         if ((bytes[1] & 0xF0) == 0x30)
                         {
-                            int channel = (int) (bytes[1] & 0x0F);
-                            byte vpotTicks = (byte) (bytes[2]);
+                            int channel = bytes[1] & 0x0F;
+                            byte vpotTicks = bytes[2];
                             bool vpotLedRingCenterLedOn = (bytes[2] & 0x40) == 0x40;
                             VPOTMode mode = (VPOTMode) ((bytes[2] & 0x30) >> 4);
-                            int value = (int) (bytes[2] & 0x0F);
+                            int value = bytes[2] & 0x0F;
                             LogReceived("VPOT Channel : " + channel + " " + (int) vpotTicks);
                             OnVPot?.Invoke((TrackID) channel, (int) vpotTicks);
                             LogReceived("VPOT_LED_RING Track : " + channel + " " + vpotLedRingCenterLedOn + " " + mode + " " + value);
-                            OnVPotLedRing?.Invoke((TrackID) channel, vpotLedRingCenterLedOn, mode, (int) value);
+                            OnVPotLedRing?.Invoke((TrackID) channel, vpotLedRingCenterLedOn, mode, value);
                             return;
                         }
                         else if ((bytes[1] & 0xF0) == 0x40)
                         {
-                            var channel = (int) (bytes[1] & 0x0F);
+                            var channel = bytes[1] & 0x0F;
                             byte displayChar = bytes[2];
                             if (channel < 10)
                             {
@@ -998,7 +998,7 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
                     {
                         LogReceived("SET_PEAK_LEVEL_RAW " + bytes[1] + " " + (bytes[1] & 0xF0) + " " + (bytes[1] & 0x0F));
                         var channel = (bytes[1] & 0x70) >> 4;
-                        var meterLevel = (int) (bytes[1] & 0x0F);
+                        var meterLevel = bytes[1] & 0x0F;
                         LogReceived("SET_PEAK_LEVEL " + channel + " " + meterLevel);
                         OnPeakLevel?.Invoke((TrackID) channel, AudioChannel.All, meterLevel);
                         return;
@@ -1059,27 +1059,27 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
         private void SendControlChange(int data1, int data2)
         {
             if (isOffline || (midiOutDevice == null)) return;
-            MidiOut.SendShortMessage(CommandEnum.CONTROL_CHANGE.ToInt(), (int)data1, (int)data2, midiOutDevice.deviceId);
+            MidiOut.SendShortMessage(CommandEnum.CONTROL_CHANGE.ToInt(), data1, data2, midiOutDevice.deviceId);
         }
 
         private void SendPitchWheelChange(int channel, int pitch)
         {
             if (isOffline || (midiOutDevice == null)) return;
-            MidiOut.SendShortMessage(((int)CommandEnum.PITCH_WHEEL_CHANGE) + channel, (int)pitch >> 7, (int)pitch & 0x7f, midiOutDevice.deviceId);
+            MidiOut.SendShortMessage(((int)CommandEnum.PITCH_WHEEL_CHANGE) + channel, pitch >> 7, pitch & 0x7f, midiOutDevice.deviceId);
         }
 
         public void DoMoveVPot(TrackID trackId, VPOTDirection direction, int vpotTicks)
         {
-            int channel = (int) 0x10 + (int) trackId;
+            int channel = 0x10 + (int) trackId;
             int data2 = direction == VPOTDirection.COUNTER_CLOCKWISE
                            ? vpotTicks + 0x40   // vpot decrement value
                            : vpotTicks; // vpot increment value
-            SendControlChange(channel, (int)data2);
+            SendControlChange(channel, data2);
         }
 
         public void DoMoveFader(TrackID faderId, int faderValue)
         {
-            SendPitchWheelChange((int) faderId, (int) faderValue); // alle Fader (Masterfader: faderId = 8)
+            SendPitchWheelChange((int) faderId, faderValue); // alle Fader (Masterfader: faderId = 8)
         }
 
         public void DoSwitchRecordReadyChannel(TrackID trackId, SwitchState switchState)
