@@ -932,14 +932,12 @@ public class HubDawProfileManager : MonoBehaviour
 
     int HowManyInPortSelected()
     {
-        var getPortlist = MidiINPlugin.connectedDevices;
-        return getPortlist.Count;
+        return MidiINPlugin.connectedDevices.Count;
     }
 
     int HowManyOutPortSelected()
     {
-        var getPortlist = MidiOUTPlugin.connectedDevices;
-        return getPortlist.Count;
+        return MidiOUTPlugin.connectedDevices.Count;
     }
 
     public float ConvertToNormalizedValue(int midiValue)
@@ -954,8 +952,7 @@ public class HubDawProfileManager : MonoBehaviour
 
     public NoteOctavesEnum FindNoteOctavesEnum(InteractableType type, int toolIndex, int noteIndex)
     {
-        NoteOctavesEnum noteNumber = GameFileManager.sessionData.GetNoteOctavesEnum(type, toolIndex, noteIndex);
-        return noteNumber;
+        return GameFileManager.sessionData.GetNoteOctavesEnum(type, toolIndex, noteIndex);
     }
 
     void SendMidiMessage(int commandEnum, int interactabeType, int toolIndex, int noteIndex, float normalizedValue )
