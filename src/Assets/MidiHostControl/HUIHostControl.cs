@@ -188,7 +188,7 @@ namespace ForieroEngine.MIDIUnified.SysEx.HostControl
         public void SelectSendMode(SendMode sendMode)
         {
             if (sendMode == SendMode.VOL) ToggleTrackMode();
-            else if ((int)sendMode >= 1 && (int)sendMode <= 5) SetSwitch(ZoneAssign, (byte)(8 - (int)sendMode), SwitchState.SWITCH_PRESSED_RELEASED);
+            else if (sendMode >= SendMode.SendA && sendMode <= SendMode.SendE) SetSwitch(ZoneAssign, (byte)(8 - (int)sendMode), SwitchState.SWITCH_PRESSED_RELEASED);
         }
 
         // The strip's AUTO switch (its LED flashes), then the mode switch.
