@@ -309,7 +309,7 @@ namespace LanleVik.Network
 
 
         private void SendOSCMessageToAbleton( OscMessage oscMessage ) {
-            if ( oscOut != null && oscOut != null) {
+            if ( oscOut != null ) {
                 oscOut.Send(oscMessage);
                 abltnMngr.LightUpOutBoundIndicator();
             }

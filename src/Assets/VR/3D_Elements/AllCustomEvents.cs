@@ -62,7 +62,6 @@ public class AllCustomEvents : MonoBehaviour
         timesPlayingStandaloneModeFromMainBoard = PlayerPrefs.GetInt("timesPlayingStandaloneModeFromMainBoard");
         timesPlayingDAWControlFromMainBoard = PlayerPrefs.GetInt("timesPlayingDAWControlFromMainBoard");
 
-
         timesStartedGeneralInteractionTutorial = PlayerPrefs.GetInt("timesStartedGeneralInteractionTutorial");
         timesStartedInteractionTutorialFromMainMenu = PlayerPrefs.GetInt("timesStartedInteractionTutorialFromMainMenu");
         timesHalfwayThroughInteractionTutorial = PlayerPrefs.GetInt("timesHalfwayThroughInteractionTutorial");
