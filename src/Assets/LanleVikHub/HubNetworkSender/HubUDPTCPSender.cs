@@ -14,40 +14,40 @@ namespace LanleVik.Network
 
         TCPSender tcpSender;
 
-        private LanleVikMessage DawTrackNameMessage = new LanleVikMessage(0, 1);
-        private LanleVikMessage DawSoloMessage = new LanleVikMessage(0, 2);
-        private LanleVikMessage DawMuteVolumeMessage = new LanleVikMessage(0, 3);
-        private LanleVikMessage DawRecordReadyMessage = new LanleVikMessage(0, 4);
-        private LanleVikMessage DawVuMeterMessage = new LanleVikMessage(0, 5);
-        private LanleVikMessage DawVPotLEDMessage = new LanleVikMessage(0, 6);
-        private LanleVikMessage DawVolMoveMessage = new LanleVikMessage(0, 7);
-        private LanleVikMessage DawCurrentModeUpdateMessage = new LanleVikMessage(0, 8);
+        private LanleVikMessage DawTrackNameMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawTrackName);
+        private LanleVikMessage DawSoloMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawSolo);
+        private LanleVikMessage DawMuteVolumeMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawMuteVolume);
+        private LanleVikMessage DawRecordReadyMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawRecordReady);
+        private LanleVikMessage DawVuMeterMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawVuMeter);
+        private LanleVikMessage DawVPotLEDMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawVPotLED);
+        private LanleVikMessage DawVolMoveMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawVolFaderMove);
+        private LanleVikMessage DawCurrentModeUpdateMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawModeUpdate);
 
-        private LanleVikMessage DawTransportMessage = new LanleVikMessage(0, 16);
-        private LanleVikMessage HubInteractableSpawnListMessage = new LanleVikMessage(1, 17);
-        private LanleVikMessage HubInteractablePositionMessage = new LanleVikMessage(1, 18);
-        private LanleVikMessage DawOnAutomationMessage = new LanleVikMessage(0, 20);
+        private LanleVikMessage DawTransportMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawTransport);
+        private LanleVikMessage HubInteractableSpawnListMessage = new LanleVikMessage((int)HubConnectionMessageID.Ping, (int)HubMessageType.HubInteractableSpawnList);
+        private LanleVikMessage HubInteractablePositionMessage = new LanleVikMessage((int)HubConnectionMessageID.Ping, (int)HubMessageType.HubInteractablePositionAndRotation);
+        private LanleVikMessage DawOnAutomationMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawOnAutomation);
 
-        private LanleVikMessage DawProfileMessage = new LanleVikMessage(0, 28);
-        private LanleVikMessage DawMasterVolMoveMessage = new LanleVikMessage(0, 29);
-        private LanleVikMessage DawMasterPanMessage = new LanleVikMessage(0, 32);
-        private LanleVikMessage DawPanMessage = new LanleVikMessage(0, 33);
-        private LanleVikMessage DawTempoMessage = new LanleVikMessage(0, 34);
-        private LanleVikMessage DawTimeMessage = new LanleVikMessage(0, 35);
-        private LanleVikMessage DawStateMessage = new LanleVikMessage(0, 36);
-        private LanleVikMessage DawSendGetMessage = new LanleVikMessage(0, 37);
-        private LanleVikMessage DawUndoMessage = new LanleVikMessage(0, 39);
-        private LanleVikMessage DawRedoMessage = new LanleVikMessage(0, 40);
-        private LanleVikMessage DawMasterMeterMessage = new LanleVikMessage(0, 41);
+        private LanleVikMessage DawProfileMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawSendProfile);
+        private LanleVikMessage DawMasterVolMoveMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawMasterVolFaderMove);
+        private LanleVikMessage DawMasterPanMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawMasterPan);
+        private LanleVikMessage DawPanMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawPan);
+        private LanleVikMessage DawTempoMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawTempo);
+        private LanleVikMessage DawTimeMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawTime);
+        private LanleVikMessage DawStateMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawState);
+        private LanleVikMessage DawSendGetMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawSendGet);
+        private LanleVikMessage DawUndoMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawUndo);
+        private LanleVikMessage DawRedoMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawRedo);
+        private LanleVikMessage DawMasterMeterMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawMasterMeter);
 
-        private LanleVikMessage DawSendMidiMessage = new LanleVikMessage(0, 42); // Midi Control Controller on Interactables to Send
-        private LanleVikMessage DawOnAutoModeMessage = new LanleVikMessage(0, 43);
-        private LanleVikMessage DawOnFlipModeMessage = new LanleVikMessage(0, 44);
-        private LanleVikMessage DawHeadSetTypeRequestMessage = new LanleVikMessage(1, 45);
+        private LanleVikMessage DawSendMidiMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawSendMidi); // Midi Control Controller on Interactables to Send
+        private LanleVikMessage DawOnAutoModeMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawOnUpdateAutomationMode);
+        private LanleVikMessage DawOnFlipModeMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawOnFlipMode);
+        private LanleVikMessage DawHeadSetTypeRequestMessage = new LanleVikMessage((int)HubConnectionMessageID.Ping, (int)HubMessageType.XemmiHeadsetTypeRequest);
 
-        private LanleVikMessage DawDolbyMidiMessage = new LanleVikMessage(0, 46);
-        private LanleVikMessage DawDolbySphereListMessage = new LanleVikMessage(0, 47);
-        private LanleVikMessage DawDolbySphereDetailMessage = new LanleVikMessage(0, 48);
+        private LanleVikMessage DawDolbyMidiMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DolbyMidiMessage);
+        private LanleVikMessage DawDolbySphereListMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DolbyUpdateSphereList);
+        private LanleVikMessage DawDolbySphereDetailMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DolbySphereDetail);
 
         IntBoolPayLoad intBoolPayLoad = new IntBoolPayLoad();
         TwoIntPayLoad twoIntPayLoad = new TwoIntPayLoad();
@@ -64,59 +64,59 @@ namespace LanleVik.Network
         ProtoBufDolbySphereDetailMessagePayLoad dolbySphereDetailPayLoad = new ProtoBufDolbySphereDetailMessagePayLoad();
 
         //<summary>PluginConfig>
-        private LanleVikMessage DawPluginFFTmagMessage = new LanleVikMessage(0, 74);
-        private LanleVikMessage DawPluginFFTphaseMessage = new LanleVikMessage(0, 75);
+        private LanleVikMessage DawPluginFFTmagMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawPluginFFTmag);
+        private LanleVikMessage DawPluginFFTphaseMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawPluginFFTphase);
 
         //<summary>PluginCompression>
-        private LanleVikMessage DawOnPluginCompressorOnMessage = new LanleVikMessage(2, 57);
-        private LanleVikMessage DawOnPluginCompressorThresholdMessage = new LanleVikMessage(2, 58);
-        private LanleVikMessage DawOnPluginCompressorRatioMessage = new LanleVikMessage(2, 59);
-        private LanleVikMessage DawOnPluginCompressorKneeMessage = new LanleVikMessage(2, 60);
-        private LanleVikMessage DawOnPluginCompressorAttackMessage = new LanleVikMessage(2, 61);
-        private LanleVikMessage DawOnPluginCompressorReleaseMessage = new LanleVikMessage(2, 62);
-        private LanleVikMessage DawOnPluginCompressorMixMessage = new LanleVikMessage(2, 63);
-        private LanleVikMessage DawOnPluginCompressorMakeUpMessage = new LanleVikMessage(2, 64);
-        private LanleVikMessage DawOnPluginCompressorMojoMessage = new LanleVikMessage(2, 65);
-        private LanleVikMessage DawOnPluginCompressorCrushMessage = new LanleVikMessage(2, 66);
-        private LanleVikMessage DawOnPluginCompressorTypeMessage = new LanleVikMessage(2, 67);
-        private LanleVikMessage DawOnPluginCompressorArchMessage = new LanleVikMessage(2, 68);
-        private LanleVikMessage DawOnPluginCompressorLinkMessage = new LanleVikMessage(2, 69);
-        private LanleVikMessage DawOnPluginCompressorGainRedMessage = new LanleVikMessage(2, 70);
-        private LanleVikMessage DawOnPluginCompressorStatusMessage = new LanleVikMessage(2, 71);
-        private LanleVikMessage DawOnPluginCompressorAutoMakeupMessage = new LanleVikMessage(2, 72);
+        private LanleVikMessage DawOnPluginCompressorOnMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorOn);
+        private LanleVikMessage DawOnPluginCompressorThresholdMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorThreshold);
+        private LanleVikMessage DawOnPluginCompressorRatioMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorRatio);
+        private LanleVikMessage DawOnPluginCompressorKneeMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorKnee);
+        private LanleVikMessage DawOnPluginCompressorAttackMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorAttack);
+        private LanleVikMessage DawOnPluginCompressorReleaseMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorRelease);
+        private LanleVikMessage DawOnPluginCompressorMixMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorMix);
+        private LanleVikMessage DawOnPluginCompressorMakeUpMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorMakeUp);
+        private LanleVikMessage DawOnPluginCompressorMojoMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorMojo);
+        private LanleVikMessage DawOnPluginCompressorCrushMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorCrush);
+        private LanleVikMessage DawOnPluginCompressorTypeMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorType);
+        private LanleVikMessage DawOnPluginCompressorArchMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorArch);
+        private LanleVikMessage DawOnPluginCompressorLinkMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorLink);
+        private LanleVikMessage DawOnPluginCompressorGainRedMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorGainRed);
+        private LanleVikMessage DawOnPluginCompressorStatusMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorStatus);
+        private LanleVikMessage DawOnPluginCompressorAutoMakeupMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginCompressorAutoMakeup);
         private StringFloatPayLoad stringFloatPayLoad = new StringFloatPayLoad();
         private StringIntPayLoad stringIntPayLoad = new StringIntPayLoad();
         private StringStringPayLoad stringStringPayLoad = new StringStringPayLoad();
 
         //<summary>PluginEQ>
-        private LanleVikMessage DawPluginEqOnMessage = new LanleVikMessage(2, 49);
-        private LanleVikMessage DawPluginEqBandOnMessage = new LanleVikMessage(2, 50);
-        private LanleVikMessage DawPluginEqFreqMessage = new LanleVikMessage(2, 51);
-        private LanleVikMessage DawPluginEqQMessage = new LanleVikMessage(2, 52);
-        private LanleVikMessage DawPluginEqGainMessage = new LanleVikMessage(2, 53);
-        private LanleVikMessage DawPluginEqSlopeMessage = new LanleVikMessage(2, 54);
-        private LanleVikMessage DawPluginEqShapeMessage = new LanleVikMessage(2, 55);
-        private LanleVikMessage DawPluginEqStatusMessage = new LanleVikMessage(2, 56);
+        private LanleVikMessage DawPluginEqOnMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginEqOn);
+        private LanleVikMessage DawPluginEqBandOnMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginEqBandOn);
+        private LanleVikMessage DawPluginEqFreqMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginEqFreq);
+        private LanleVikMessage DawPluginEqQMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginEqQ);
+        private LanleVikMessage DawPluginEqGainMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginEqGain);
+        private LanleVikMessage DawPluginEqSlopeMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginEqSlope);
+        private LanleVikMessage DawPluginEqShapeMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginEqShape);
+        private LanleVikMessage DawPluginEqStatusMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginEqStatus);
         private StringBooleanPayLoad stringBooleanPayLoad = new StringBooleanPayLoad();
         private StringIntBooleanPayLoad stringIntBooleanPayLoad = new StringIntBooleanPayLoad();
         private StringIntIntPayLoad stringIntIntPayLoad = new StringIntIntPayLoad();
         private DawPluginEqStatusPayLoad pluginEqStatusPayLoad = new DawPluginEqStatusPayLoad();
 
         //<summary>Plugin Info/Utility>
-        private LanleVikMessage DawPluginVolumeChangeMessage = new LanleVikMessage(0, 9);
-        private LanleVikMessage DawPluginMuteMessage = new LanleVikMessage(2, 10);
-        private LanleVikMessage DawPluginSoloMessage = new LanleVikMessage(2, 11);
-        private LanleVikMessage DawPluginPanMonoMessage = new LanleVikMessage(2, 12);
-        private LanleVikMessage DawPluginPanLeftMessage = new LanleVikMessage(2, 13);
-        private LanleVikMessage DawPluginListMessage = new LanleVikMessage(2, 14);
-        private LanleVikMessage DawSendPluginDetailMessage = new LanleVikMessage(2, 15);
-        private LanleVikMessage DawPluginMeterMessage = new LanleVikMessage(2, 22);
-        private LanleVikMessage DawPluginFFTMessage = new LanleVikMessage(2, 23);
-        private LanleVikMessage DawPluginTimeCodeMessage = new LanleVikMessage(2, 24);
-        private LanleVikMessage DawPluginBarsBeatsMessage = new LanleVikMessage(2, 25);
-        private LanleVikMessage DawPluginColorMessage = new LanleVikMessage(2, 26);
-        private LanleVikMessage DawPluginProximityMessage = new LanleVikMessage(2, 27);
-        private LanleVikMessage DawPluginPingMessage = new LanleVikMessage(2, 76);
+        private LanleVikMessage DawPluginVolumeChangeMessage = new LanleVikMessage((int)HubConnectionMessageID.Daw, (int)HubMessageType.DawPluginVolume);
+        private LanleVikMessage DawPluginMuteMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginMute);
+        private LanleVikMessage DawPluginSoloMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginSolo);
+        private LanleVikMessage DawPluginPanMonoMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginPan);
+        private LanleVikMessage DawPluginPanLeftMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginPanWidth);
+        private LanleVikMessage DawPluginListMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginSendList);
+        private LanleVikMessage DawSendPluginDetailMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginSendDetail);
+        private LanleVikMessage DawPluginMeterMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginMetering);
+        private LanleVikMessage DawPluginFFTMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginFFT);
+        private LanleVikMessage DawPluginTimeCodeMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginTimeCode);
+        private LanleVikMessage DawPluginBarsBeatsMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginBarsBeats);
+        private LanleVikMessage DawPluginColorMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginColor);
+        private LanleVikMessage DawPluginProximityMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginProximity);
+        private LanleVikMessage DawPluginPingMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginPing);
 
         private DawPluginListMessagePayLoad dawPluginListMessagePayLoad = new DawPluginListMessagePayLoad();
         private DawPluginNormalizedValuePayLoad dawPluginVolumeChangeMessagePayLoad = new DawPluginNormalizedValuePayLoad();
