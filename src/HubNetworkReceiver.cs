@@ -719,7 +719,7 @@ namespace LanleVik.Network
 
         void Tempo(LanleVikMessage incomingMessage)
         {
-            float tempo = tempo = ((IntPayLoad)incomingMessage.Payload).intValue;
+            float tempo = ((IntPayLoad)incomingMessage.Payload).intValue;
 
             HubInbound_S.Instance.InvokeGetSetTempoEvt(tempo);
         }
