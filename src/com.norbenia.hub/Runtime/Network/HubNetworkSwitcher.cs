@@ -124,9 +124,9 @@ namespace LanleVik.Network
         {
             networkProtocolPicker.options.Clear();
             var methods = new List<string>();         
-            foreach (NetworkProtocol foo in Enum.GetValues(typeof(NetworkProtocol)))
+            foreach (NetworkProtocol protocol in Enum.GetValues(typeof(NetworkProtocol)))
             {
-                methods.Add(foo.ToDescription());
+                methods.Add(protocol.ToDescription());
             }
             networkProtocolPicker.AddOptions(methods);
         }
