@@ -82,7 +82,6 @@ namespace LanleVik.Network
             foreach ( KeyValuePair<string, ClientDeviceButton> device in ClientDevicesDict ) {
                 if ( Time.time - device.Value.lastTimePinged > cutOffTimer) {
                     string ip = device.Key;
-                    LanleVikDeviceType sxDeviceType = device.Value.deviceType;
                     Destroy( device.Value.gameObject );
                     toRemove.Add( ip );
                     hubNetworkSwitcher.UnRegisterClientDevice( ip );
