@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using BraraRio;
 
 namespace LanleVik.Network
 {
@@ -41,7 +42,7 @@ namespace LanleVik.Network
             if (command[1] != companyPrefix)
                 return;
 
-            if (int.Parse(command[2]) == 0 && IsDawReadyToReceiveCommand() == false)
+            if (int.Parse(command[2]) == CommandType.TASK && IsDawReadyToReceiveCommand() == false)
             {
                 if (Debug.isDebugBuild)
                     Debug.LogError("DawController not ready to process command yet");
