@@ -169,21 +169,21 @@ namespace LanleVik.Network
         #region Receive // Setup
         void OnHeadSetPing(OscMessage incomingMessage)
         {
-            string devicename = GetStringValue(0, incomingMessage);
+            string versionNumber = GetStringValue(0, incomingMessage);
             string ipAddress = GetStringValue(1, incomingMessage);
             int port = GetIntValue(2, incomingMessage);
-            string model = GetStringValue(3, incomingMessage);
-            int consoleID = GetIntValue(4, incomingMessage);
-            bool isMuted = GetBoolValue(5, incomingMessage);
-            int toolIndex = -1;
-            string toolName = "unknown";
+            string targetIp = GetStringValue(3, incomingMessage);
+            int targetPort = GetIntValue(4, incomingMessage);
+            bool forceConnect = GetBoolValue(5, incomingMessage);
+            int deviceType = -1;
+            string deviceName = "unknown";
 
             if (incomingMessage.Count() > 6)
             {
-                toolIndex = GetIntValue(6, incomingMessage);
-                toolName = GetStringValue(7, incomingMessage);
+                deviceType = GetIntValue(6, incomingMessage);
+                deviceName = GetStringValue(7, incomingMessage);
             }
-            HubInbound_S.Instance.InvokeOnHeadSetPingEvt(devicename, ipAddress, port, model, consoleID, isMuted, toolIndex, toolName);
+            HubInbound_S.Instance.InvokeOnHeadSetPingEvt(versionNumber, ipAddress, port, targetIp, targetPort, forceConnect, deviceType, deviceName);
         }
 
         void OnHeadSetPing(LanleVikMessage incomingMessage)
@@ -418,11 +418,11 @@ namespace LanleVik.Network
 
         void PlayerCmdMuteVolume(OscMessage incomingMessage)
         {
-            int devicename = GetIntValue(0, incomingMessage);
+            int consoleIndex = GetIntValue(0, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
             int value = GetIntValue(2, incomingMessage);
 
-            HubInbound_S.Instance.InvokeMuteVolumeEvt(devicename, trackIndex, value);
+            HubInbound_S.Instance.InvokeMuteVolumeEvt(consoleIndex, trackIndex, value);
         }
 
         void PlayerCmdMuteVolume(LanleVikMessage incomingMessage)
@@ -438,11 +438,11 @@ namespace LanleVik.Network
 
         void PlayerCmdSolo(OscMessage incomingMessage)
         {
-            int devicename = GetIntValue(0, incomingMessage);
+            int consoleIndex = GetIntValue(0, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
             int isSolo = GetIntValue(2, incomingMessage);
 
-            HubInbound_S.Instance.InvokeSoloEvt(devicename, trackIndex, isSolo);
+            HubInbound_S.Instance.InvokeSoloEvt(consoleIndex, trackIndex, isSolo);
         }
 
 
@@ -459,11 +459,11 @@ namespace LanleVik.Network
 
         void PlayerCmdRecordReady(OscMessage incomingMessage)
         {
-            int devicename = GetIntValue(0, incomingMessage);
+            int consoleIndex = GetIntValue(0, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
             int value = GetIntValue(2, incomingMessage);
 
-            HubInbound_S.Instance.InvokeRecordReadyEvt(devicename, trackIndex, value);
+            HubInbound_S.Instance.InvokeRecordReadyEvt(consoleIndex, trackIndex, value);
         }
 
         void PlayerCmdRecordReady(LanleVikMessage incomingMessage)
@@ -479,11 +479,11 @@ namespace LanleVik.Network
 
         void PlayerCmdFaderTouch(OscMessage incomingMessage)
         {
-            int devicename = GetIntValue(0, incomingMessage);
+            int consoleIndex = GetIntValue(0, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
             bool isTouched = GetBoolValue(2, incomingMessage);
 
-            HubInbound_S.Instance.InvokeFaderTouchEvt(devicename, trackIndex, isTouched);
+            HubInbound_S.Instance.InvokeFaderTouchEvt(consoleIndex, trackIndex, isTouched);
         }
 
         void PlayerCmdFaderTouch(LanleVikMessage incomingMessage)
@@ -499,11 +499,11 @@ namespace LanleVik.Network
 
         void PlayerCmdFaderMovement(OscMessage incomingMessage)
         {
-            var devicename = GetIntValue(0, incomingMessage);
+            var consoleIndex = GetIntValue(0, incomingMessage);
             var trackIndex = GetIntValue(1, incomingMessage);
             var movement = GetFloatValue(2, incomingMessage);
 
-            HubInbound_S.Instance.InvokeFaderMoveEvt(devicename, trackIndex, movement);
+            HubInbound_S.Instance.InvokeFaderMoveEvt(consoleIndex, trackIndex, movement);
         }
         void PlayerCmdFaderMovement(LanleVikMessage incomingMessage)
         {
@@ -597,10 +597,10 @@ namespace LanleVik.Network
 
         void PlayerCmdSelectTrack(OscMessage incomingMessage)
         {
-            int devicename = GetIntValue(0, incomingMessage);
+            int consoleIndex = GetIntValue(0, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
 
-            HubInbound_S.Instance.InvokeTrackSelectEvt(devicename, trackIndex);
+            HubInbound_S.Instance.InvokeTrackSelectEvt(consoleIndex, trackIndex);
         }
 
         void PlayerCmdSelectTrack(LanleVikMessage incomingMessage)
@@ -615,11 +615,11 @@ namespace LanleVik.Network
 
         void PlayerCmdChangeAutomationMode(OscMessage incomingMessage)
         {
-            int devicename = GetIntValue(0, incomingMessage);
+            int consoleIndex = GetIntValue(0, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
             int Mode = GetIntValue(2, incomingMessage);
 
-            HubInbound_S.Instance.InvokeChangeAutomationModeEvt(devicename, trackIndex, Mode);
+            HubInbound_S.Instance.InvokeChangeAutomationModeEvt(consoleIndex, trackIndex, Mode);
         }
 
         void PlayerCmdChangeAutomationMode(LanleVikMessage incomingMessage)
@@ -663,10 +663,10 @@ namespace LanleVik.Network
 
         void GetTrackVol(OscMessage incomingMessage)
         {
-            int devicename = GetIntValue(0, incomingMessage);
+            int consoleIndex = GetIntValue(0, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
 
-            HubInbound_S.Instance.InvokeGetTrackVolEvt(trackIndex, devicename);
+            HubInbound_S.Instance.InvokeGetTrackVolEvt(trackIndex, consoleIndex);
         }
 
         void GetTrackVol(LanleVikMessage incomingMessage)
@@ -681,10 +681,10 @@ namespace LanleVik.Network
 
         void GetTrackPan(OscMessage incomingMessage)
         {
-            int devicename = GetIntValue(0, incomingMessage);
+            int consoleIndex = GetIntValue(0, incomingMessage);
             int trackIndex = GetIntValue(1, incomingMessage);
 
-            HubInbound_S.Instance.InvokeGetTrackPanValueEvt(trackIndex, devicename);
+            HubInbound_S.Instance.InvokeGetTrackPanValueEvt(trackIndex, consoleIndex);
         }
 
         void GetTrackPan(LanleVikMessage incomingMessage)
@@ -1225,11 +1225,11 @@ namespace LanleVik.Network
             string pluginUid = GetStringValue(0, incomingMessage);
             int bandNumber = GetIntValue(1, incomingMessage);
             int touchState = GetIntValue(2, incomingMessage);
-            float gainValue2 = GetFloatValue(3, incomingMessage);
-            float freqValue2 = GetFloatValue(4, incomingMessage);
-            float qValue2 = GetFloatValue(5, incomingMessage);
+            float gainValue = GetFloatValue(3, incomingMessage);
+            float freqValue = GetFloatValue(4, incomingMessage);
+            float qValue = GetFloatValue(5, incomingMessage);
 
-            HubInbound_S.Instance.InvokePluginEqSuperMessageEvent(pluginUid, bandNumber, touchState, gainValue2, freqValue2, qValue2);
+            HubInbound_S.Instance.InvokePluginEqSuperMessageEvent(pluginUid, bandNumber, touchState, gainValue, freqValue, qValue);
         }
 
         void PluginEqSuperMessage(LanleVikMessage incomingMessage)
@@ -1253,9 +1253,9 @@ namespace LanleVik.Network
         {
             string pluginUid = GetStringValue(0, incomingMessage);
             int touchState = GetIntValue(1, incomingMessage);
-            float volumeValue = GetFloatValue(2, incomingMessage);
+            float proximityValue = GetFloatValue(2, incomingMessage);
 
-            HubInbound_S.Instance.InvokePluginProximityEvt(pluginUid, touchState, volumeValue);
+            HubInbound_S.Instance.InvokePluginProximityEvt(pluginUid, touchState, proximityValue);
         }
 
         void PluginProximityChange(LanleVikMessage incomingMessage)
@@ -1263,9 +1263,9 @@ namespace LanleVik.Network
             StringIntFloatPayLoad payload = (StringIntFloatPayLoad)incomingMessage.Payload;
             string pluginUid = payload.stringValue;
             int touchState = payload.intValue;
-            float volumeValue = payload.floatValue;
+            float proximityValue = payload.floatValue;
 
-            HubInbound_S.Instance.InvokePluginProximityEvt(pluginUid, touchState, volumeValue);
+            HubInbound_S.Instance.InvokePluginProximityEvt(pluginUid, touchState, proximityValue);
         }
         #endregion
 
