@@ -641,7 +641,7 @@ public class HubDawProfileManager : MonoBehaviour
         }
 
         int numberOfConsoles = 1;
-        if (NumberOfTrackDropDown.value == 1)
+        if ((ConsoleCount)NumberOfTrackDropDown.value == ConsoleCount.TwoConsole)
             numberOfConsoles = 2;
 
         for (int i = 0; i < numberOfConsoles; i++)
@@ -671,7 +671,7 @@ public class HubDawProfileManager : MonoBehaviour
         }
 
 
-        if (NumberOfTrackDropDown.value != 0)
+        if ((ConsoleCount)NumberOfTrackDropDown.value != ConsoleCount.OneConsole)
         {
 
             if (portGroups[0].GetInPortName() == portGroups[1].GetInPortName())
