@@ -17,8 +17,8 @@ namespace LanleVik.UI
 
         private string ScrubHtml(string value)
         {
-            var step1 = Regex.Replace(Regex.Replace(value, @"<[^>]+>", ""), "&nbsp;", " ").Trim();
-            return Regex.Replace(step1, @"\s{2,}", " ");
+            var withoutTags = Regex.Replace(Regex.Replace(value, @"<[^>]+>", ""), "&nbsp;", " ").Trim();
+            return Regex.Replace(withoutTags, @"\s{2,}", " ");
         }
         void Start()
         {
