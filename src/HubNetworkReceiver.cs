@@ -234,18 +234,18 @@ namespace LanleVik.Network
 
         void GetInteractablePosition(OscMessage incomingMessage)
         {
-            int type = GetIntValue(0, incomingMessage);
+            int sceneIndex = GetIntValue(0, incomingMessage);
 
-            HubInbound_S.Instance.InvokeGetInteractablePositionsEvt(type);
+            HubInbound_S.Instance.InvokeGetInteractablePositionsEvt(sceneIndex);
         }
 
         void GetInteractablePosition(LanleVikMessage incomingMessage)
         {
             IntPayLoad payload = (IntPayLoad)incomingMessage.Payload;
 
-            int type = payload.intValue;
+            int sceneIndex = payload.intValue;
 
-            HubInbound_S.Instance.InvokeGetInteractablePositionsEvt(type);
+            HubInbound_S.Instance.InvokeGetInteractablePositionsEvt(sceneIndex);
         }
 
         void SaveInteractableTransform(OscMessage incomingMessage)
@@ -403,17 +403,17 @@ namespace LanleVik.Network
 
         void GlobalVSelect(OscMessage incomingMessage)
         {
-            int vSelectId = GetIntValue(0, incomingMessage);
+            int consoleIndex = GetIntValue(0, incomingMessage);
 
-            HubInbound_S.Instance.InvokeGlobalVSelectEvt(vSelectId);
+            HubInbound_S.Instance.InvokeGlobalVSelectEvt(consoleIndex);
         }
 
         void GlobalVSelect(LanleVikMessage incomingMessage)
         {
             IntPayLoad payload = (IntPayLoad)incomingMessage.Payload;
-            int vSelectId = payload.intValue;
+            int consoleIndex = payload.intValue;
 
-            HubInbound_S.Instance.InvokeGlobalVSelectEvt(vSelectId);
+            HubInbound_S.Instance.InvokeGlobalVSelectEvt(consoleIndex);
         }
 
         void PlayerCmdMuteVolume(OscMessage incomingMessage)
@@ -520,35 +520,35 @@ namespace LanleVik.Network
 
         void PlayerCmdFlipSend(OscMessage incomingMessage)
         {
-            int busNum = GetIntValue(0, incomingMessage);
+            int consoleIndex = GetIntValue(0, incomingMessage);
 
-            HubInbound_S.Instance.InvokeFlipSendModeEvt(busNum);
+            HubInbound_S.Instance.InvokeFlipSendModeEvt(consoleIndex);
         }
 
         void PlayerCmdFlipSend(LanleVikMessage incomingMessage)
         {
             IntPayLoad payload = (IntPayLoad)incomingMessage.Payload;
-            int busNum = payload.intValue;
+            int consoleIndex = payload.intValue;
 
-            HubInbound_S.Instance.InvokeFlipSendModeEvt(busNum);
+            HubInbound_S.Instance.InvokeFlipSendModeEvt(consoleIndex);
         }
 
         void PlayerCmdChangeConsoleMode(OscMessage incomingMessage)
         {
-            var index = GetIntValue(0, incomingMessage);
-            var value = GetIntValue(1, incomingMessage);
+            var consoleIndex = GetIntValue(0, incomingMessage);
+            var sendModeEnum = GetIntValue(1, incomingMessage);
 
-            HubInbound_S.Instance.InvokeChangeConsoleModeEvt(index, value);
+            HubInbound_S.Instance.InvokeChangeConsoleModeEvt(consoleIndex, sendModeEnum);
         }
 
         void PlayerCmdChangeConsoleMode(LanleVikMessage incomingMessage)
         {
             TwoIntPayLoad payload = (TwoIntPayLoad)incomingMessage.Payload;
 
-            var index1 = payload.intValueOne;
-            var index2 = payload.intValueTwo;
+            var consoleIndex = payload.intValueOne;
+            var sendModeEnum = payload.intValueTwo;
 
-            HubInbound_S.Instance.InvokeChangeConsoleModeEvt(index1, index2);
+            HubInbound_S.Instance.InvokeChangeConsoleModeEvt(consoleIndex, sendModeEnum);
         }
 
 

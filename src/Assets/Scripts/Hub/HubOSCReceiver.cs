@@ -51,13 +51,13 @@ namespace LanleVik.Network
             }
 
 
-            string name = null;
+            string senderIp = null;
             if (command.Length >= 5)
-                name = command[4];
+                senderIp = command[4];
 
             PlayerCommands playerCommands = (PlayerCommands) int.Parse(command[3]);
             
-            RouteActions(name, playerCommands, incomingMessage, NetworkProtocol.OSC);
+            RouteActions(senderIp, playerCommands, incomingMessage, NetworkProtocol.OSC);
 
         }
 
