@@ -107,7 +107,7 @@ namespace LanleVik.Network
         private LanleVikMessage DawPluginMuteMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginMute);
         private LanleVikMessage DawPluginSoloMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginSolo);
         private LanleVikMessage DawPluginPanMonoMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginPan);
-        private LanleVikMessage DawPluginPanLeftMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginPanWidth);
+        private LanleVikMessage DawPluginPanWidthMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginPanWidth);
         private LanleVikMessage DawPluginListMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginSendList);
         private LanleVikMessage DawSendPluginDetailMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginSendDetail);
         private LanleVikMessage DawPluginMeterMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginMetering);
@@ -581,12 +581,12 @@ namespace LanleVik.Network
         }
         protected override void OnPluginPanWidth(string uid, float normalizedValue)
         {
-            DawPluginPanLeftMessage.Payload = dawPluginNormalizedValuePayLoad;
+            DawPluginPanWidthMessage.Payload = dawPluginNormalizedValuePayLoad;
 
             dawPluginNormalizedValuePayLoad.uid = uid;
             dawPluginNormalizedValuePayLoad.value = normalizedValue;
 
-            SendUDPMessageToPlayers(DawPluginPanLeftMessage);
+            SendUDPMessageToPlayers(DawPluginPanWidthMessage);
         }
         protected override void OnPluginMetering(string uid, float leftValuePre, float rightValuePre, float leftValuePost, float rightValuePost)
         {

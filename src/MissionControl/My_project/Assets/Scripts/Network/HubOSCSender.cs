@@ -120,7 +120,7 @@ namespace LanleVik.Network
             DawPluginMuteMessage.address = "/ControlRoom/" + (int)HubConnectionMessageID.DawMessage + "/" + (int)HubMessageType.DawOnPluginMute + "/" + GetLocalIp();
             DawPluginSoloMessage.address = "/ControlRoom/" + (int)HubConnectionMessageID.DawMessage + "/" + (int)HubMessageType.DawOnPluginSolo + "/" + GetLocalIp();
             DawPluginPanMonoMessage.address = "/ControlRoom/" + (int)HubConnectionMessageID.DawMessage + "/" + (int)HubMessageType.DawOnPluginPan + "/" + GetLocalIp();
-            DawPluginPanLeftMessage.address = "/ControlRoom/" + (int)HubConnectionMessageID.DawMessage + "/" + (int)HubMessageType.DawOnPluginPanWidth + "/" + GetLocalIp();
+            DawPluginPanWidthMessage.address = "/ControlRoom/" + (int)HubConnectionMessageID.DawMessage + "/" + (int)HubMessageType.DawOnPluginPanWidth + "/" + GetLocalIp();
             DawPluginListMessage.address = "/ControlRoom/" + (int)HubConnectionMessageID.DawMessage + "/" + (int)HubMessageType.DawOnPluginSendList + "/" + GetLocalIp();
             DawSendPluginDetailMessage.address = "/ControlRoom/" + (int)HubConnectionMessageID.DawMessage + "/" + (int)HubMessageType.DawOnPluginSendDetail + "/" + GetLocalIp();
 
@@ -232,7 +232,7 @@ namespace LanleVik.Network
         OscMessage DawPluginMuteMessage = new OscMessage();
         OscMessage DawPluginSoloMessage = new OscMessage();
         OscMessage DawPluginPanMonoMessage = new OscMessage();
-        OscMessage DawPluginPanLeftMessage = new OscMessage();
+        OscMessage DawPluginPanWidthMessage = new OscMessage();
         OscMessage DawPluginListMessage = new OscMessage();
         OscMessage DawSendPluginDetailMessage = new OscMessage();
 
@@ -585,10 +585,10 @@ namespace LanleVik.Network
 
         protected override void OnPluginPanWidth(string uid, float normalizedValue)
         {
-            DawPluginPanLeftMessage.Clear();
-            DawPluginPanLeftMessage.Add(uid);
-            DawPluginPanLeftMessage.Add(normalizedValue);
-            SendMessageToPlayer(DawPluginPanLeftMessage);
+            DawPluginPanWidthMessage.Clear();
+            DawPluginPanWidthMessage.Add(uid);
+            DawPluginPanWidthMessage.Add(normalizedValue);
+            SendMessageToPlayer(DawPluginPanWidthMessage);
         }
 
         protected override void OnPluginMetering(string uid, float leftValuePre, float rightValuePre, float leftValuePost, float rightValuePost)
