@@ -727,17 +727,17 @@ namespace LanleVik.Network
             SendUDPMessageToPlayers(DawPanMessage);
         }
 
-        protected override void OnTempo(float normalizedValue)
+        protected override void OnTempo(float tempo)
         {
             DawTempoMessage.Payload = floatPayLoad;
-            floatPayLoad.floatValue = normalizedValue;
+            floatPayLoad.floatValue = tempo;
             SendTCPMessageToPlayers(DawTempoMessage);
         }
 
-        protected override void OnTime(float normalizedValue)
+        protected override void OnTime(float time)
         {
             DawTimeMessage.Payload = floatPayLoad;
-            floatPayLoad.floatValue = normalizedValue;
+            floatPayLoad.floatValue = time;
             SendTCPMessageToPlayers(DawTimeMessage);
         }
         protected override void OnState(float tempoVal, int overdubVal)
@@ -817,11 +817,11 @@ namespace LanleVik.Network
             SendUDPMessageToPlayers(DawDolbyMidiMessage);
         }
 
-        protected override void DolbySendSphereList(string uid)
+        protected override void DolbySendSphereList(string seralizedUid)
         {
             DawDolbySphereListMessage.Payload = stringPayLoad;
 
-            stringPayLoad.stringValue = uid;
+            stringPayLoad.stringValue = seralizedUid;
 
             SendTCPMessageToPlayers(DawDolbySphereListMessage);
         }

@@ -92,9 +92,9 @@ namespace LanleVik.Network
 
         protected abstract void OnPan(int trackIndex, float normalizedValue);
 
-        protected abstract void OnTempo(float normalizedValue);
+        protected abstract void OnTempo(float tempo);
 
-        protected abstract void OnTime(float normalizedValue);
+        protected abstract void OnTime(float time);
 
         protected abstract void OnState(float tempoVal, int overdubVal);
 

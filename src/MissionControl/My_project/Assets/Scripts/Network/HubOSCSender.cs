@@ -740,22 +740,22 @@ namespace LanleVik.Network
             SendMessageToPlayer(DawPanMessage);
         }
 
-        protected override void OnTempo(float normalizedValue)
+        protected override void OnTempo(float tempo)
         {
             DawTempoMessage.Clear();
-            if (normalizedValue >= 0)
+            if (tempo >= 0)
             {
-                DawTempoMessage.Add(normalizedValue);
+                DawTempoMessage.Add(tempo);
             }
             SendMessageToPlayer(DawTempoMessage);
         }
 
-        protected override void OnTime(float normalizedValue)
+        protected override void OnTime(float time)
         {
             DawTimeMessage.Clear();
-            if (normalizedValue >= 0)
+            if (time >= 0)
             {
-                DawTimeMessage.Add(normalizedValue);
+                DawTimeMessage.Add(time);
             }
             SendMessageToPlayer(DawTimeMessage);
         }
