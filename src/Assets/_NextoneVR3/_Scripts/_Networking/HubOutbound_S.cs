@@ -525,7 +525,7 @@ namespace LanleVik.Utilities
         public delegate void OnFaderMovedEvent(int trackIndex, float normalizedValue);
         public event OnFaderMovedEvent OnFaderMovedEvt;
         // OnCurrentModeUpdate
-        public delegate void OnCurrentModeUpdateEvent(int trackIndex, int currentSendMode);
+        public delegate void OnCurrentModeUpdateEvent(int consoleIndex, int currentSendMode);
         public event OnCurrentModeUpdateEvent OnCurrentModeUpdateEvt;
         // OnMasterVolumeFaderMove
         public delegate void OnMasterVolumeFaderMoveEvent(float normalizedValue);
@@ -672,9 +672,9 @@ namespace LanleVik.Utilities
             OnFaderMovedEvt?.Invoke(trackIndex, roundedValue);
             lastDawFaderValue[trackIndex] = new TimeStampedValue(Time.time, roundedValue);
         }
-        public void InvokeOnCurrentModeUpdate(int trackIndex, int currentSendMode) 
+        public void InvokeOnCurrentModeUpdate(int consoleIndex, int currentSendMode) 
         {
-            OnCurrentModeUpdateEvt?.Invoke(trackIndex, currentSendMode);
+            OnCurrentModeUpdateEvt?.Invoke(consoleIndex, currentSendMode);
         }
         
 
