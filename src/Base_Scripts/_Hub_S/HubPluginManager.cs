@@ -942,8 +942,8 @@ public class HubPluginManager : LanlevikNetworkBase
     /// <param name="incomingMessage"></param>
     public void OnPluginCompressorStatus(string uid, OscMessage incomingMessage)
     {
-        string barArray = GetStringValue(1, incomingMessage);
-        HubOutbound_S.Instance.InvokeOnPluginCompressorStatusEvt(uid, barArray);
+        string statusString = GetStringValue(1, incomingMessage);
+        HubOutbound_S.Instance.InvokeOnPluginCompressorStatusEvt(uid, statusString);
     }
 
     public void OnPluginCompressorAutoMakeup(string uid, OscMessage incomingMessage)
@@ -957,9 +957,9 @@ public class HubPluginManager : LanlevikNetworkBase
 
     void PluginEQStatus(string uid, OscMessage incomingMessage)
     {
-        string barArray = GetStringValue(1, incomingMessage);
-        if (string.IsNullOrEmpty(barArray)) return;
-        HubOutbound_S.Instance.InvokeOnPluginEqStatusEvent(uid, barArray);
+        string jsonString = GetStringValue(1, incomingMessage);
+        if (string.IsNullOrEmpty(jsonString)) return;
+        HubOutbound_S.Instance.InvokeOnPluginEqStatusEvent(uid, jsonString);
     }
 
     void PluginEQOn(string uid, OscMessage incomingMessage)
@@ -1034,8 +1034,8 @@ public class HubPluginManager : LanlevikNetworkBase
 
     void PluginColor(string uid, OscMessage incomingMessage)
     {
-        int colorENUM = GetIntValue(1, incomingMessage);
-        HubOutbound_S.Instance.InvokeOnPluginColor(uid, colorENUM);
+        int ARGB = GetIntValue(1, incomingMessage);
+        HubOutbound_S.Instance.InvokeOnPluginColor(uid, ARGB);
     }
 
     void BarsBeats(string uid, OscMessage incomingMessage)
