@@ -158,12 +158,12 @@ namespace BraraRio
             i += sizeof(UInt16);
             for (int p = 0; p < numberOfParameters; p++)
             {
-                UInt16 parameterMixID = System.BitConverter.ToUInt16(data, i);
+                UInt16 parameterTypeID = System.BitConverter.ToUInt16(data, i);
                 i += sizeof(UInt16);
 
-                // Now look at parameterMixID and make it the propper object value in the message
+                // Now look at parameterTypeID and make it the propper object value in the message
                 //
-                switch (parameterMixID)
+                switch (parameterTypeID)
                 {
                     case 1:
                         bool booleanValue = System.BitConverter.ToBoolean(data, i);
