@@ -107,7 +107,7 @@ namespace LanleVik.Network
         private LanleVikMessage DawPluginMuteMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginMute);
         private LanleVikMessage DawPluginSoloMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginSolo);
         private LanleVikMessage DawPluginPanMonoMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginPan);
-        private LanleVikMessage DawPluginPanLeftMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginPanWidth);
+        private LanleVikMessage DawPluginPanWidthMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginPanWidth);
         private LanleVikMessage DawPluginListMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginSendList);
         private LanleVikMessage DawSendPluginDetailMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginSendDetail);
         private LanleVikMessage DawPluginMeterMessage = new LanleVikMessage((int)HubConnectionMessageID.DawMessage, (int)HubMessageType.DawOnPluginMetering);
@@ -581,12 +581,12 @@ namespace LanleVik.Network
         }
         protected override void OnPluginPanWidth(string uid, float normalizedValue)
         {
-            DawPluginPanLeftMessage.Payload = dawPluginNormalizedValuePayLoad;
+            DawPluginPanWidthMessage.Payload = dawPluginNormalizedValuePayLoad;
 
             dawPluginNormalizedValuePayLoad.uid = uid;
             dawPluginNormalizedValuePayLoad.value = normalizedValue;
 
-            SendUDPMessageToPlayers(DawPluginPanLeftMessage);
+            SendUDPMessageToPlayers(DawPluginPanWidthMessage);
         }
         protected override void OnPluginMetering(string uid, float leftValuePre, float rightValuePre, float leftValuePost, float rightValuePost)
         {
@@ -727,17 +727,17 @@ namespace LanleVik.Network
             SendUDPMessageToPlayers(DawPanMessage);
         }
 
-        protected override void OnTempo(float normalizedValue)
+        protected override void OnTempo(float tempo)
         {
             DawTempoMessage.Payload = floatPayLoad;
-            floatPayLoad.floatValue = normalizedValue;
+            floatPayLoad.floatValue = tempo;
             SendTCPMessageToPlayers(DawTempoMessage);
         }
 
-        protected override void OnTime(float normalizedValue)
+        protected override void OnTime(float time)
         {
             DawTimeMessage.Payload = floatPayLoad;
-            floatPayLoad.floatValue = normalizedValue;
+            floatPayLoad.floatValue = time;
             SendTCPMessageToPlayers(DawTimeMessage);
         }
         protected override void OnState(float tempoVal, int overdubVal)
@@ -817,11 +817,11 @@ namespace LanleVik.Network
             SendUDPMessageToPlayers(DawDolbyMidiMessage);
         }
 
-        protected override void DolbySendSphereList(string uid)
+        protected override void DolbySendSphereList(string seralizedUid)
         {
             DawDolbySphereListMessage.Payload = stringPayLoad;
 
-            stringPayLoad.stringValue = uid;
+            stringPayLoad.stringValue = seralizedUid;
 
             SendTCPMessageToPlayers(DawDolbySphereListMessage);
         }
