@@ -345,8 +345,8 @@ public abstract class DawControllerBase{
 
     }
 
-    protected void UpdateCurrentModeBase(int consoleIndex, int currentModeString){
-        HubOutbound_S.Instance.InvokeOnCurrentModeUpdate(consoleIndex, currentModeString);
+    protected void UpdateCurrentModeBase(int consoleIndex, int currentSendMode){
+        HubOutbound_S.Instance.InvokeOnCurrentModeUpdate(consoleIndex, currentSendMode);
     }
     public void DoFlipSendMode(int consoleIndex){
         if(consoleIndex == -1){
