@@ -419,81 +419,81 @@ namespace LanleVik.Profiles
 		}
 		protected override void GetVolValue(int trackIndex, int consoleIndex = -1)
 		{
-			int currentOffset = trackIndex;
+			int abletonTrackIndex = trackIndex;
 			if (consoleIndex != -1)
-				currentOffset = ConsoleComboToTrack(consoleIndex, trackIndex);
+				abletonTrackIndex = ConsoleComboToTrack(consoleIndex, trackIndex);
 
 			if (IsInReturnTrackMode)
 			{
-				abletonManager.abletonOSCSender.ReturnVolume(currentOffset, -1f);
+				abletonManager.abletonOSCSender.ReturnVolume(abletonTrackIndex, -1f);
 			}
 			else
 			{
-				abletonManager.abletonOSCSender.Volume(currentOffset, -1f);
+				abletonManager.abletonOSCSender.Volume(abletonTrackIndex, -1f);
 			}
 		}
 		protected override void GetPanValue(int trackIndex, int consoleIndex = -1)
 		{
-			int currentOffset = trackIndex;
+			int abletonTrackIndex = trackIndex;
 			if (consoleIndex != -1)
-				currentOffset = ConsoleComboToTrack(consoleIndex, trackIndex);
+				abletonTrackIndex = ConsoleComboToTrack(consoleIndex, trackIndex);
 
 			if (IsInReturnTrackMode)
 			{
-				abletonManager.abletonOSCSender.RetPan(currentOffset,-2f);
+				abletonManager.abletonOSCSender.RetPan(abletonTrackIndex,-2f);
 			}
 			else
 			{
-				abletonManager.abletonOSCSender.Pan(currentOffset,-2f);
+				abletonManager.abletonOSCSender.Pan(abletonTrackIndex,-2f);
 			}
 
 		}
 
 		protected override void Mute(int consoleIndex, int trackId, int onOff)
 		{
-			int currentOffset = ConsoleComboToTrack(consoleIndex, trackId);
+			int abletonTrackIndex = ConsoleComboToTrack(consoleIndex, trackId);
 
 			if (IsInReturnTrackMode)
 			{
-				abletonManager.abletonOSCSender.ReturnMute(currentOffset, onOff);
+				abletonManager.abletonOSCSender.ReturnMute(abletonTrackIndex, onOff);
 
 			}
 			else
 			{
-				abletonManager.abletonOSCSender.Mute(currentOffset, onOff);
+				abletonManager.abletonOSCSender.Mute(abletonTrackIndex, onOff);
 			}
 		}
 
 		protected override void TrackRecordReady(int consoleIndex, int trackId, int onOff)
 		{
-			int currentOffset = ConsoleComboToTrack(consoleIndex, trackId);
+			int abletonTrackIndex = ConsoleComboToTrack(consoleIndex, trackId);
 
-			abletonManager.abletonOSCSender.Arm(currentOffset, onOff);
+			abletonManager.abletonOSCSender.Arm(abletonTrackIndex, onOff);
 		}
 
 		protected override void TrackSolo(int consoleIndex, int trackId, int onOff)
 		{
-			int currentOffset = ConsoleComboToTrack(consoleIndex, trackId);
+			int abletonTrackIndex = ConsoleComboToTrack(consoleIndex, trackId);
 
 			if (IsInReturnTrackMode)
 			{
-				abletonManager.abletonOSCSender.ReturnSolo(currentOffset, onOff);
+				abletonManager.abletonOSCSender.ReturnSolo(abletonTrackIndex, onOff);
 
 			}
 			else
 			{
-				abletonManager.abletonOSCSender.Solo(currentOffset, onOff);
+				abletonManager.abletonOSCSender.Solo(abletonTrackIndex, onOff);
 			}
 		}
 
 		protected override void FaderMove(int consoleIndex, int trackId, float normalizedValue)
 		{
-			int currentOffset = ConsoleComboToTrack(consoleIndex, trackId);
+			int abletonTrackIndex = ConsoleComboToTrack(consoleIndex, trackId);
 
 			if (currentMode == ForieroEngine.MIDIUnified.SysEx.HostControl.SendMode.VOL)
-				VolFaderMove(currentOffset, normalizedValue);
+				VolFaderMove(abletonTrackIndex, normalizedValue);
 			else
-				SendFaderMove(currentOffset, normalizedValue, (int)currentMode - 1); // because Ableton starts sends from 0
+				SendFaderMove(abletonTrackIndex, normalizedValue, (int)currentMode - 1); // because Ableton starts sends from 0
 		}
 
 		void VolFaderMove(int trackIndex, float normalizedValue)
@@ -524,15 +524,15 @@ namespace LanleVik.Profiles
 		}
 		protected override void PanNormalized(int consoleIndex, int trackId, float normalizedValue)
 		{
-			int currentOffset = ConsoleComboToTrack(consoleIndex, trackId);
+			int abletonTrackIndex = ConsoleComboToTrack(consoleIndex, trackId);
 
 			if (IsInReturnTrackMode)
 			{
-				abletonManager.abletonOSCSender.RetPan(currentOffset, ConvertNormalizedValue(normalizedValue));
+				abletonManager.abletonOSCSender.RetPan(abletonTrackIndex, ConvertNormalizedValue(normalizedValue));
 			}
 			else
 			{
-				abletonManager.abletonOSCSender.Pan(currentOffset, ConvertNormalizedValue(normalizedValue));
+				abletonManager.abletonOSCSender.Pan(abletonTrackIndex, ConvertNormalizedValue(normalizedValue));
 			}
 		}
 
@@ -550,10 +550,10 @@ namespace LanleVik.Profiles
 		{
 			if (IsInReturnTrackMode)
 			{
-				int k = 0;
+				int displayPosition = 0;
 				for (int i = trackIndexOffset; i < numberOfTrackInVR + trackIndexOffset; i++)
 				{
-					HubOutbound_S.Instance.InvokeOnTrackName(CalculateOffsettedTrackIndex(i), "Return " + (i + 1), k);
+					HubOutbound_S.Instance.InvokeOnTrackName(CalculateOffsettedTrackIndex(i), "Return " + (i + 1), displayPosition);
 				}
 			}
 			else
@@ -722,16 +722,16 @@ namespace LanleVik.Profiles
 
 		protected override void GetSends(int trackIndex, int sendId, int consoleIndex = -1)
 		{
-			int currentOffset = trackIndex;
+			int abletonTrackIndex = trackIndex;
 			if (consoleIndex != -1)
-				currentOffset = ConsoleComboToTrack(consoleIndex, trackIndex);
+				abletonTrackIndex = ConsoleComboToTrack(consoleIndex, trackIndex);
 			if (IsInReturnTrackMode)
 			{
-				abletonManager.abletonOSCSender.GetRetSends(currentOffset, sendId);
+				abletonManager.abletonOSCSender.GetRetSends(abletonTrackIndex, sendId);
 			}
 			else
 			{
-				abletonManager.abletonOSCSender.GetSends(currentOffset, sendId);
+				abletonManager.abletonOSCSender.GetSends(abletonTrackIndex, sendId);
 			}
 		}
 
