@@ -153,22 +153,22 @@ namespace LanleVik.Network
 
         void MasterPanChange(OscMessage incomingMessage)
         {
-            var normalizedPan=GetFloatValue(0, incomingMessage);
-            abltnMngr.hubDawProfileManager.dawController.OnMasterPan(ConvertNoramlizedValue(normalizedPan));
+            var pan=GetFloatValue(0, incomingMessage);
+            abltnMngr.hubDawProfileManager.dawController.OnMasterPan(ConvertNoramlizedValue(pan));
         }
 
         void PanChange(OscMessage incomingMessage)
         {
             var trackId = GetIntValue(0, incomingMessage);
-            var normalizedPan = GetFloatValue(1, incomingMessage);
-            abltnMngr.hubDawProfileManager.dawController.OnPan(trackId,ConvertNoramlizedValue(normalizedPan));
+            var pan = GetFloatValue(1, incomingMessage);
+            abltnMngr.hubDawProfileManager.dawController.OnPan(trackId,ConvertNoramlizedValue(pan));
         }
 
         void RetPanChange(OscMessage incomingMessage)
         {            
             var trackId = GetIntValue(0, incomingMessage);            
-            var normalizedPan = GetFloatValue(1, incomingMessage);            
-            abltnMngr.hubDawProfileManager.dawController.OnRetPan(trackId,ConvertNoramlizedValue(normalizedPan));
+            var pan = GetFloatValue(1, incomingMessage);            
+            abltnMngr.hubDawProfileManager.dawController.OnRetPan(trackId,ConvertNoramlizedValue(pan));
         }
 
         void Mute(OscMessage incomingMessage)
@@ -263,7 +263,7 @@ namespace LanleVik.Network
 
         void State(OscMessage incomingMessage)
         {            
-            //First value is tempo, second is boolean for playing transport or not
+            //First value is tempo, second is boolean for overdub or not
             GetFloatValue(0, incomingMessage);
             abltnMngr.hubDawProfileManager.dawController.OnState(GetFloatValue(0, incomingMessage),GetIntValue(1, incomingMessage));
         }
