@@ -54,13 +54,13 @@ public class MidiSelectionUI : MonoBehaviour
 
     void Init()
     {
-        foreach (MidiSelectionUIDeviceButton go in INs)
+        foreach (MidiSelectionUIDeviceButton button in INs)
         {
-            Destroy(go.gameObject);
+            Destroy(button.gameObject);
         }
-        foreach (MidiSelectionUIDeviceButton go in OUTs)
+        foreach (MidiSelectionUIDeviceButton button in OUTs)
         {
-            Destroy(go.gameObject);
+            Destroy(button.gameObject);
         }
         INs = new List<MidiSelectionUIDeviceButton>();
         OUTs = new List<MidiSelectionUIDeviceButton>();
