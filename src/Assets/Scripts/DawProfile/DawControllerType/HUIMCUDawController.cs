@@ -144,7 +144,7 @@ namespace LanleVik.Profiles
                 return;
             }
 
-            //to retrieve the names of the first two consoles, manually call bank right and than bank left to get back to the first one
+            //to retrieve the names of the first two consoles, manually call channel right and than channel left to get back to the first one
             ChannelMoveRight();
             ChannelMoveLeft();
 
