@@ -152,8 +152,8 @@ public abstract class DawControllerBase{
         HubOutbound_S.Instance.InvokeOnState(tempoVal, overdubVal);
     }
 
-    public void OnTempo(float normalizedValue){
-        HubOutbound_S.Instance.InvokeOnTempo(normalizedValue);
+    public void OnTempo(float tempo){
+        HubOutbound_S.Instance.InvokeOnTempo(tempo);
     }
     
     public void OnUndo(){
